@@ -1,0 +1,11 @@
+using UnityEngine;
+using UTools;
+
+public enum SoundType
+{
+    /// <summary>
+    /// Explicit values, 0 and 1.
+    /// </summary>
+    Boss名字 = 0,
+    Boss名字底 = 1
+}

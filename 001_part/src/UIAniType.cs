@@ -1,0 +1,11 @@
+using UnityEngine;
+using UTools;
+public enum UIAniType
+{
+    /// <summary>
+    /// Implicit values starting at 0.
+    /// </summary>
+    移动,
+    缩放,
+    透明度
+}

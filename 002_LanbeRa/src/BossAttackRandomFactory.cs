@@ -1,0 +1,8 @@
+using Common.Utils;
+
+/// <summary>
+/// Empty subclass; adds nothing to the default BossAttackRandomData factory behaviour.
+/// </summary>
+public class BossAttackRandomFactory : DefaultDataSerializableFactory<BossAttackRandomData>
+{
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+/// <summary>
+/// 静态碰撞 boxCollider
+/// </summary>
+public class BoxColliderData : IDataSerializable
+{
+
+    [DataSerializable]
+    public string name;
+
+    [DataSerializable]
+    public Vector3 localPosition;
+
+    [DataSerializable]
+    public Quaternion localRotation;
+
+    [DataSerializable]
+    public Vector3 localScale;
+
+    [DataSerializable]
+    public Vector3 colliderCenter;
+
+    [DataSerializable]
+    public Vector3 colliderSize;
+    /// <summary>
+    /// Keys must stay unchanged to keep loading already saved collider records.
+    /// </summary>
+    public void Serialize(DataSerializer dataSerializer)
+    {
+        dataSerializer.Serialize("name", ref name);
+        dataSerializer.Serialize("localPosition", ref localPosition);
+        dataSerializer.Serialize("localRotation", ref localRotation);
+        dataSerializer.Serialize("localScale", ref localScale);
+        dataSerializer.Serialize("colliderCenter", ref colliderCenter);
+        dataSerializer.Serialize("colliderSize", ref colliderSize);
+    }
+}

@@ -1,0 +1,8 @@
+using Common.Utils;
+
+/// <summary>
+/// Empty subclass; adds nothing to the default BrokenLineAnimEventData factory behaviour.
+/// </summary>
+public class BrokenLineAnimEventFactory : DefaultDataSerializableFactory<BrokenLineAnimEventData>
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Factory for build info records, using the default creation.
+/// </summary>
+public class BuildInfoFactory : DefaultDataSerializableFactory<BuildInfoData>
+{
+   
+}

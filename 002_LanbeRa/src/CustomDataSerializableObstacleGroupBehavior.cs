@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing, so every hook keeps the base no-op default.
+/// </summary>
+public class CustomDataSerializableObstacleGroupBehavior : CustomDataSerializableBehavior {
+}

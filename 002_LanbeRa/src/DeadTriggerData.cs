@@ -1,0 +1,42 @@
+using UnityEngine;
+/// <summary>
+/// 死亡trigger
+/// </summary>
+public class DeadTriggerData : IDataSerializable
+{
+    [DataSerializable]
+    public string name;
+
+    [DataSerializable]
+    public Vector3 localPosition;
+
+    [DataSerializable]
+    public Quaternion localRotation;
+
+    [DataSerializable]
+    public Vector3 localScale;
+
+    [DataSerializable]
+    public Vector3 colliderCenter;
+
+    [DataSerializable]
+    public Vector3 colliderSize;
+
+    [DataSerializable]
+    public Vector3 resurrectPosition;
+
+    /// <summary>
+    /// Keys must stay stable to read saved data; resurrectPosition is the extra field this record
+    /// has beyond a box collider.
+    /// </summary>
+    public void Serialize(DataSerializer dataSerializer)
+    {
+        dataSerializer.Serialize("name", ref name);
+        dataSerializer.Serialize("localPosition", ref localPosition);
+        dataSerializer.Serialize("localRotation", ref localRotation);
+        dataSerializer.Serialize("localScale", ref localScale);
+        dataSerializer.Serialize("colliderCenter", ref colliderCenter);
+        dataSerializer.Serialize("colliderSize", ref colliderSize);
+        dataSerializer.Serialize("resurrectPosition", ref resurrectPosition);
+    }
+}

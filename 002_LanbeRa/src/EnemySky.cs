@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing beyond EnemyBase.
+/// </summary>
+public class EnemySky : EnemyBase
+{
+}

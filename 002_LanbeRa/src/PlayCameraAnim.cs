@@ -1,0 +1,35 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// 摄影机跟随角色动画挂点
+/// </summary>
+public class PlayCameraAnim : MonoBehaviour
+{
+    public CameraAniType type;
+
+    public float delay;
+
+    public Transform target;
+
+    public void OnEnable()
+    {
+        // Runs each time the object is enabled, so re-enabling starts the camera animation again
+        // after delay.
+        TSingleton<BackgroundWorker>.Instance.Play(delay, Play);
+    }
+
+    /// <summary>
+    /// 播放Donetween动画
+    /// </summary>
+    void Play()
+    {
+        // Reads target's position when the delay ends, not when the object was enabled.
+        GameControl.Instance.StartCameraAnimation(type, target.position, 0);
+    }
+
+    void Update()
+    {
+        
+    }
+}

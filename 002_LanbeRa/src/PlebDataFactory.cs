@@ -1,0 +1,8 @@
+using Common.Utils;
+
+/// <summary>
+/// Empty subclass; adds nothing to the default PlebData factory behaviour.
+/// </summary>
+public class PlebDataFactory : DefaultDataSerializableFactory<PlebData>
+{
+}

@@ -1,0 +1,8 @@
+using Common.Utils;
+
+/// <summary>
+/// Empty subclass; adds nothing to the default PlebDataPickupVO factory behaviour.
+/// </summary>
+public class PlebDataPickupVOFactory : DefaultDataSerializableFactory<PlebDataPickupVO>
+{
+}

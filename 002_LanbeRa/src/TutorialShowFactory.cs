@@ -1,0 +1,8 @@
+using Common.Utils;
+
+/// <summary>
+/// Empty subclass; adds nothing to the default TutorialShowData factory behaviour.
+/// </summary>
+public class TutorialShowFactory : DefaultDataSerializableFactory<TutorialShowData>
+{
+}
