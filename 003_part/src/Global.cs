@@ -1,6 +1,4 @@
-using UTools;
 using UnityEngine;
-using UAppractice;
 
 /// <summary>
 /// Holds the current UI and game handlers, which stay null until their setters are called.

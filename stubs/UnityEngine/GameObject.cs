@@ -1,0 +1,396 @@
+// Stand-in for the engine (UnityEngine): game objects with a real hierarchy, components, tags,
+// layers and messages.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public enum PrimitiveType
+    {
+        Sphere = 0,
+        Capsule = 1,
+        Cylinder = 2,
+        Cube = 3,
+        Plane = 4,
+        Quad = 5
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        /// <summary>True for objects in the running world; false for prefab assets and clones under construction.</summary>
+        internal bool isLive;
+        /// <summary>The scene a root object belongs to; children follow their root.</summary>
+        internal int sceneHandle;
+        private string tagValue = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, true, false) { }
+
+        public GameObject(string name, params Type[] components) : this(name, true, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        /// <summary>Creates an object that is live in the active scene, or an asset that lives nowhere.</summary>
+        internal GameObject(string name, bool live, bool rectTransform)
+        {
+            this.name = name;
+            Transform t = rectTransform ? new RectTransform() : new Transform();
+            t.AttachTo(this);
+            components.Add(t);
+            if (live)
+            {
+                sceneHandle = SceneManagement.SceneManager.ActiveHandle;
+                StandIn.MakeLive(this);
+            }
+        }
+
+        public GameObject gameObject => this;
+
+        public Transform transform => (Transform)components[0];
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public string tag
+        {
+            get { return tagValue; }
+            set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
+        }
+
+        public bool CompareTag(string tag) => tagValue == tag;
+
+        public bool activeSelf => activeSelfValue;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (!activeSelfValue) return false;
+                Transform parent = transform.parent;
+                return ReferenceEquals(parent, null) || parent.gameObject.activeInHierarchy;
+            }
+        }
+
+        [Obsolete("gameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneByHandle(transform.root.gameObject.sceneHandle);
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfValue == value) return;
+            bool before = activeInHierarchy;
+            activeSelfValue = value;
+            StandIn.OnHierarchyActiveChanged(this, before);
+        }
+
+        [Obsolete("gameObject.SetActiveRecursively() is obsolete. Use GameObject.SetActive(), which is now inherited by children.")]
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform t in transform.GetComponentsInChildren<Transform>(true))
+            {
+                if (t != transform) t.gameObject.activeSelfValue = state;
+            }
+            bool before = activeInHierarchy;
+            activeSelfValue = state;
+            if (before != activeInHierarchy) StandIn.OnHierarchyActiveChanged(this, before);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform)) return transform;
+            if (componentType == typeof(RectTransform))
+            {
+                UseRectTransform();
+                return transform;
+            }
+            if (componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
+            {
+                Debug.LogError($"AddComponent asking for invalid type '{componentType.Name}'");
+                return null;
+            }
+            foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
+            {
+                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (needed != null && needed != componentType && GetComponent(needed) == null && !needed.IsAbstract) AddComponent(needed);
+                }
+            }
+            if (typeof(UnityEngine.EventSystems.UIBehaviour).IsAssignableFrom(componentType)) UseRectTransform();
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            c.AttachTo(this);
+            SerializedData.FillDefaults(c);
+            components.Add(c);
+            if (isLive) StandIn.OnComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>Swaps the plain transform for a rect transform, as the engine does for UI objects.</summary>
+        internal void UseRectTransform()
+        {
+            if (transform is RectTransform) return;
+            Transform old = transform;
+            RectTransform rect = new RectTransform();
+            rect.AttachTo(this);
+            rect.TakeHierarchyFrom(old);
+            components[0] = rect;
+            old.isDestroyed = true;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (IsAlive(c) && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components)
+            {
+                if (IsAlive(c) && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
+            }
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null && !(component is Object o && !IsAlive(o));
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            GetComponents(list);
+            return list.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in components)
+            {
+                if (IsAlive(c) && c is T t) results.Add(t);
+            }
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Component c in components)
+            {
+                if (IsAlive(c) && type.IsInstanceOfType(c)) list.Add(c);
+            }
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (includeInactive || activeInHierarchy)
+            {
+                Component c = GetComponent(type);
+                if (c != null) return c;
+            }
+            foreach (Transform child in transform.children)
+            {
+                Component c = child.gameObject.GetComponentInChildren(type, includeInactive);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            GetComponentsInChildren(includeInactive, list);
+            return list.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            CollectInChildren(this, includeInactive, results);
+        }
+
+        private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> results)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            foreach (Component c in go.components)
+            {
+                if (IsAlive(c) && c is T t) results.Add(t);
+            }
+            foreach (Transform child in go.transform.children) CollectInChildren(child.gameObject, includeInactive, results);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            List<Component> all = new List<Component>();
+            GetComponentsInChildren(includeInactive, all);
+            return all.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+
+        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
+
+        public Component GetComponentInParent(Type type, bool includeInactive)
+        {
+            for (Transform t = transform; !ReferenceEquals(t, null); t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            for (Transform t = transform; !ReferenceEquals(t, null); t = t.parent)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                foreach (Component c in t.gameObject.components)
+                {
+                    if (IsAlive(c) && c is T x) list.Add(x);
+                }
+            }
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError($"SendMessage {methodName} has no receiver!");
+            }
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            for (Transform t = transform; !ReferenceEquals(t, null); t = t.parent) any |= t.gameObject.Deliver(methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            foreach (Transform t in GetComponentsInChildren<Transform>()) any |= t.gameObject.Deliver(methodName, parameter);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
+        }
+
+        /// <summary>Calls the named method on every script of this object that has it.</summary>
+        internal bool Deliver(string methodName, object value)
+        {
+            if (!activeInHierarchy) return false;
+            bool any = false;
+            foreach (Component c in components.ToArray())
+            {
+                if (!(c is MonoBehaviour mb) || !IsAlive(mb)) continue;
+                MethodInfo m = StandIn.FindMessage(mb.GetType(), methodName, value);
+                if (m == null) continue;
+                any = true;
+                StandIn.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
+            }
+            return any;
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            bool rooted = name.StartsWith("/");
+            string[] parts = name.Trim('/').Split('/');
+            foreach (GameObject go in StandIn.LiveObjects())
+            {
+                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+                Transform t = go.transform;
+                bool match = true;
+                for (int i = parts.Length - 2; i >= 0 && match; i--)
+                {
+                    t = t.parent;
+                    match = !ReferenceEquals(t, null) && t.name == parts[i];
+                }
+                if (match && rooted && !ReferenceEquals(t.parent, null)) match = false;
+                if (match) return go;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in StandIn.LiveObjects())
+            {
+                if (go.activeInHierarchy && go.CompareTag(tag)) return go;
+            }
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> list = new List<GameObject>();
+            foreach (GameObject go in StandIn.LiveObjects())
+            {
+                if (go.activeInHierarchy && go.CompareTag(tag)) list.Add(go);
+            }
+            return list.ToArray();
+        }
+
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
+            go.AddComponent<MeshRenderer>();
+            switch (type)
+            {
+                case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
+                case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
+                default: go.AddComponent<BoxCollider>(); break;
+            }
+            return go;
+        }
+    }
+}

@@ -1,0 +1,333 @@
+// Stand-in for the engine (UnityEngine): serialized fields as the engine fills them, blank children
+// for the references of placeholder prefabs, and the copy that Instantiate makes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class SerializedData
+    {
+        private const int MaxDepth = 7;
+        private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+
+        /// <summary>True for the stand-ins' own types, whose state is not engine-serialized data.</summary>
+        internal static bool IsStandInType(Type t) => t.Assembly == typeof(Object).Assembly;
+
+        /// <summary>The fields the engine would serialize: public or [SerializeField], not static, readonly or [NonSerialized].</summary>
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
+            List<FieldInfo> list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(object) && !IsStandInType(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!IsSerializableType(f.FieldType, 0)) continue;
+                    list.Add(f);
+                }
+            }
+            FieldInfo[] result = list.ToArray();
+            fieldCache[type] = result;
+            return result;
+        }
+
+        private static bool IsSerializableType(Type t, int depth)
+        {
+            if (depth > 2) return false;
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializableType(t.GetElementType(), depth + 1);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0], depth + 1);
+            if (t.IsValueType && IsStandInType(t)) return true;
+            if (t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t)) return false;
+            if (t.IsGenericType && !t.IsValueType) return false;
+            if (IsStandInType(t)) return t.IsSerializable || t == typeof(AnimationCurve);
+            return t.IsSerializable;
+        }
+
+        private static bool IsPlainDataClass(Type t) =>
+            !t.IsValueType && !t.IsArray && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+
+        private static object Construct(Type t)
+        {
+            try
+            {
+                if (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    return Activator.CreateInstance(t, true);
+                }
+            }
+            catch (TargetInvocationException e)
+            {
+                StandIn.LogException(e.InnerException ?? e);
+            }
+            return null;
+        }
+
+        /// <summary>Empty arrays and lists, "" for strings and constructed [Serializable] classes, as the engine fills a new component.</summary>
+        internal static void FillDefaults(object target) { FillDefaults(target, 0); }
+
+        private static void FillDefaults(object target, int depth)
+        {
+            if (target == null || depth > MaxDepth || IsStandInType(target.GetType())) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                object value = f.GetValue(target);
+                if (value == null)
+                {
+                    if (t == typeof(string)) f.SetValue(target, "");
+                    else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                    else if (IsPlainDataClass(t) && depth < MaxDepth)
+                    {
+                        object made = Construct(t);
+                        if (made != null)
+                        {
+                            FillDefaults(made, depth + 1);
+                            f.SetValue(target, made);
+                        }
+                    }
+                }
+                else if (IsPlainDataClass(t))
+                {
+                    FillDefaults(value, depth + 1);
+                }
+                else if (t.IsArray && IsPlainDataClass(t.GetElementType()))
+                {
+                    Array arr = (Array)value;
+                    for (int i = 0; i < arr.Length; i++)
+                    {
+                        if (arr.GetValue(i) == null) arr.SetValue(Construct(t.GetElementType()), i);
+                        FillDefaults(arr.GetValue(i), depth + 1);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// For a placeholder prefab: each null serialized reference to a game object or component gets a
+        /// blank child carrying that component, stopping at a type already on the path.
+        /// </summary>
+        internal static void FillReferences(Component owner, List<Type> path, ref int budget)
+        {
+            FillReferences(owner, owner.gameObject, path, ref budget, 0);
+        }
+
+        private static void FillReferences(object target, GameObject host, List<Type> path, ref int budget, int depth)
+        {
+            if (target == null || depth > MaxDepth || IsStandInType(target.GetType())) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                object value = f.GetValue(target);
+                if (typeof(GameObject) == t || typeof(Component).IsAssignableFrom(t))
+                {
+                    if (value != null && !(value is Object o && !Object.IsAlive(o))) continue;
+                    if (budget <= 0 || path.Count > MaxDepth || t.IsAbstract || t.IsInterface || path.Contains(t)) continue;
+                    if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
+                    budget--;
+                    GameObject child = new GameObject(f.Name, false, true);
+                    child.transform.LinkParent(host.transform);
+                    if (t == typeof(GameObject)) { f.SetValue(target, child); continue; }
+                    if (typeof(Transform).IsAssignableFrom(t)) { f.SetValue(target, child.transform); continue; }
+                    Component made = child.AddComponent(t);
+                    f.SetValue(target, made);
+                    if (made != null && !IsStandInType(t))
+                    {
+                        path.Add(t);
+                        FillReferences(made, child, path, ref budget, 0);
+                        path.RemoveAt(path.Count - 1);
+                    }
+                }
+                else if (value != null && IsPlainDataClass(t))
+                {
+                    FillReferences(value, host, path, ref budget, depth + 1);
+                }
+            }
+        }
+
+        /// <summary>A copy of a serialized value: arrays, lists and [Serializable] classes are copied, references into the copied hierarchy are remapped.</summary>
+        internal static object DeepCopy(object value, Dictionary<Object, Object> map, int depth)
+        {
+            switch (value)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case string _: return value;
+            }
+            Type t = value.GetType();
+            if (t.IsPrimitive || t.IsEnum) return value;
+            if (depth > MaxDepth) return null;
+            if (value is Array arr)
+            {
+                Array copy = Array.CreateInstance(t.GetElementType(), arr.Length);
+                for (int i = 0; i < arr.Length; i++) copy.SetValue(DeepCopy(arr.GetValue(i), map, depth + 1), i);
+                return copy;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(t);
+                foreach (object item in (IList)value) copy.Add(DeepCopy(item, map, depth + 1));
+                return copy;
+            }
+            if (t.IsValueType && (IsStandInType(t) || t.IsPrimitive)) return value;
+            object target = t.IsValueType ? value : Construct(t) ?? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            CopyFields(value, target, map, depth + 1);
+            return target;
+        }
+
+        internal static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(source.GetType()))
+            {
+                f.SetValue(target, DeepCopy(f.GetValue(source), map, depth));
+            }
+        }
+    }
+
+    /// <summary>The copy Instantiate makes of a game object or component and its hierarchy.</summary>
+    internal static class Cloner
+    {
+        private static readonly Dictionary<Type, FieldInfo[]> engineFields = new Dictionary<Type, FieldInfo[]>();
+
+        internal static Object CloneLive(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace)
+        {
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject copy = CloneTree(source, null, map);
+            copy.name = source.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map)
+            {
+                if (pair.Key is Component from && !(from is Transform)) CopyComponent(from, (Component)pair.Value, map);
+            }
+            CopyTransform(source.transform, copy.transform);
+            if (!ReferenceEquals(parent, null))
+            {
+                copy.transform.LinkParent(parent);
+                if (worldSpace)
+                {
+                    copy.transform.position = source.transform.position;
+                    copy.transform.rotation = source.transform.rotation;
+                }
+            }
+            if (position.HasValue) copy.transform.position = position.Value;
+            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.sceneHandle = SceneManagement.SceneManager.ActiveHandle;
+            bool liveWorld = ReferenceEquals(parent, null) || parent.gameObject.isLive;
+            if (liveWorld)
+            {
+                MakeLiveTree(copy);
+                if (copy.activeInHierarchy) StandIn.ActivateTree(copy);
+            }
+            return map[original];
+        }
+
+        /// <summary>A copy of the object that is not live yet: used for placeholder prefabs and scene roots.</summary>
+        internal static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
+        {
+            GameObject copy = new GameObject(source.name, false, source.transform is RectTransform);
+            map[source] = copy;
+            map[source.transform] = copy.transform;
+            copy.activeSelfValue = source.activeSelfValue;
+            copy.layer = source.layer;
+            copy.tag = source.tag;
+            copy.isStatic = source.isStatic;
+            if (!ReferenceEquals(parent, null))
+            {
+                copy.transform.LinkParent(parent);
+                CopyTransform(source.transform, copy.transform);
+            }
+            foreach (Component c in source.components)
+            {
+                if (c is Transform || !Object.IsAlive(c)) continue;
+                Component made = (Component)Activator.CreateInstance(c.GetType(), true);
+                made.AttachTo(copy);
+                copy.components.Add(made);
+                map[c] = made;
+            }
+            foreach (Transform child in source.transform.children.ToArray())
+            {
+                if (Object.IsAlive(child)) CloneTree(child.gameObject, copy.transform, map);
+            }
+            return copy;
+        }
+
+        private static void CopyTransform(Transform from, Transform to)
+        {
+            to.localPosition = from.localPosition;
+            to.localRotation = from.localRotation;
+            to.localScale = from.localScale;
+            if (from is RectTransform a && to is RectTransform b)
+            {
+                b.sizeDelta = a.sizeDelta;
+                b.pivot = a.pivot;
+                b.anchorMin = a.anchorMin;
+                b.anchorMax = a.anchorMax;
+            }
+        }
+
+        internal static void CopyComponent(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            // The stand-ins' own components copy all their state; the game's scripts copy what the engine serializes.
+            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                if (!SerializedData.IsStandInType(t)) continue;
+                foreach (FieldInfo f in EngineFields(t))
+                {
+                    f.SetValue(to, CopyEngineValue(f.GetValue(from), map));
+                }
+            }
+            if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
+            SerializedData.CopyFields(from, to, map, 0);
+        }
+
+        private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>A stand-in's own state: references remapped, collections and plain state objects copied.</summary>
+        private static object CopyEngineValue(object v, Dictionary<Object, Object> map)
+        {
+            switch (v)
+            {
+                case null: return null;
+                case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case string _: return v;
+                case Array arr:
+                    Array copy = (Array)arr.Clone();
+                    for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyEngineValue(copy.GetValue(i), map), i);
+                    return copy;
+                case IList list:
+                    IList listCopy = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (object item in list) listCopy.Add(CopyEngineValue(item, map));
+                    return listCopy;
+                case IDictionary dict:
+                    IDictionary dictCopy = (IDictionary)Activator.CreateInstance(v.GetType());
+                    foreach (DictionaryEntry e in dict) dictCopy[e.Key] = CopyEngineValue(e.Value, map);
+                    return dictCopy;
+            }
+            Type t = v.GetType();
+            if (t.IsValueType || !SerializedData.IsStandInType(t) || typeof(Delegate).IsAssignableFrom(t)) return v;
+            return memberwiseClone.Invoke(v, null);
+        }
+
+        private static FieldInfo[] EngineFields(Type t)
+        {
+            if (!engineFields.TryGetValue(t, out FieldInfo[] fields))
+            {
+                fields = Array.FindAll(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => !f.IsInitOnly && !f.IsLiteral);
+                engineFields[t] = fields;
+            }
+            return fields;
+        }
+
+        internal static void MakeLiveTree(GameObject go)
+        {
+            StandIn.MakeLive(go);
+            foreach (Transform child in go.transform.children) MakeLiveTree(child.gameObject);
+        }
+    }
+}
