@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UTools;
 
 [Serializable]
 public enum DialogType

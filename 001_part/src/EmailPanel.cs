@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using UTools;
 
 /// <summary>
 /// Panel class with empty Start and Update methods.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
-using HowinFirstSDK;
 
 public class ExchangePanel : UPanelBase<ExchangePanel>, UiCommonInf {
     public UnityEngine.UI.Text cdKeyText;

@@ -72,7 +72,7 @@ public class FindTreasurePanel : UPanelBase<FindTreasurePanel>, UiCommonInf
 
         if (!beNomalTreasureFree)
         {
-            UPayItem normalPayItem = USDKUtils.UPay.GetPayConfigItem(252, numberBuy: 1, reason: UDealPayReason.商店购买道具);
+            UPayItem normalPayItem = USDKUtils.UPay.GetPayConfigItem(252, numberBuy: 1, reason: UDealPayReason.购买);
             nomalTreasureCost.RefreshCost(normalPayItem, PayReason.购买);
             nomalTreasureCost.gameObject.SetActive(true);
             freeTreasure.gameObject.SetActive(false);
@@ -82,7 +82,7 @@ public class FindTreasurePanel : UPanelBase<FindTreasurePanel>, UiCommonInf
             freeTreasure.gameObject.SetActive(true);
             nomalTreasureCost.gameObject.SetActive(false);
         }
-        UPayItem highPayItem = USDKUtils.UPay.GetPayConfigItem(253, numberBuy: 1, reason: UDealPayReason.商店购买道具);
+        UPayItem highPayItem = USDKUtils.UPay.GetPayConfigItem(253, numberBuy: 1, reason: UDealPayReason.购买);
         specialTreasureCost.RefreshCost(highPayItem, PayReason.购买);
     }
 

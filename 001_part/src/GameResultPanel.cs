@@ -283,7 +283,7 @@ public class GameResultPanel : UPanelBase<GameResultPanel>,UiCommonInf
         if (!canClick) return;
         USoundManager.Play("UI_按钮_返回");
         USingletonMono<UPanelManager>.Instance.HidePanel(panelName);
-        LoadingGamePanel.Show();
+        LoadingGamePanel.Show(false);
     }
     #region  右下角图标
 

@@ -84,7 +84,7 @@ public class GameResurrectionPanel : UPanelBase<GameResurrectionPanel>,UiCommonI
         // The revive count is raised each time the panel is shown and capped at 3 by the manager,
         // so the price tier read next stops rising after the third revive.
         GameResurrectManager.instance.SetReliveNum(GameResurrectManager.instance.GetReliveNum() + 1);
-        upayItem = USDKUtils.UPay.GetPayConfigItem((int)Item.复活币, GameResurrectManager.instance.GetReliveNum());
+        upayItem = USDKUtils.UPay.GetPayConfigItem((int)ItemID.复活, GameResurrectManager.instance.GetReliveNum());
         resurectByStoneCost.RefreshCost(upayItem,PayReason.购买);
         // Stone revival is offered only when a fragment price exists and the player holds at least
         // its first fragment count; otherwise the coin price is shown.
@@ -179,7 +179,7 @@ public class GameResurrectionPanel : UPanelBase<GameResurrectionPanel>,UiCommonI
             }
         }
         else
-            PayManager.instance.Buy(null, (int)Item.复活币, GameResurrectManager.instance.GetReliveNum(), true, true, (bool result) =>
+            PayManager.instance.Buy(null, (int)ItemID.复活, GameResurrectManager.instance.GetReliveNum(), true, true, (bool result) =>
             {
                 if (result)
                 {
@@ -191,7 +191,7 @@ public class GameResurrectionPanel : UPanelBase<GameResurrectionPanel>,UiCommonI
     private void DoRelive() {
         Global.Instance.gameIns.Relive();
         USingletonMono<UPanelManager>.Instance.HidePanel(panelName);
-        GameRunPanel.Show();
+        GameRunPanel.Show(false);
         // After any revive all three roles count as remaining for the remaining-roles star
         // condition.
         GameResultInfo.instance.saveRoleNum = 3;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using DG.Tweening;
 using UnityEngine.UI;
-using UTDataExternal;
-using Howin;
 
 /// <summary>
 /// Battle overlay singleton. Subscribes to battle events while enabled, and restores the shared UI
@@ -466,14 +464,14 @@ public class GameRunPanel : UPanelBase<GameRunPanel>, UiCommonInf
         }
         // Only leader 1009 has the combine button. It is hidden and disabled on "out" and
         // re-initialised on "normal".
-        if(playerType == PlayerType.我方 && RoleDataManager.instance.LeaderId == 1009)
+        if(playerType == PlayerType.队长 && RoleDataManager.instance.LeaderId == 1009)
         {
-            if(stateType == PlayerStateType.@out)
+            if(stateType == PlayerStateType.Dead)
             {
                 heTiController.SetOnDisable();
                 heTiController.gameObject.SetActive(false);
             }
-            else if(stateType == PlayerStateType.normal)
+            else if(stateType == PlayerStateType.Relive)
             {
                 heTiController.gameObject.SetActive(true);
                 heTiController.Init();

@@ -20,7 +20,7 @@ public class GiftNewPanel_001 : UPanelBase<GiftNewPanel_001>, UiCommonInf
 
     private void Init()
     {
-        uiAniMgr.SetInit();
+        uiAniMgr.SetInit(false);
         uiAniMgr.SetStart();
         RefreshPanel();
 		
@@ -28,7 +28,7 @@ public class GiftNewPanel_001 : UPanelBase<GiftNewPanel_001>, UiCommonInf
 
     private void RefreshPanel()
     {
-        var payItem = USDKUtils.UPay.GetPayConfigItem(514, 1, UDealPayReason.商城消费);
+        var payItem = USDKUtils.UPay.GetPayConfigItem(514, 1, UDealPayReason.购买);
         buyCost.RefreshCost(payItem, PayReason.购买);
     }
 

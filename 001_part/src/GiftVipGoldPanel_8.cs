@@ -25,7 +25,7 @@ public class GiftVipGoldPanel_8 : UPanelBase<GiftVipGoldPanel_8>, UiCommonInf
 	}
 	public void Init()
 	{
-		uiAniMgr.SetInit();
+		uiAniMgr.SetInit(false);
 		uiAniMgr.SetStart();
 		RefreshPanel();
 		RefreshModel();

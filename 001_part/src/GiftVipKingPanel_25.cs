@@ -20,7 +20,7 @@ public class GiftVipKingPanel_25 : UPanelBase<GiftVipKingPanel_25>, UiCommonInf
 	}
 	public void Init()
 	{
-		uiAniMgr.SetInit();
+		uiAniMgr.SetInit(false);
 		uiAniMgr.SetStart();
 		RefreshPanel();
 		RefreshModel();

@@ -1,7 +1,6 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using UTools.Common;
 
 public class GiftVipPanel : UPanelBase<GiftVipPanel>, UiCommonInf
 {
@@ -73,7 +72,7 @@ public class GiftVipPanel : UPanelBase<GiftVipPanel>, UiCommonInf
             // On success the panel is refreshed so the owned item swaps its buy button for the
             // bought marker; failures are only logged.
             USDKUtils.UPay.Buy(null, (int)ItemID.VIP1, 1, USDKUtils.UCommon.TopChargePageId, true, (result, num, type) => {
-                if (result.code == UPayResultCode.SUCCESS)
+                if (result.code == UPayResultCode.Success)
                 {
                     RefreshPanel();
                     GameTipsPanel.Show(GameTipType.提示字, "购买成功");
@@ -100,7 +99,7 @@ public class GiftVipPanel : UPanelBase<GiftVipPanel>, UiCommonInf
         if (!VipManager.instance.IsDiamondVip)
         {
             USDKUtils.UPay.Buy(null, (int)ItemID.VIP2, 1, USDKUtils.UCommon.TopChargePageId, true, (result, num, type) => {
-                if (result.code == UPayResultCode.SUCCESS)
+                if (result.code == UPayResultCode.Success)
                 {
                     RefreshPanel();
                     GameTipsPanel.Show(GameTipType.提示字, "购买成功");

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Howin;
 
 /// <summary>
 /// Purchase dialog for pay item 1008; the optional callback reports true on a successful buy and
@@ -42,7 +41,7 @@ public class GiftXhhPanel_10 : UPanelBase<GiftXhhPanel_10>, UiCommonInf
 	}
 	void RefreshPanel()
 	{
-		var payItem = USDKUtils.UPay.GetPayConfigItem(1008, 1, UDealPayReason.商城消费);
+		var payItem = USDKUtils.UPay.GetPayConfigItem(1008, 1, UDealPayReason.购买);
 		giftTips.text = string.Format("{0},仅需{1}元", UDataSupport.Instance.GetItemName(1008), payItem.priceInRMB);
 		buyCost.RefreshCost(payItem, PayReason.购买);
 		

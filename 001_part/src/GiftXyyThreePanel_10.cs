@@ -23,7 +23,7 @@ public class GiftXyyThreePanel_10 : UPanelBase<GiftXyyThreePanel_10>, UiCommonIn
 	{
 		uiAniMgr.SetInit(false);
 		uiAniMgr.SetStart();
-		var payItem = USDKUtils.UPay.GetPayConfigItem(510, 1, UDealPayReason.商城消费);
+		var payItem = USDKUtils.UPay.GetPayConfigItem(510, 1, UDealPayReason.购买);
 		giftTip.text = string.Format("{0},仅需{1}元", UDataSupport.Instance.GetItemName(510), payItem.priceInRMB);
 		buyCost.RefreshCost(payItem, PayReason.购买);
 	}

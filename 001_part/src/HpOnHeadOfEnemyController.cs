@@ -53,7 +53,7 @@ public class HpOnHeadOfEnemyController : MonoBehaviour {
 			// Scale is camera distance divided by the enemy's z gap to the player, capped at 1.2.
 			// For example, distance 10 and gap 20 give 0.5. A zero gap divides to infinity and is
 			// capped at 1.2.
-			float scale =  Mathf.Min(1.2f, Mathf.Abs(TSingleton<Global>.Instance.gameIns.GetCameraDistance()) / Mathf.Abs(enemyTransform.position.z - TSingleton<Global>.Instance.gameIns.GetSingleRoleTrans(PlayerType.ePlayer).transform.position.z));
+			float scale =  Mathf.Min(1.2f, Mathf.Abs(TSingleton<Global>.Instance.gameIns.GetCameraDistance()) / Mathf.Abs(enemyTransform.position.z - TSingleton<Global>.Instance.gameIns.GetSingleRoleTrans(PlayerType.队长).transform.position.z));
  
 			hpObj.transform.localScale = new Vector3(scale, scale, 1.0f);
 			// World position is used as is here, unlike the UI conversion in the other overload.

@@ -60,7 +60,7 @@ public class HurtValueController : MonoBehaviour {
 		}
 		if (isMonster) {
 			// This is the enemy-bar scale minus 0.3. Distance 10 and gap 20 give 0.2.
-			float scale = Mathf.Min (1.2f, Mathf.Abs (TSingleton<Global>.Instance.gameIns.GetCameraDistance()) / Mathf.Abs (worldPos.z - TSingleton<Global>.Instance.gameIns.GetSingleRoleTrans(PlayerType.ePlayer).transform.position.z) - 0.3f);
+			float scale = Mathf.Min (1.2f, Mathf.Abs (TSingleton<Global>.Instance.gameIns.GetCameraDistance()) / Mathf.Abs (worldPos.z - TSingleton<Global>.Instance.gameIns.GetSingleRoleTrans(PlayerType.队长).transform.position.z) - 0.3f);
 			hurtValueObj.transform.localScale = new Vector3 (scale, scale, 1.0f);
 
 		} else {

@@ -43,7 +43,7 @@ public class ItemDetailPanel : MonoBehaviour
         tips.text = item.describe;
 
 
-        var v = USDKUtils.UPay.GetPayConfigItem((int)attr.ItemId, 1, UDealPayReason.UI, false);
+        var v = USDKUtils.UPay.GetPayConfigItem((int)attr.ItemId, 1, UDealPayReason.购买, false);
         cost.RefreshCost(v, PayReason.购买);
     }
 

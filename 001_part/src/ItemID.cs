@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 /// <summary>
 /// 这是道具系统存储道具的枚举

@@ -1,9 +1,7 @@
-using BaseUI;
 using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Howin;
 
 /// <summary>
 /// 徽章不足时使用
@@ -118,7 +116,7 @@ public class LackBedgePanel : UPanelBase<LackBedgePanel>, UiCommonInf
 			payItem = USDKUtils.UPay.GetPayConfigItem(diamondItemId, lackNum);
             USDKUtils.UPay.Buy(null, diamondItemId, neededDiamondNum, USDKUtils.UCommon.TopChargePageId, false, (UPayResult result,int num, int type) =>
             {
-                if (result.code == UPayResultCode.支付成功)
+                if (result.code == UPayResultCode.Success)
                 {
                     UPanelBase<LackBedgePanel>.Instance.HidePanelSelf();
                     // After a successful charge the diamonds are spent right away and converted

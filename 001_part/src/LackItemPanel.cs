@@ -1,9 +1,7 @@
-using BaseUI;
 using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Howin;
 
 /// <summary>
 /// 是否购买性面板

@@ -62,7 +62,7 @@ public class LevelAppointPanel : UPanelBase<LevelAppointPanel>, UiCommonInf
             RoleDataManager.instance.GetRoleAttrByItemId(roleId), false);
         // The armour tip is hidden for role 1001 only.
         armourTip.SetActive(1001 == roleId ? false : true);
-        uiAniMgr.SetInit();
+        uiAniMgr.SetInit(false);
         uiAniMgr.SetStart();
 
     }

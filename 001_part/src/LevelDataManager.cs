@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using USDKUtils;
-using UTools;
 
 /// <summary>
 /// Scene singleton. The static instance is set in Awake, so it stays null until this component has

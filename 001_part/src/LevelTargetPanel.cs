@@ -1,4 +1,3 @@
-using BaseUI;
 using System;
 using DG.Tweening;
 using UnityEngine;
@@ -117,7 +116,7 @@ public class LevelTargetPanel : UPanelBase<LevelTargetPanel>, UiCommonInf
             {
                 oneKeyBtn.SetActive(true);
                 oneKeyShowCost.RefreshCost(USDKUtils.UPay.GetPayConfigItem((int)pushRoleAttr.itemId, UDataSupportExternal.GetItemMaxLevel(UDataSupport.Instance, (int)pushRoleAttr.itemId),
-                    UDealPayReason.ExpDrugUpgrade),PayReason.一键满级);
+                    UDealPayReason.一键满级),PayReason.一键满级);
             }
             else
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 
 public enum LevelTaskBossType

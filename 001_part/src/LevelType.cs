@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 /// <summary>
 /// 关卡类型

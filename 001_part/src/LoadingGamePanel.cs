@@ -1,8 +1,6 @@
-using BaseUI;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using Howin;
 using System.Collections;
 using UnityEngine.SceneManagement;
 using UnityEngine;

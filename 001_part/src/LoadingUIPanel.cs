@@ -57,7 +57,7 @@ public class LoadingUIPanel : UPanelBase<LoadingUIPanel>, UiCommonInf
                     // models are ready before the main menu needs them.
                     SelectRolePanel.Show(RoleDataManager.instance.sLeaderId, CameraAnimType.none, false, true);
                     SelectRolePanel.Instance.HidePanelSelf(false);
-                    RoleUpgradePanel.Show(false, 1001, CameraAnimType.none, PlayerType.自己, true);
+                    RoleUpgradePanel.Show(false, 1001, CameraAnimType.none, PlayerType.队长, true);
                     RoleUpgradePanel.Instance.HidePanelSelf(false);
                 }
                 else

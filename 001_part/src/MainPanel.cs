@@ -3,7 +3,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UTools;
 
 public class MainPanel : UPanelBase<MainPanel>, UiCommonInf
 {

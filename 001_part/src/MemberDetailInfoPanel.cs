@@ -3,7 +3,6 @@ using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using USDK;
 
 /// <summary>
 /// 成员详情界面
@@ -96,7 +95,7 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
     /// <param name="roleId"></param>
     /// <param name="type"></param>
     /// <param name="enterPlayerType"></param>
-    public static void Show(int roleId, CameraAnimType type = CameraAnimType.none, PlayerType enterPlayerType = PlayerType.Player1)
+    public static void Show(int roleId, CameraAnimType type = CameraAnimType.none, PlayerType enterPlayerType = PlayerType.队长)
     {
         // Opens the panel before touching Instance, so the singleton exists and is active before
         // enterPlayerType is set and Init runs.
@@ -309,8 +308,8 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
             {
                 // Entering as Player1 means the leader slot is being chosen; any other entry picks
                 // a member slot.
-                selectLeaderBtn.SetActive(enterPlayerType == PlayerType.Player1);
-                selectMemberBtn.SetActive(enterPlayerType != PlayerType.Player1);    
+                selectLeaderBtn.SetActive(enterPlayerType == PlayerType.队长);
+                selectMemberBtn.SetActive(enterPlayerType != PlayerType.队长);    
                hasMember.SetActive(false);
             }
             upgradeBtn.SetActive(true);  //升级按钮激活
@@ -318,7 +317,7 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
         else
         {
             buyBtn.SetActive(true);
-            UPayItem item = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.PReason_BuyItem, false);
+            UPayItem item = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.购买, false);
             this.buyCost.RefreshCost(item, PayReason.购买);
             // Only the first fragment price entry is used, both for display and for the exchange.
             if(null!= item.priceInFragments &&item.priceInFragments.Count>0)
@@ -461,15 +460,15 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
 
         // Assigns the slot that matches the player position used to enter, then passes the old ids
         // so the team screen can compare or revert.
-        if (enterPlayerType == PlayerType.Player2)
+        if (enterPlayerType == PlayerType.左)
         {
             RoleDataManager.instance.LeftMemberId = curItemId;
         }
-        else if (enterPlayerType == PlayerType.Player3)
+        else if (enterPlayerType == PlayerType.右)
         {
             RoleDataManager.instance.RightMemberId = curItemId;
         }
-        else if(enterPlayerType==PlayerType.Player1)
+        else if(enterPlayerType==PlayerType.队长)
         {
             RoleDataManager.instance.LeaderId = curItemId;
         }
@@ -666,7 +665,7 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
     public void OnClickToExchangeRole()
     {
         USoundManager.Play("UI_按钮_购买");
-        UPayItem item = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.PReason_BuyItem, false);
+        UPayItem item = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.购买, false);
         if (null != item.priceInFragments && item.priceInFragments.Count > 0)
         {
             // 检查碎片是否足够
@@ -682,7 +681,7 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
                         {
                             USDKUtils.UPay.Buy(item, curItemId, 1, USDKUtils.UCommon.TopChargePageId, true, (payResult, num, type) =>
                             {
-                                if (payResult.code == UPayResultCode.PayOK)
+                                if (payResult.code == UPayResultCode.Success)
                                 {
                                     GameTipsPanel.Show(GameTipType.提示字, "购买成功", true);
                                 }
@@ -699,7 +698,7 @@ public class MemberDetailInfoPanel : UPanelBase<MemberDetailInfoPanel>, UiCommon
             {
                 USDKUtils.UPay.Buy(item, curItemId, 1, USDKUtils.UCommon.TopChargePageId, true, (result, num, type) =>
                 {
-                    if (result.code == UPayResultCode.PayOK)
+                    if (result.code == UPayResultCode.Success)
                     {
                         GameTipsPanel.Show(GameTipType.提示字, "购买成功", true);
                     }

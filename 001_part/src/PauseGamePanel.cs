@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using USDK;
 /// <summary>
 /// 暂停界面
 /// </summary>

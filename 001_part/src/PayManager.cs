@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UTools;
 using USDKUtils;
 using UnityEngine.UI;
 
@@ -85,7 +84,7 @@ public class PayManager : MonoBehaviour
         {
             if (upayItem == null)
             {
-                upayItem = USDKUtils.UPay.GetPayConfigItem(itemId, count, UDealPayReason.点击按钮, false);
+                upayItem = USDKUtils.UPay.GetPayConfigItem(itemId, count, UDealPayReason.购买, false);
             }
             switch (itemId)
             {
@@ -160,7 +159,7 @@ public class PayManager : MonoBehaviour
             {
                 itemIdTemp = (int)dataItem.itemEnum;
                 countTemp = upayItem.priceInLess;
-                UPayItem upayItemTemp = USDKUtils.UPay.GetPayConfigItem(itemIdTemp, countTemp, UDealPayReason.点击按钮, false);
+                UPayItem upayItemTemp = USDKUtils.UPay.GetPayConfigItem(itemIdTemp, countTemp, UDealPayReason.购买, false);
                 content = string.Format(content, upayItemTemp.priceInRMB, countTemp, UDataSupport.Instance.GetItemName(itemIdTemp));
             }
 
@@ -202,7 +201,7 @@ public class PayManager : MonoBehaviour
     {
          USDKUtils.UPay.Buy(upayItem, itemId, count, UCommon.TopChargePageId, needCheckConfirm, (result, num, type) =>
         {
-            if (result.code == UPayResultCode.成功)
+            if (result.code == UPayResultCode.Success)
             {
                 if(payBack != null)
                 {
@@ -237,7 +236,7 @@ public class PayManager : MonoBehaviour
             }
             else
             {
-                UPayItem upayItemTemp = USDKUtils.UPay.GetPayConfigItem((int)dataItem.itemEnum, upayItem.priceInLess, UDealPayReason.点击按钮, false);
+                UPayItem upayItemTemp = USDKUtils.UPay.GetPayConfigItem((int)dataItem.itemEnum, upayItem.priceInLess, UDealPayReason.购买, false);
                 content = string.Format(content, upayItemTemp.priceInRMB, upayItem.priceInLess, UDataSupport.Instance.GetItemName((int)dataItem.itemEnum));
             }
 
@@ -273,7 +272,7 @@ public class PayManager : MonoBehaviour
     {
         USDKUtils.UPay.Upgrade(null, itemId, level, UCommon.TopChargePageId, (result, num, type) =>
         {
-            if (result.code == UPayResultCode.成功)
+            if (result.code == UPayResultCode.Success)
             {
                 if (payBack != null)
                 {
@@ -299,7 +298,7 @@ public class PayManager : MonoBehaviour
     {
         if ((UCommon.IsSpecialUser && beCheckSpecialUser))
         {
-            UPayItem upayItem = USDKUtils.UPay.GetPayConfigItem(527, 1, UDealPayReason.点击按钮, false);
+            UPayItem upayItem = USDKUtils.UPay.GetPayConfigItem(527, 1, UDealPayReason.购买, false);
             string content = string.Format("是否花费{0}元购买{1}?", upayItem.priceInRMB, "一键满级");
             GiftSpecialUser.Show(527, 1, content, (result) =>
             {
@@ -326,7 +325,7 @@ public class PayManager : MonoBehaviour
     {
         USDKUtils.UPay.QuickUpgrade(null, roleId, maxLV, UCommon.TopChargePageId, (result, num, type) =>
         {
-            if (result.code == UPayResultCode.成功)
+            if (result.code == UPayResultCode.Success)
             {
                 if (payBack != null)
                 {

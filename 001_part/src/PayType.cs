@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 /// <summary>
 /// 货币类型

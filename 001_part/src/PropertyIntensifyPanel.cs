@@ -171,7 +171,7 @@ public class ShowUpgradeRoleInfo : MonoBehaviour
             int upgrade = isMaxInfo ? RoleDataManager.instance.MaxStep : RoleDataManager.instance.GetRoleUpGrade(roleId);
             for (int i = 0; i < count; i++)
             {
-                if (roleCaptainSkill.data[i].type == CaptainSkillType.TransformRemit)
+                if (roleCaptainSkill.data[i].type == CaptainSkillType.变形)
                 {
                     leaderGenreTip.text += "免费变形战神形态";
                 }
@@ -179,40 +179,40 @@ public class ShowUpgradeRoleInfo : MonoBehaviour
                 {
                     float skillValue = RoleDataManager.instance.GetRoleCaptainSkillData(roleCaptainSkill.data[i], roleId, upgrade);
 
-                    if (roleCaptainSkill.data[i].type == CaptainSkillType.AttackAdd)
+                    if (roleCaptainSkill.data[i].type == CaptainSkillType.提升攻击_百分比)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("提升队员{0}%攻击"), skillValue * 100f);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.SkillCD_AttackReduce)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.减少技能冷却_百分比)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("减少队员{0}%技能冷却"), skillValue * 100f);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.SkilDamageAdd)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.提升技能伤害_百分比)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("提升队员{0}%技能伤害"), skillValue * 100f);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.DamageReduce)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.减免伤害_百分比)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("减免队员{0}%伤害"), skillValue * 100f);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.DamageImmunity)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.免疫伤害_次数)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("免疫队员{0}次伤害"), skillValue);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.LongMing)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.提升闪避_百分比)
                     {
                         // This skill type ignores the looked-up value and uses 10 + 5 per upgrade
                         // step, so upgrade 2 shows 20%.
                         skillValue = 10 + 5 * upgrade;
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("提升战队{0}%闪避"), skillValue);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.BloodReply_TimeElapse)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.每30s回复血量_百分比)
                     {
                         // Skill types with no branch here add nothing, but a newline is still
                         // added between entries.
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("每30秒回复队员{0}%血量"), skillValue * 100f);
                     }
-                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.HpAdd)
+                    else if (roleCaptainSkill.data[i].type == CaptainSkillType.提升生命_百分比)
                     {
                         leaderGenreTip.text += string.Format(ULanguageManager.GetString("提升队员{0}%生命"), skillValue * 100f);
                     }

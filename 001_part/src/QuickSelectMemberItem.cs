@@ -114,17 +114,17 @@ public class QuickSelectMemberItem : MonoBehaviour
     {
         switch (type)
         {
-            case PlayerType.Left:
+            case PlayerType.左:
                 RoleDataManager.instance.LeftMemberId = curItemId;
-                UIModelSceneManager.instance.leftUIModelHelp.MemberOutIn(curItemId,UIModelSceneManager.instance.leftWaitLocalPos);
+                UIModelSceneManager.instance.leftUIModelHelp.MemberOutIn(curItemId,UIModelSceneManager.instance.leftWaitLocalPos, false);
                 break;
-            case PlayerType.Leader:
+            case PlayerType.队长:
                 RoleDataManager.instance.LeaderId = curItemId;
-                UIModelSceneManager.instance.roleUIModelHelp.MemberOutIn(curItemId, UIModelSceneManager.instance.leaderWaitLocalPos);
+                UIModelSceneManager.instance.roleUIModelHelp.MemberOutIn(curItemId, UIModelSceneManager.instance.leaderWaitLocalPos, false);
                 break;
-            case PlayerType.Right:
+            case PlayerType.右:
                 RoleDataManager.instance.RightMemberId = curItemId;
-                UIModelSceneManager.instance.rightUIModelHelp.MemberOutIn(curItemId, UIModelSceneManager.instance.rightWaitLocalPos);
+                UIModelSceneManager.instance.rightUIModelHelp.MemberOutIn(curItemId, UIModelSceneManager.instance.rightWaitLocalPos, false);
                 break;
             default:
                 break;

@@ -59,7 +59,7 @@ public class QuickSelectMemberPanel : UPanelBase<QuickSelectMemberPanel>, UiComm
         // index. For LEADER, leaderId is the left member and not the leader.
         switch (type)
         {
-            case PlayerType.MEMBER1:
+            case PlayerType.左:
                 leaderId = RoleDataManager.instance.LeaderId;
                 target = RoleDataManager.instance.RightMemberId;
                 if (beTeachSelectMember)
@@ -68,11 +68,11 @@ public class QuickSelectMemberPanel : UPanelBase<QuickSelectMemberPanel>, UiComm
                     unMust = RoleDataManager.instance.LeftMemberId;
                 }
                 break;
-            case PlayerType.LEADER:
+            case PlayerType.队长:
                 leaderId = RoleDataManager.instance.LeftMemberId;
                 target = RoleDataManager.instance.RightMemberId;
                 break;
-            case PlayerType.MEMBER2:
+            case PlayerType.右:
                 leaderId = RoleDataManager.instance.LeaderId;
                 target = RoleDataManager.instance.LeftMemberId;
                 if (beTeachSelectMember)
@@ -218,13 +218,13 @@ public class QuickSelectMemberPanel : UPanelBase<QuickSelectMemberPanel>, UiComm
         // Plays the return animation on the model of the slot that was being edited.
         switch (type)
         {
-            case PlayerType.LEADER:
+            case PlayerType.队长:
                 UIModelSceneManager.instance.roleUIModelHelp.MemberGoTo(UIModelSceneManager.instance.roleUIModelHelp.transform, UIModelSceneManager.instance.roleUIModelHelp.modelLocalPos, RoleAnimType.UIComeMate, RoleAnimType.UIIdleSpecialN,true);
                 break;
-            case PlayerType.MEMBER1:
+            case PlayerType.左:
                 UIModelSceneManager.instance.leftUIModelHelp.MemberGoTo(UIModelSceneManager.instance.leftUIModelHelp.transform, UIModelSceneManager.instance.leftUIModelHelp.modelLocalPos, RoleAnimType.UIComeMate, RoleAnimType.UIIdleSpecialN, true);
                 break;
-            case PlayerType.MEMBER2:
+            case PlayerType.右:
                 UIModelSceneManager.instance.rightUIModelHelp.MemberGoTo(UIModelSceneManager.instance.rightUIModelHelp.transform, UIModelSceneManager.instance.rightUIModelHelp.modelLocalPos, RoleAnimType.UIComeMate, RoleAnimType.UIIdleSpecialN, true);
                 break;
         }

@@ -64,7 +64,7 @@ public class RedPacketPanel_30 : UPanelBase<RedPacketPanel_30>, UiCommonInf
             title1.SetActive(false);
             title2.SetActive(true);
 
-            var payItem = USDKUtils.UPay.GetPayConfigItem(515, 1, UDealPayReason.商城消费);
+            var payItem = USDKUtils.UPay.GetPayConfigItem(515, 1, UDealPayReason.购买);
             buyCost.RefreshCost(payItem, PayReason.购买);
 
             tipDetialText.text = "仅需" + payItem.priceInRMB + "元，全部拥有";
@@ -169,7 +169,7 @@ public class RedPacketPanel_30 : UPanelBase<RedPacketPanel_30>, UiCommonInf
             // it.
             if (!beNeedBuy)
             {
-                if (ShowRedBacket.instance.CheckShowRedBacket())
+                if (ShowRedBacket.instance.CheckShowRedBacket(false))
                 {
                     beNeedBuy = true;
                     Refresh();
@@ -200,7 +200,7 @@ public class RedPacketPanel_30 : UPanelBase<RedPacketPanel_30>, UiCommonInf
         // and only a second press closes the panel.
         if (!beNeedBuy)
         {
-            if (ShowRedBacket.instance.CheckShowRedBacket())
+            if (ShowRedBacket.instance.CheckShowRedBacket(false))
             {
                 beNeedBuy = true;
                 Refresh();

@@ -51,7 +51,7 @@ public class RemindBuyRoleArmourPanel : UPanelBase<RemindBuyRoleArmourPanel>, Ui
         buyTips.text = string.Format("未拥有{0}", UDataSupport.Instance.GetItemName(itemId));
         payItem = null;
 
-        var pItem = USDKUtils.UPay.GetPayConfigItem(itemId, 1, UDealPayReason.商城消费);
+        var pItem = USDKUtils.UPay.GetPayConfigItem(itemId, 1, UDealPayReason.购买);
         // Only the first entry in priceInFragments is used as the badge cost.
         int allNeedMoney = pItem.priceInFragments[0].Count;
 
@@ -107,7 +107,7 @@ public class RemindBuyRoleArmourPanel : UPanelBase<RemindBuyRoleArmourPanel>, Ui
                 // Case 3 is too few gems, so the gem gap is bought as a pack. A gap of 20 or less
                 // buys 300; a larger gap buys exactly the gap. beDiamondEnough stays false.
                 int diffNum = diamondNum - UDataSupport.Instance.GetItemCount(1);
-                payItem = USDKUtils.UPay.GetPayConfigItem(1, diffNum <= 20 ? 300 : diffNum, UDealPayReason.商城消费);
+                payItem = USDKUtils.UPay.GetPayConfigItem(1, diffNum <= 20 ? 300 : diffNum, UDealPayReason.购买);
                 payItem.id = 1;
                 desInlackBedge.text = string.Format(ULanguageManager.GetString("徽章不足钻石不足"),
                     payItem.priceInRMB, payItem.count);

@@ -49,9 +49,9 @@ public class RemindBuyRolePanel : UPanelBase<RemindBuyRolePanel>, UiCommonInf
         // is in diamonds or the player lacks the currency. Otherwise the panel opens as usual.
         if (USDKUtils.UCommon.IsSpecialUser)
         {
-            UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(itemId, 1, UDealPayReason.Diamond, false);
+            UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(itemId, 1, UDealPayReason.购买, false);
             S_DataItem curPayItem = PayManager.instance.GetPayItem(payItem);
-            if (curPayItem.itemEnum == eDataItem.钻石 || UDataSupport.Instance.GetItemCount((int)curPayItem.itemEnum) < curPayItem.itemNum)
+            if (curPayItem.itemEnum == ItemID.钻石 || UDataSupport.Instance.GetItemCount((int)curPayItem.itemEnum) < curPayItem.itemNum)
             {
                 PayManager.instance.Buy(null, itemId, 1, true, true, (result) =>
                 {
@@ -98,7 +98,7 @@ public class RemindBuyRolePanel : UPanelBase<RemindBuyRolePanel>, UiCommonInf
         {
             ImageUtil.SetSprite(roleNameImage, RoleDataManager.instance.GetRoleNameSprite(curItemId));
             roleNameImage.SetNativeSize();
-            payItem = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.Diamond, false);
+            payItem = USDKUtils.UPay.GetPayConfigItem(curItemId, 1, UDealPayReason.购买, false);
             roleModel.RefreshModel(ItemID.Role1, curItemId);
             roleModel.RefreshLook(0, curItemId, false);
             // Role 1008 is shown without its weapon.

@@ -97,10 +97,10 @@ public class ResultTreasureBoxController : MonoBehaviour
                     // Bonus rates add up, e.g. both cards (0.05 + 0.15) on 100 coins give 100 + 20
                     // = 120; the fractional part is cut off by the int cast.
                     float upNum = 0f;
-                    if (UDataSupport.Instance.GetItemCount((int)Item.金币成功卡) > 0){
+                    if (UDataSupport.Instance.GetItemCount((int)ItemID.VIP1) > 0){
                         upNum += 0.05f;
                     }
-                    if (UDataSupport.Instance.GetItemCount((int)Item.金币成功卡2) > 0)
+                    if (UDataSupport.Instance.GetItemCount((int)ItemID.VIP2) > 0)
                     {
                         upNum += 0.15f;
                     }

@@ -68,7 +68,7 @@ public class RoleBtnController : MonoBehaviour {
 				if (oneKeyUpgradeBtn) {
 					oneKeyUpgradeBtn.SetActive (true);
 
-					oneKeyCost.RefreshCost (USDKUtils.UPay.GetPayConfigItem (roleId, UDataSupportExternal.GetItemMaxLevel (UDataSupport.Instance, roleId), UDealPayReason.OneKeyUpgrade), PayReason.一键满级);
+					oneKeyCost.RefreshCost (USDKUtils.UPay.GetPayConfigItem (roleId, UDataSupportExternal.GetItemMaxLevel (UDataSupport.Instance, roleId), UDealPayReason.一键满级), PayReason.一键满级);
 				}
 			}
 		} 
@@ -77,7 +77,7 @@ public class RoleBtnController : MonoBehaviour {
 		else
 		{
 			// An unowned role is priced at level 1.
-			UPayItem payItem = USDKUtils.UPay.GetPayConfigItem (roleId, 1, UDealPayReason.Upgrade, false);
+			UPayItem payItem = USDKUtils.UPay.GetPayConfigItem (roleId, 1, UDealPayReason.升级, false);
 			if (buyBtn) {
 				buyBtn.SetActive (true);
 				buyCost.RefreshCost (payItem, PayReason.购买);

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HW.Show;
 using System;
-using UTools;
 
 /// <summary>
 /// Central lookup for hero stats, team slots, grade and armour flags; the static instance is only

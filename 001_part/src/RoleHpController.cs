@@ -39,7 +39,7 @@ public class RoleHpController:MonoBehaviour {
 		// shifted positions.
 		int playerIndex = (int)playerType;
 		switch(stateType) {
-		case PlayerStateType.Death:
+		case PlayerStateType.Dead:
 			if (playerIndex < curHpList.Count) {
 				curHpList[playerIndex].SetDead();
 				// Removing shifts later members down one slot, so the next death index refers to
@@ -48,18 +48,18 @@ public class RoleHpController:MonoBehaviour {
 			}
 			GameResultInfo.instance.saveRoleNum = curHpList.Count;
 			break;
-		case PlayerStateType.Attacked:
+		case PlayerStateType.Hurt:
 			if(playerIndex < curHpList.Count) {
 				curHpList[playerIndex].RefreshHp(hpPercent);
 			}
 			GameResultInfo.instance.beAttackedNum++;
 			break;
-		case PlayerStateType.HTReset:
+		case PlayerStateType.Relive:
 			Init();
 			// A reset restores all three bars, so the survivor count goes back to 3.
 			GameResultInfo.instance.saveRoleNum = 3;
 			break;
-		case PlayerStateType.Cure:
+		case PlayerStateType.AddHp:
 			if(playerIndex < curHpList.Count) {
 				curHpList[playerIndex].RefreshHp(hpPercent);
 			}

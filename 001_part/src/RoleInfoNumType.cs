@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 /// <summary>
 /// 角色升级属性数值

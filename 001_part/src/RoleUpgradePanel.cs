@@ -1,12 +1,7 @@
 using System;
 using DG.Tweening;
-using This.Game.Template;
 using UnityEngine;
 using UnityEngine.UI;
-using UTools;
-using MELDELIA.UPay;
-using This.Game.AttributeTool;
-using Ins;
 
 /// <summary>
 /// 成员升级界面
@@ -44,7 +39,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
     public GameObject unMaxLevel;
     public GameObject maxLevelTip;
 
-    PlayerType playerType = PlayerType.singlePlayer;
+    PlayerType playerType = PlayerType.队长;
 
     private bool isFromSelectLeaderPanel = false;   //  是否是从英雄选择界面进入
     private int leaderIndex = 0;
@@ -87,7 +82,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
     /// In leader mode id is an index into leaderIds, otherwise it is an item id. The panel is
     /// opened before its fields are set, and InitPanel runs last so that it reads the new values.
     /// </summary>
-    public static void Show(bool isFromSelectLeaderPanel, int id, CameraAnimType type = CameraAnimType.none,PlayerType playerType = PlayerType.singlePlayer, bool beLoading = false)
+    public static void Show(bool isFromSelectLeaderPanel, int id, CameraAnimType type = CameraAnimType.none,PlayerType playerType = PlayerType.队长, bool beLoading = false)
     {
         USingletonMono<UPanelManager>.Instance.OpenPanel(panelName);
 
@@ -230,7 +225,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
     {
         USoundManager.Play("UI_按钮_购买");
 
-        var uPayItem = USDKUtils.UPay.GetPayConfigItem(roleId, 1, UDealPayReason.BUY_FRAGMENT);
+        var uPayItem = USDKUtils.UPay.GetPayConfigItem(roleId, 1, UDealPayReason.购买);
         // A fragment price must be configured; only its first entry is checked and used.
         if (uPayItem.priceInFragments != null && uPayItem.priceInFragments.Count != 0)
         {
@@ -239,7 +234,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
             {
                 USDKUtils.UPay.Buy(uPayItem, roleId, 1, USDKUtils.UCommon.TopChargePageId, true, (UPayResult result, int num, int type) =>
                 {
-                    if (result.code == UPayResultCode.PURCHASE_OK)
+                    if (result.code == UPayResultCode.Success)
                     {
                         GameTipsPanel.Show(GameTipType.提示字, "购买成功");
                     }
@@ -263,7 +258,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
                             USDKUtils.UPay.Buy(uPayItem, roleId, 1, USDKUtils.UCommon.TopChargePageId, true,
                                 (UPayResult _result, int num, int type) =>
                                 {
-                                    if (_result.code == UPayResultCode.PURCHASE_OK)
+                                    if (_result.code == UPayResultCode.Success)
                                     {
                                         GameTipsPanel.Show(GameTipType.提示字, "购买成功");
                                     }
@@ -333,7 +328,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
         // For an advance, the current upgrade stage plus one is passed as a negative number in the
         // quantity slot, and UpGradeRoleStep passes the same value.
         var uPayItem = USDKUtils.UPay.GetPayConfigItem(roleId, -(RoleDataManager.instance.GetRoleUpGrade(roleId) + 1),
-            UDealPayReason.BIG_UPGRADE);
+            UDealPayReason.进阶);
         if (uPayItem.priceInFragments != null && uPayItem.priceInFragments.Count != 0)
         {
             if (UDataSupport.Instance.GetItemCount(uPayItem.priceInFragments[0].itemId) >=
@@ -371,7 +366,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
 
         USDKUtils.UPay.Upgrade(uPayItem, roleId, -(RoleDataManager.instance.GetRoleUpGrade(roleId) + 1), USDKUtils.UCommon.TopChargePageId, (UPayResult result1, int num, int type) => 
         {
-            if (result1.code == UPayResultCode.SUCCESS)
+            if (result1.code == UPayResultCode.Success)
             {
                 // The stage is stored only after the SDK reports SUCCESS. AdjustRoleUpGrade then
                 // runs on the new value, and the panel is refreshed by hand.

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Ins;
 using UnityEngine;
 using UnityEngine.UI;
-using UTools;
-using TalnoRio.UICore;
 
 /// <summary>
 /// 关卡选择界面

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using HelpLib;
-using Howin;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -685,7 +683,7 @@ public class SelectRolePanel : UPanelBase<SelectRolePanel>, UiCommonInf
             if (UDataSupport.Instance.GetItemCount(uPayItem.priceInFragments[0].itemId) >= uPayItem.priceInFragments[0].Count)
             {
                 USDKUtils.UPay.Buy(uPayItem, roleId, 1, USDKUtils.UCommon.TopChargePageId, true, (UPayResult result, int num, int type) => {
-                    if (result.code == UPayResultCode.支付成功)
+                    if (result.code == UPayResultCode.Success)
                     {
                         GameTipsPanel.Show(GameTipType.提示字, "购买成功", true);
                     }
@@ -702,7 +700,7 @@ public class SelectRolePanel : UPanelBase<SelectRolePanel>, UiCommonInf
                     if (result && UDataSupport.Instance.GetItemCount(uPayItem.priceInFragments[0].itemId) >= uPayItem.priceInFragments[0].Count)
                     {
                         USDKUtils.UPay.Buy(uPayItem, roleId, 1, USDKUtils.UCommon.TopChargePageId, true, (UPayResult _result, int num, int type) => {
-                            if (_result.code == UPayResultCode.支付成功)
+                            if (_result.code == UPayResultCode.Success)
                             {
                                 GameTipsPanel.Show(GameTipType.提示字, "购买成功", true);
                             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UTools;
 
 public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 {
@@ -213,8 +212,8 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 			//左队员和队长交换
 			UIModelSceneManager.instance.leftUIModelHelp.MemberExchange(UIModelSceneManager.instance.roleUIModelHelp);
 			UIModelSceneManager.instance.roleUIModelHelp.GetMemberMove(RoleDataManager.instance.LeaderId, true);
-			UIModelSceneManager.instance.leftUIModelHelp.GetMemberMove(RoleDataManager.instance.LeftMemberId);
-			UIModelSceneManager.instance.rightUIModelHelp.GetMemberMove(RoleDataManager.instance.RightMemberId);
+			UIModelSceneManager.instance.leftUIModelHelp.GetMemberMove(RoleDataManager.instance.LeftMemberId, false);
+			UIModelSceneManager.instance.rightUIModelHelp.GetMemberMove(RoleDataManager.instance.RightMemberId, false);
 		}else if(canChangeLeader && canChangeLeft)
 		{
 			//队长与左队员交换
@@ -222,7 +221,7 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 			//左队员和队长交换
 			UIModelSceneManager.instance.leftUIModelHelp.MemberExchange(UIModelSceneManager.instance.roleUIModelHelp);
 			UIModelSceneManager.instance.roleUIModelHelp.GetMemberMove(RoleDataManager.instance.LeaderId, true);//从左队员出来的
-			UIModelSceneManager.instance.leftUIModelHelp.GetMemberMove(RoleDataManager.instance.LeftMemberId);
+			UIModelSceneManager.instance.leftUIModelHelp.GetMemberMove(RoleDataManager.instance.LeftMemberId, false);
 		}else if(canChangeLeader && canChangeRight)
 		{
 			//队长与右队员交换
@@ -230,20 +229,20 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 			//右队员和队长交换
 			UIModelSceneManager.instance.rightUIModelHelp.MemberExchange(UIModelSceneManager.instance.roleUIModelHelp);
 			UIModelSceneManager.instance.roleUIModelHelp.GetMemberMove(RoleDataManager.instance.LeaderId, true);//从右队员出来的
-			UIModelSceneManager.instance.rightUIModelHelp.GetMemberMove(RoleDataManager.instance.RightMemberId);
+			UIModelSceneManager.instance.rightUIModelHelp.GetMemberMove(RoleDataManager.instance.RightMemberId, false);
 		}else{
 			//谁改变就让谁动，不变不动
 			if(canChangeLeader)
 			{
-				UIModelSceneManager.instance.roleUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.leaderWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.LeaderId);
+				UIModelSceneManager.instance.roleUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.leaderWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.LeaderId, false);
 			}
 			if(canChangeLeft)
 			{
-				UIModelSceneManager.instance.leftUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.leftWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.LeftMemberId);
+				UIModelSceneManager.instance.leftUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.leftWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.LeftMemberId, false);
 			}
 			if(canChangeRight)
 			{
-				UIModelSceneManager.instance.rightUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.rightWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.RightMemberId);
+				UIModelSceneManager.instance.rightUIModelHelp.MemberGoOutAndGoIn(UIModelSceneManager.instance.lookAtTransform, UIModelSceneManager.instance.rightWaitLocalPos, RoleAnimType.UIComeMate, RoleDataManager.instance.RightMemberId, false);
 			}
 		}
 	}
@@ -592,12 +591,12 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 		int Role3 = RoleDataManager.instance.GetJiJiaRole(RoleDataManager.instance.RightMemberId);
 
 		//设置选择的战队
-		TSingleton<Global>.Instance.gameIns.SetPlayer(Role1,Role2,Role3);
+		TSingleton<Global>.Instance.gameIns.SetPlayer(new int[] { Role1, Role2, Role3 });
 		// The level is loaded first when the game instance needs it; otherwise the level select
 		// opens.
 		if(TSingleton<Global>.Instance.gameIns.NeedLoad())
 		{
-			LoadingGamePanel.Show();
+			LoadingGamePanel.Show(false, true);
 		}else{
 			SelectLevelPanel.Show();
 		}
@@ -673,10 +672,10 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 		PlayerType pt =PlayerType.队长;//1左 2右
 		if (RoleDataManager.instance.LeftMemberId == roleId)
 		{
-			pt = PlayerType.左队友;
+			pt = PlayerType.左;
 		}else if (RoleDataManager.instance.RightMemberId == roleId)
 		{
-			pt = PlayerType.右队友;
+			pt = PlayerType.右;
 		}
 		MemberDetailInfoPanel.Show(roleId, CameraAnimType.teamToMember,pt);
 	}

@@ -73,7 +73,7 @@ public class ShopGiftItem : MonoBehaviour
             buyBtn.SetActive(false);
         }
 
-        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.Normal);
+        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.购买);
         cost.RefreshCost(payItem, PayReason.购买);
     }
 

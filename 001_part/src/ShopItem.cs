@@ -20,7 +20,7 @@ public class ShopItem : MonoBehaviour
             return;
         }
 
-        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.Normal);
+        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.购买);
         itemNumImage.Show((int)udataShop.goodsNum);
         cost.RefreshCost(payItem, PayReason.购买);
     }
@@ -28,7 +28,7 @@ public class ShopItem : MonoBehaviour
     public void OnClickToBuyItem()
     {
         USoundManager.Play("UI_按钮_购买");
-        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.Normal);
+        UPayItem payItem = USDKUtils.UPay.GetPayConfigItem(udataShop.goodsId, (int)udataShop.goodsNum, UDealPayReason.购买);
         // A positive real-money price goes through with the fourth Buy argument false; otherwise
         // it is true. The two calls differ only there.
         if (payItem.priceInRMB > 0)

@@ -191,7 +191,7 @@ public class SimpleUpgradePanel : UPanelBase<SimpleUpgradePanel>, UiCommonInf
                 if (oneKeyUpgradeBtn)
                 {
                     oneKeyUpgradeBtn.SetActive(true);
-                    oneKeyCost.RefreshCost(USDKUtils.UPay.GetPayConfigItem(itemId, UDataSupportExternal.GetItemMaxLevel(UDataSupport.Instance, itemId), UDealPayReason.OneKeyMaxLevel), PayReason.一键满级);
+                    oneKeyCost.RefreshCost(USDKUtils.UPay.GetPayConfigItem(itemId, UDataSupportExternal.GetItemMaxLevel(UDataSupport.Instance, itemId), UDealPayReason.一键满级), PayReason.一键满级);
                 }
             }
         }

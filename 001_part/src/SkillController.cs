@@ -96,17 +96,17 @@ public class SkillController : MonoBehaviour {
 		}
 	}
 	public void RefreshSkill(PlayerType playerType, PlayerStateType stateType) {
-		if (stateType == PlayerStateType.Death) {
+		if (stateType == PlayerStateType.Dead) {
 			if (curPlaySkill.Count > (int)playerType) {
 				// 合体时有一个机甲死亡。停止合体计时(因为每次新建的计时与旧计时共用一组变量,如果不先停旧计时状态将会错乱)
-				if (curPlaySkill.Count >= 3 && playerType == PlayerType.Leader) {
+				if (curPlaySkill.Count >= 3 && playerType == PlayerType.队长) {
 					UPanelBase<GameRunPanel>.Instance.heTiController.SetHTDead ();
 				}
 				curPlaySkill [(int)playerType].SetUnUse ();
 				curPlaySkill[(int)playerType].gameObject.SetActive (false);
 				curPlaySkill.RemoveAt ((int)playerType);
 			}
-		}else if(stateType == PlayerStateType.HTReset) {
+		}else if(stateType == PlayerStateType.Relive) {
 			Init (false);
 		}
 		UpdateSkillPlayerType ();
@@ -116,9 +116,9 @@ public class SkillController : MonoBehaviour {
 	/// </summary>
 	private void UpdateSkillPlayerType() {
 		for (int i = 0;i < curPlaySkill.Count;i++) {
-			if (i == 0) curPlaySkill[i].SetPlayerType (PlayerType.Leader);
-			else if (i == 1) curPlaySkill[i].SetPlayerType (PlayerType.Left);
-			else curPlaySkill[i].SetPlayerType (PlayerType.Right);
+			if (i == 0) curPlaySkill[i].SetPlayerType (PlayerType.队长);
+			else if (i == 1) curPlaySkill[i].SetPlayerType (PlayerType.左);
+			else curPlaySkill[i].SetPlayerType (PlayerType.右);
 		}
 	}
 		

@@ -77,7 +77,7 @@ public class StoryDialogPanel : UPanelBase<StoryDialogPanel>,UiCommonInf
             }
         }
 
-        UPanelManager.instance.OpenPanel(panelName);
+        UPanelManager.Instance.OpenPanel(panelName);
         Instance.beLevelDialog = beLevelDialog;
         Instance.levelId = levelId;
         Instance.roleId = roleId;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UTools;
 
 /// <summary>
 /// 任务类型

@@ -37,7 +37,7 @@ public class TeachPanel : UPanelBase<TeachPanel>,UiCommonInf
     public static void Show(TeachType teachType, MyAction callBack, Action teachBack = null, bool appearAni = true)
     {
         // 如果新手已经教学过 则直接return
-        if (TeachManager.instance.CheckTeachOver(teachType) && teachType != TeachType.移动 &&teachType != TeachType.合体机甲技能 && teachType != TeachType.战斗中开始技能 && teachType != TeachType.自动攻击)
+        if (TeachManager.instance.CheckTeachOver(teachType) && teachType != TeachType.移动 &&teachType != TeachType.合体机甲技能 && teachType != TeachType.机甲集气 && teachType != TeachType.自动攻击)
         {
             if (teachBack != null)
             {
@@ -58,7 +58,7 @@ public class TeachPanel : UPanelBase<TeachPanel>,UiCommonInf
         }
        
 
-        UPanelManager.instance.OpenPanel(panelName);
+        UPanelManager.Instance.OpenPanel(panelName);
         Instance.callBack = callBack;
         Instance.teachType = teachType;
         Instance.teachBack = teachBack;
@@ -142,7 +142,7 @@ public class TeachPanel : UPanelBase<TeachPanel>,UiCommonInf
                     targetParent.position = new Vector3(btn.parent.position.x,btn.parent.position.y,targetParent.position.z);
                 }
                 btn.SetParent(targetParent);
-                if (teachType == TeachType.战斗中开始技能 && GetComponent<SetRootLayerController>())
+                if (teachType == TeachType.机甲集气 && GetComponent<SetRootLayerController>())
                 {
                     GetComponent<SetRootLayerController>().RefreshRendererLayer(btn.gameObject,2);
                 }

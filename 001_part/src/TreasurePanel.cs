@@ -51,7 +51,7 @@ public class TreasurePanel : UPanelBase<TreasurePanel>, UiCommonInf
 
     public static void Show(int treasure, Action callback = null)
     {
-        UPanelManager.instance.OpenPanel(panelName);
+        UPanelManager.Instance.OpenPanel(panelName);
         Instance.whichTreasure = treasure;
         if (callback != null)
         {
@@ -139,7 +139,7 @@ public class TreasurePanel : UPanelBase<TreasurePanel>, UiCommonInf
             remainTimes.text = string.Format(ULanguageManager.GetString("今日还可寻宝{0}次"), FindTreasurePanel.Instance.canFindHighTreasureTotelNum - FindTreasureManager.instance.NumToHighTreasure);
         }
 
-        UPayItem item = USDKUtils.UPay.GetPayConfigItem(whichTreasure == 0 ? 252 : 253, 1, UDealPayReason.Buy);
+        UPayItem item = USDKUtils.UPay.GetPayConfigItem(whichTreasure == 0 ? 252 : 253, 1, UDealPayReason.购买);
 
 
         treasureCost.RefreshCost(item, PayReason.购买);

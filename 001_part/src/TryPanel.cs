@@ -28,7 +28,7 @@ public class TryPanel : UPanelBase<TryPanel>, UiCommonInf
     /// </summary>
     public static void Show()
     {
-        UPanelManager.instance.OpenPanel(panelName);
+        UPanelManager.Instance.OpenPanel(panelName);
         Instance.Refresh();
     }
 

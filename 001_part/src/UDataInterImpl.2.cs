@@ -71,7 +71,7 @@ public class UDataSupportImpl : UDataSupport
         // This id always reports a count of 1 and ignores stored data.
         if (itemId == 1001) return 1;
 
-        if (itemId == (int)ItemID.斗气)
+        if (itemId == (int)ItemID.Strength)
         {
             // An unsaved strength count starts at the maximum strength, not at zero.
             return UPlayerUtils.GetInt(itemId.ToString(), StrengthManager.instance.maxStrength);
@@ -235,22 +235,22 @@ public static class UDataSupportExternal
         switch (itemId)
         {
             //仅一次的礼包，买过的不能买了
-            case (int)ItemID.小新春礼包:
-            case (int)ItemID.寰宇城首抽:
-            case (int)ItemID.小鞋小服:
-            case (int)ItemID.翰亭栏首抽:
+            case (int)ItemID.灰太狼的奖励:
+            case (int)ItemID.青青草原的福利:
+            case (int)ItemID.VIP1:
+            case (int)ItemID.VIP2:
                 if (UDataSupport.Instance.GetItemCount(itemId) > 0)
                     return false;//买过的
                 break;
-            case (int)ItemID.小鞋小服三连抽购买:
+            case (int)ItemID.草原三侠降临:
                 if (!GiftXyyThreePanel_10.CheckCanBuy())
                     return false;
                 break;
-            case (int)ItemID.翰亭栏三连抽购买:
+            case (int)ItemID.狼族英勇战队:
                 if (!GiftHtlThreePanel_25.CheckCanBuy())
                     return false;
                 break;
-            case (int)ItemID.小鞋小服翰亭栏双搭购买:
+            case (int)ItemID.喜羊羊战神合体:
                 if (!GiftXyyTeamHTPanel_30.CheckCanBuy())
                     return false;
                 break;

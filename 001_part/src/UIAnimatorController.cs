@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UTools;
 using UnityEngine;
 
 /// <summary>
@@ -129,7 +128,7 @@ public class UIAnimatorController : MonoBehaviour {
                 var info = uiAnimator.GetCurrentAnimatorStateInfo(0);
                 if (beCanSpecialAudio && !info.IsName("UI_IdleSpecial"))
                 {
-                    uiRoleAudio.PlayRoleSpeakAudio(RoleDataManager.instance.GetRoleWear((int)roleId), true);
+                    uiRoleAudio.PlayRoleSpeakAudio(RoleDataManager.instance.GetRoleWear((int)roleId), true, false);
                 }
                 uiAnimator.SetTrigger(RoleAnimParas.PLAYER_UI_IDLESPECIAL);
                 // Any pending reset for an earlier trigger is cancelled, so only the newest
@@ -233,7 +232,7 @@ public class UIAnimatorController : MonoBehaviour {
     {
         beCanSpecialAudio = false;
         yield return new WaitForSeconds(delayComeAudio);
-        uiRoleAudio.PlayRoleSpeakAudio(RoleDataManager.instance.GetRoleWear((int)roleId), true);
+        uiRoleAudio.PlayRoleSpeakAudio(RoleDataManager.instance.GetRoleWear((int)roleId), true, false);
         yield return new WaitForSeconds(delayCanSpecialAudio);
         beCanSpecialAudio = true;
     }

@@ -1,10 +1,8 @@
-using Common;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using USDKUtils;
-using Utils.Extensions;
 
 /// <summary>
 /// Bridge from game logic to the battle panels; nearly every call first checks that GameRunPanel

@@ -69,7 +69,7 @@ public class UIPassEventController: MonoBehaviour, IPointerClickHandler
                         target.ShowRoleAnim(UIAnimType);
                         //直接进入界面说话
                         if (UIAnimType == RoleAnimType.UIIdleSpecialN)
-                            target.PlayerTeamSpecialSpeak();
+                            target.PlayerTeamSpecialSpeak(true, false);
 
                     }
 

@@ -1,5 +1,3 @@
-using Howin;
-using UTools;
 using UnityEngine;
 
 /// <summary>

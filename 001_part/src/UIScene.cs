@@ -1,4 +1,3 @@
-using Common;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,19 +6,19 @@ using UnityEngine;
 public class UIScene : MonoBehaviour
 {
 	/// <summary> 快速结算     </summary>
-	[DortanorInspectorLabel("快速结算")]
+	[HowinInspectorLabel("快速结算")]
 	public bool beQuickSettle = false;
 	/// <summary> 屏蔽教学     </summary>
-	[DortanorInspectorLabel("屏蔽教学")]
+	[HowinInspectorLabel("屏蔽教学")]
 	public bool beIgnoreTeach = false;
 	/// <summary> 屏蔽剧情对话     </summary>
-	[DortanorInspectorLabel("屏蔽剧情对话")]
+	[HowinInspectorLabel("屏蔽剧情对话")]
 	public bool beIgnoreStoryDialog = false;
 	/// <summary> 一直播放剧情对话     </summary>
-	[DortanorInspectorLabel("一直播放剧情对话")]
+	[HowinInspectorLabel("一直播放剧情对话")]
 	public bool stroyDialogAlong = true;
 	/// <summary> 测试战队开启教学     </summary>
-	[DortanorInspectorLabel("测试战队开启教学")]
+	[HowinInspectorLabel("测试战队开启教学")]
 	public bool beTeachTeam = false;
 
 	/// <summary>一般根节点                 </summary>

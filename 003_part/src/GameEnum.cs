@@ -11,7 +11,9 @@ public enum PlayerType
     /// </summary>
     队长,
     左,
-    右
+    右,
+    //没有指定
+    NONE
 
 }
 #endregion

@@ -1,0 +1,8 @@
+// Stand-in for the mobile SDK (USDKUtils): how a payment ended.
+
+public enum UPayResultCode
+{
+    Success,
+    Fail,
+    Cancel
+}

@@ -1,0 +1,18 @@
+// Stand-in for the mobile SDK (USDKUtils): the flags a server would send. There is no server, so each
+// flag is the default the game gives.
+
+namespace USDKUtils
+{
+    public static class UServerData
+    {
+        public static bool GetServerParamB(string key, bool defaultValue)
+        {
+            return defaultValue;
+        }
+
+        public static string GetServerParamS(string key, string defaultValue)
+        {
+            return defaultValue;
+        }
+    }
+}
