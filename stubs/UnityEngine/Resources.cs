@@ -98,7 +98,11 @@ namespace UnityEngine
             {
                 Component c = prefab.AddComponent(script);
                 int budget = 400;
-                if (c != null) SerializedData.FillReferences(c, new List<Type> { script }, ref budget);
+                if (c != null)
+                {
+                    SerializedData.ApplyInspectorValues(c);
+                    SerializedData.FillReferences(c, new List<Type> { script }, ref budget);
+                }
             }
             cache[(path, typeof(GameObject))] = prefab;
             return prefab;

@@ -231,7 +231,11 @@ namespace UnityEngine.SceneManagement
             if (!ReferenceEquals(parent, null)) go.transform.LinkParent(parent);
             Component c = go.AddComponent(type);
             int budget = 400;
-            if (c != null) SerializedData.FillReferences(c, new List<Type> { type }, ref budget);
+            if (c != null)
+            {
+                SerializedData.ApplyInspectorValues(c);
+                SerializedData.FillReferences(c, new List<Type> { type }, ref budget);
+            }
             return go;
         }
 

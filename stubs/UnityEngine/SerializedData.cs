@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -139,6 +140,7 @@ namespace UnityEngine
                     f.SetValue(target, made);
                     if (made != null && !IsStandInType(t))
                     {
+                        ApplyInspectorValues(made);
                         path.Add(t);
                         FillReferences(made, child, path, ref budget, 0);
                         path.RemoveAt(path.Count - 1);
@@ -149,6 +151,75 @@ namespace UnityEngine
                     FillReferences(value, host, path, ref budget, depth + 1);
                 }
             }
+        }
+
+        /// <summary>
+        /// The values a prefab or scene holds for a script's serialized fields, where the game ships them:
+        /// Resources/Inspector/{script class}.json, one member a field, set on each placeholder or scene
+        /// object carrying that script. Texts name assets to load for fields that reference assets.
+        /// </summary>
+        internal static void ApplyInspectorValues(Component c)
+        {
+            TextAsset file = Resources.Load<TextAsset>("Inspector/" + c.GetType().Name);
+            if (file == null) return;
+            using (JsonDocument doc = JsonDocument.Parse(file.text))
+            {
+                SetFromJson(c, doc.RootElement, 0);
+            }
+        }
+
+        private static void SetFromJson(object target, JsonElement values, int depth)
+        {
+            FieldInfo[] fields = SerializedFields(target.GetType());
+            foreach (JsonProperty p in values.EnumerateObject())
+            {
+                FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
+                if (f == null)
+                {
+                    Debug.LogWarning($"{target.GetType().Name} has no serialized field '{p.Name}'");
+                    continue;
+                }
+                f.SetValue(target, FromJson(p.Value, f.FieldType, f.GetValue(target), depth + 1));
+            }
+        }
+
+        private static object FromJson(JsonElement e, Type t, object existing, int depth)
+        {
+            if (e.ValueKind == JsonValueKind.Null) return null;
+            if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
+            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(e.GetString(), t);
+            if (t.IsArray)
+            {
+                Array arr = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
+                int i = 0;
+                foreach (JsonElement item in e.EnumerateArray()) arr.SetValue(FromJson(item, t.GetElementType(), null, depth), i++);
+                return arr;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                foreach (JsonElement item in e.EnumerateArray()) list.Add(FromJson(item, t.GetGenericArguments()[0], null, depth));
+                return list;
+            }
+            if (t.IsValueType && IsStandInType(t))
+            {
+                // Engine structs (vectors, colours, rects) by their public fields.
+                object boxed = existing ?? Activator.CreateInstance(t);
+                foreach (JsonProperty p in e.EnumerateObject())
+                {
+                    FieldInfo f = t.GetField(p.Name);
+                    if (f != null) f.SetValue(boxed, Convert.ChangeType(p.Value.GetDouble(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
+                return boxed;
+            }
+            object made = existing ?? Construct(t);
+            if (made == null || depth > MaxDepth) return existing;
+            FillDefaults(made, 0);
+            SetFromJson(made, e, depth);
+            return made;
         }
 
         /// <summary>A copy of a serialized value: arrays, lists and [Serializable] classes are copied, references into the copied hierarchy are remapped.</summary>

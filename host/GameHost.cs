@@ -1,0 +1,189 @@
+// The start: the host's part and no more. It points the saved data at a folder of its own, tells the
+// engine stand-in which root components each scene holds, loads the boot scene, runs frames at a fixed
+// step and reads typed commands, one a line:
+//   wait SECONDS              runs frames for that long
+//   click TYPE.METHOD [ARGS]  calls that method on the first active object of that type (TYPE[N] picks
+//                             another), or the type's static method of that name
+//   screen                    prints each active panel and the texts it shows
+//   quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// <summary>The length of one frame, in seconds.</summary>
+    public const float FrameStep = 1f / 30f;
+
+    public const string BootScene = "Main";
+
+    private static readonly Assembly[] gameAssemblies =
+    {
+        typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly
+    };
+
+    /// <summary>Defines the scenes, loads the boot scene and runs its first frame.</summary>
+    public static void Boot(string saveFolder)
+    {
+        StandIn.Reset();
+        Application.persistentDataPath = saveFolder;
+        DefineScenes();
+        SceneManager.LoadScene(BootScene);
+        StandIn.Step(FrameStep);
+    }
+
+    private static void DefineScenes()
+    {
+        // The boot scene: the UI root with the managers that set their own instance in Awake, then the
+        // start object, then the game's driver.
+        StandIn.DefineScene(BootScene,
+            new SceneRoot(typeof(UIScene),
+                typeof(CaptainSkillManager), typeof(LevelDataManager), typeof(RoleDataManager), typeof(EquipManager),
+                typeof(ShopManager), typeof(TeachManager), typeof(LoginRewardManager), typeof(DayTaskManager),
+                typeof(RedPacketManager), typeof(StrengthManager), typeof(PayManager), typeof(VipManager),
+                typeof(FindTreasureManager), typeof(TreasureManager), typeof(GameResurrectManager),
+                typeof(StoryDialogManager), typeof(GenreManager), typeof(LoadingWordManager),
+                typeof(AldeniaController), typeof(GeneralControl), typeof(BePopRole), typeof(BeReliveControl),
+                typeof(BeShowCostConfirm), typeof(RandomControl), typeof(ShowBtUI), typeof(ShowGiftsBox),
+                typeof(ShowLoginVIP), typeof(ShowRedBacket), typeof(TryPushControl)),
+            new SceneRoot(typeof(Testing)),
+            new SceneRoot(typeof(GameControl)));
+        StandIn.DefineScene("UIModelScene", typeof(UIModelSceneManager), typeof(UIModelCreator));
+        StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PoolManager), typeof(PathManager),
+            typeof(CameraFollow), typeof(GroundManager), typeof(FingerControl), typeof(WeatherMgr));
+    }
+
+    /// <summary>Runs one typed command; false once the command is quit.</summary>
+    public static bool Execute(string line, TextWriter output)
+    {
+        string[] words = (line ?? "").Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        switch (words[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                float seconds;
+                if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                {
+                    output.WriteLine("usage: wait SECONDS");
+                    return true;
+                }
+                StandIn.Run(seconds, FrameStep);
+                return true;
+            case "click":
+                if (words.Length < 2)
+                {
+                    output.WriteLine("usage: click TYPE.METHOD [ARGS]");
+                    return true;
+                }
+                Click(words[1], words.Skip(2).ToArray(), output);
+                return true;
+            case "screen":
+                PrintScreen(output);
+                return true;
+            default:
+                output.WriteLine("unknown command: " + words[0] + " (wait, click, screen, quit)");
+                return true;
+        }
+    }
+
+    private static Type FindType(string name)
+    {
+        foreach (Assembly a in gameAssemblies)
+        {
+            Type t = a.GetTypes().FirstOrDefault(x => x.Name == name);
+            if (t != null) return t;
+        }
+        return null;
+    }
+
+    /// <summary>What a button wired in the scene would do: the method on the object, or the type's static method.</summary>
+    private static void Click(string target, string[] args, TextWriter output)
+    {
+        int dot = target.LastIndexOf('.');
+        if (dot <= 0)
+        {
+            output.WriteLine("usage: click TYPE.METHOD [ARGS]");
+            return;
+        }
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        int index = 0;
+        int bracket = typeName.IndexOf('[');
+        if (bracket > 0)
+        {
+            index = int.Parse(typeName.Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture);
+            typeName = typeName.Substring(0, bracket);
+        }
+        Type type = FindType(typeName);
+        if (type == null)
+        {
+            output.WriteLine("no type " + typeName);
+            return;
+        }
+        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+        if (method == null)
+        {
+            output.WriteLine("no method " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
+            return;
+        }
+        object instance = null;
+        if (!method.IsStatic)
+        {
+            UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
+            if (index >= found.Length)
+            {
+                output.WriteLine("no active " + typeName + (index > 0 ? "[" + index + "]" : ""));
+                return;
+            }
+            instance = found[index];
+        }
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = new object[ps.Length];
+        for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+        try
+        {
+            method.Invoke(instance, values);
+        }
+        catch (TargetInvocationException e)
+        {
+            Debug.LogException(e.InnerException ?? e);
+        }
+    }
+
+    private static object Convert(string text, Type type)
+    {
+        if (type == typeof(string)) return text;
+        if (type.IsEnum) return Enum.Parse(type, text);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Each active panel, and the texts it shows.</summary>
+    public static void PrintScreen(TextWriter output)
+    {
+        foreach (MonoBehaviour panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(IsPanel))
+        {
+            output.WriteLine(panel.GetType().Name);
+            foreach (Text text in panel.GetComponentsInChildren<Text>())
+            {
+                if (text.text.Length > 0) output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " "));
+            }
+        }
+    }
+
+    private static bool IsPanel(MonoBehaviour mb)
+    {
+        for (Type t = mb.GetType(); t != null; t = t.BaseType)
+        {
+            if (t.IsGenericType && t.GetGenericTypeDefinition().Name.StartsWith("UPanelBase")) return true;
+        }
+        return false;
+    }
+}
