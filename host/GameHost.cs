@@ -3,7 +3,8 @@
 // step and reads typed commands, one a line:
 //   wait SECONDS              runs frames for that long
 //   click TYPE.METHOD [ARGS]  calls that method on the first active object of that type (TYPE[N] picks
-//                             another), or the type's static method of that name
+//                             another), or the type's static method of that name; TYPE.FIELD.METHOD
+//                             calls it on the object that field holds (what an animation event calls)
 //   screen                    prints each active panel and the texts it shows
 //   quit
 using System;
@@ -25,7 +26,10 @@ public static class GameHost
 
     private static readonly Assembly[] gameAssemblies =
     {
-        typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly
+        typeof(Testing).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly,
+#if GAMEPLAY
+        typeof(GameControl).Assembly,
+#endif
     };
 
     /// <summary>Defines the scenes, loads the boot scene and runs its first frame.</summary>
@@ -52,11 +56,18 @@ public static class GameHost
                 typeof(AldeniaController), typeof(GeneralControl), typeof(BePopRole), typeof(BeReliveControl),
                 typeof(BeShowCostConfirm), typeof(RandomControl), typeof(ShowBtUI), typeof(ShowGiftsBox),
                 typeof(ShowLoginVIP), typeof(ShowRedBacket), typeof(TryPushControl)),
-            new SceneRoot(typeof(Testing)),
-            new SceneRoot(typeof(GameControl)));
-        StandIn.DefineScene("UIModelScene", typeof(UIModelSceneManager), typeof(UIModelCreator));
+            new SceneRoot(typeof(Testing))
+#if GAMEPLAY
+            , new SceneRoot(typeof(GameControl))
+#endif
+            );
+        // The menus' 3-D scene: the model loader first, since the level items load their role models as they wake.
+        StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager),
+            typeof(ModUIController));
+#if GAMEPLAY
         StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PoolManager), typeof(PathManager),
             typeof(CameraFollow), typeof(GroundManager), typeof(FingerControl), typeof(WeatherMgr));
+#endif
     }
 
     /// <summary>Runs one typed command; false once the command is quit.</summary>
@@ -104,16 +115,20 @@ public static class GameHost
         return null;
     }
 
-    /// <summary>What a button wired in the scene would do: the method on the object, or the type's static method.</summary>
+    /// <summary>
+    /// What a button or an animation event wired in the scene would do: the method on the object, or the
+    /// type's static method. Words between the type and the method name are fields followed from the
+    /// object to the one the call is wired to (TYPE.FIELD.METHOD).
+    /// </summary>
     private static void Click(string target, string[] args, TextWriter output)
     {
-        int dot = target.LastIndexOf('.');
-        if (dot <= 0)
+        string[] path = target.Split('.');
+        if (path.Length < 2)
         {
             output.WriteLine("usage: click TYPE.METHOD [ARGS]");
             return;
         }
-        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        string typeName = path[0], methodName = path[path.Length - 1];
         int index = 0;
         int bracket = typeName.IndexOf('[');
         if (bracket > 0)
@@ -127,15 +142,9 @@ public static class GameHost
             output.WriteLine("no type " + typeName);
             return;
         }
-        MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
-        if (method == null)
-        {
-            output.WriteLine("no method " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
-            return;
-        }
+        MethodInfo method = path.Length == 2 ? FindMethod(type, methodName, args.Length) : null;
         object instance = null;
-        if (!method.IsStatic)
+        if (method == null || !method.IsStatic)
         {
             UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
             if (index >= found.Length)
@@ -144,18 +153,39 @@ public static class GameHost
                 return;
             }
             instance = found[index];
+            for (int i = 1; i < path.Length - 1 && instance != null; i++)
+            {
+                instance = instance.GetType().GetField(path[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(instance);
+            }
+            if (instance == null || (instance is UnityEngine.Object o && o == null))
+            {
+                output.WriteLine("no " + target.Substring(0, target.LastIndexOf('.')));
+                return;
+            }
+            method = FindMethod(instance.GetType(), methodName, args.Length);
+        }
+        if (method == null)
+        {
+            output.WriteLine("no method " + target + " taking " + args.Length + " argument(s)");
+            return;
         }
         ParameterInfo[] ps = method.GetParameters();
         object[] values = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
         try
         {
-            method.Invoke(instance, values);
+            method.Invoke(method.IsStatic ? null : instance, values);
         }
         catch (TargetInvocationException e)
         {
             Debug.LogException(e.InnerException ?? e);
         }
+    }
+
+    private static MethodInfo FindMethod(Type type, string name, int argCount)
+    {
+        return type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= argCount && m.GetParameters().Length >= argCount);
     }
 
     private static object Convert(string text, Type type)
@@ -165,24 +195,26 @@ public static class GameHost
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Each active panel, and the texts it shows.</summary>
+    /// <summary>Each active panel, and the texts it shows; the tip panels only while they show a tip.</summary>
     public static void PrintScreen(TextWriter output)
     {
-        foreach (MonoBehaviour panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(IsPanel))
+        foreach (MonoBehaviour panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
+            bool tips = !IsPanel(panel);
+            if (tips && !panel.GetType().Name.EndsWith("Panel")) continue;
+            Text[] texts = panel.GetComponentsInChildren<Text>().Where(text => text.text.Length > 0).ToArray();
+            if (tips && texts.Length == 0) continue;
             output.WriteLine(panel.GetType().Name);
-            foreach (Text text in panel.GetComponentsInChildren<Text>())
-            {
-                if (text.text.Length > 0) output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " "));
-            }
+            foreach (Text text in texts) output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " "));
         }
     }
 
+    /// <summary>The panels UPanelManager opens.</summary>
     private static bool IsPanel(MonoBehaviour mb)
     {
         for (Type t = mb.GetType(); t != null; t = t.BaseType)
         {
-            if (t.IsGenericType && t.GetGenericTypeDefinition().Name.StartsWith("UPanelBase")) return true;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(UPanelBase<>)) return true;
         }
         return false;
     }

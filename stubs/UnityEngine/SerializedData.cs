@@ -12,6 +12,9 @@ namespace UnityEngine
     {
         private const int MaxDepth = 7;
         private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+        // References the inspector values leave empty on purpose ("None"): no blank child fills them.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>> leftEmpty =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>>();
 
         /// <summary>True for the stand-ins' own types, whose state is not engine-serialized data.</summary>
         internal static bool IsStandInType(Type t) => t.Assembly == typeof(Object).Assembly;
@@ -129,6 +132,7 @@ namespace UnityEngine
                 if (typeof(GameObject) == t || typeof(Component).IsAssignableFrom(t))
                 {
                     if (value != null && !(value is Object o && !Object.IsAlive(o))) continue;
+                    if (leftEmpty.TryGetValue(target, out HashSet<string> empty) && empty.Contains(f.Name)) continue;
                     if (budget <= 0 || path.Count > MaxDepth || t.IsAbstract || t.IsInterface || path.Contains(t)) continue;
                     if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                     budget--;
@@ -156,7 +160,8 @@ namespace UnityEngine
         /// <summary>
         /// The values a prefab or scene holds for a script's serialized fields, where the game ships them:
         /// Resources/Inspector/{script class}.json, one member a field, set on each placeholder or scene
-        /// object carrying that script. Texts name assets to load for fields that reference assets.
+        /// object carrying that script. Texts name assets to load for fields that reference assets; an
+        /// object given for a component is scene content: a child carrying that component, with those values.
         /// </summary>
         internal static void ApplyInspectorValues(Component c)
         {
@@ -164,11 +169,11 @@ namespace UnityEngine
             if (file == null) return;
             using (JsonDocument doc = JsonDocument.Parse(file.text))
             {
-                SetFromJson(c, doc.RootElement, 0);
+                SetFromJson(c, doc.RootElement, c.gameObject, 0);
             }
         }
 
-        private static void SetFromJson(object target, JsonElement values, int depth)
+        private static void SetFromJson(object target, JsonElement values, GameObject host, int depth)
         {
             FieldInfo[] fields = SerializedFields(target.GetType());
             foreach (JsonProperty p in values.EnumerateObject())
@@ -179,29 +184,42 @@ namespace UnityEngine
                     Debug.LogWarning($"{target.GetType().Name} has no serialized field '{p.Name}'");
                     continue;
                 }
-                f.SetValue(target, FromJson(p.Value, f.FieldType, f.GetValue(target), depth + 1));
+                if (p.Value.ValueKind == JsonValueKind.Null) leftEmpty.GetOrCreateValue(target).Add(f.Name);
+                f.SetValue(target, FromJson(p.Value, f.FieldType, f.GetValue(target), host, f.Name, depth + 1));
             }
         }
 
-        private static object FromJson(JsonElement e, Type t, object existing, int depth)
+        private static object FromJson(JsonElement e, Type t, object existing, GameObject host, string name, int depth)
         {
             if (e.ValueKind == JsonValueKind.Null) return null;
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t == typeof(bool)) return e.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if (typeof(Component).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.Object && !t.IsAbstract)
+            {
+                GameObject child = new GameObject(name, false, true);
+                child.transform.LinkParent(host.transform);
+                Component part = child.AddComponent(t);
+                if (part == null || IsStandInType(t)) return part;
+                ApplyInspectorValues(part);
+                SetFromJson(part, e, child, depth);
+                int budget = 400;
+                FillReferences(part, new List<Type> { t }, ref budget);
+                return part;
+            }
             if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(e.GetString(), t);
             if (t.IsArray)
             {
                 Array arr = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
                 int i = 0;
-                foreach (JsonElement item in e.EnumerateArray()) arr.SetValue(FromJson(item, t.GetElementType(), null, depth), i++);
+                foreach (JsonElement item in e.EnumerateArray()) arr.SetValue(FromJson(item, t.GetElementType(), null, host, name, depth), i++);
                 return arr;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList list = (IList)Activator.CreateInstance(t);
-                foreach (JsonElement item in e.EnumerateArray()) list.Add(FromJson(item, t.GetGenericArguments()[0], null, depth));
+                foreach (JsonElement item in e.EnumerateArray()) list.Add(FromJson(item, t.GetGenericArguments()[0], null, host, name, depth));
                 return list;
             }
             if (t.IsValueType && IsStandInType(t))
@@ -218,7 +236,7 @@ namespace UnityEngine
             object made = existing ?? Construct(t);
             if (made == null || depth > MaxDepth) return existing;
             FillDefaults(made, 0);
-            SetFromJson(made, e, depth);
+            SetFromJson(made, e, host, depth);
             return made;
         }
 
