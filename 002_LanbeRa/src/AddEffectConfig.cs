@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Howin;
 
 /// <summary>
 /// 创建指定特定

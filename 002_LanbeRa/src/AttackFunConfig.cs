@@ -14,11 +14,11 @@ public class  AttackFunConfig
     /// <summary>
     /// 子弹自动消失的时间
     /// </summary>
-    [VisibilityWithEnum("bulletAttackType", false, (int)BulletAttackType.Straight)]
+    [VisibilityWithEnum("bulletAttackType", false, (int)BulletAttackType.普通)]
     public float triggerBoxShowTime = -1;
     /// <summary>
     /// 子弹全部创建之前的等待时间
     /// </summary>
-    [VisibilityWithEnum("bulletAttackType", true, new int[]{(int)BulletAttackType.Scatter})]
+    [VisibilityWithEnum("bulletAttackType", true, new int[]{(int)BulletAttackType.间隔攻击})]
     public float triggerBoxIntervalTime = 0;
 }

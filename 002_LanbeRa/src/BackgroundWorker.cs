@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Howin;
 
 public class BackgroundWorker : TSingleton<BackgroundWorker>
 {

@@ -1,4 +1,3 @@
-using Common.Utils;
 
 /// <summary>
 /// Empty subclass; adds nothing to the default BossDataDropVO factory behaviour.

@@ -148,7 +148,7 @@ public class BrokenLineAttribute
                 }
             }
             //检查是否播放完当前动画以此切换下一个动画(若当前播放的是循环播放的就不进行切换)
-            if (curAnimEvent.type == BrokenLineType.动画时间 && !obs.anim.isPlaying)
+            if (curAnimEvent.type == BrokenLineType.动画播放完触发 && !obs.anim.isPlaying)
             {
                 ChangeAnimEvent();
             }

@@ -4,9 +4,7 @@ using System.Collections;
 using VacuumShaders.CurvedWorld;
 using UnityEngine;
 using System.Collections.Generic;
-using MapRandom;
 using UnityEngine.SceneManagement;
-using UTools;
 
 /// <summary>
 /// Also runs in edit mode, so OnDisable there stops any load or teardown coroutine too.

@@ -3,11 +3,6 @@ using UnityEngine;
 using System;
 using DG.Tweening;
 using KV;
-using UTools;
-using Asyn;
-using AttributeTool;
-using Common;
-using AlsaRex.Modules;
 
 [RequireComponent(typeof(BoxCollider))]
 [RequireComponent(typeof(BulletMoveControl))]
@@ -262,16 +257,16 @@ public class Bullet:MonoBehaviour
 			}
 			if(PlayerControl.Instance.captainSkillData!=null){
 				for(int i=0;i<PlayerControl.Instance.captainSkillData.Length;i++){
-					// Bullet types below 2 only take the 男主角攻击力 bonus, and type 2 only takes the
-					// 女主角攻击力 bonus. bulletType here is the value set in Awake, because it is
+					// Bullet types below 2 only take the 提升攻击_百分比 bonus, and type 2 only takes the
+					// 提升技能伤害_百分比 bonus. bulletType here is the value set in Awake, because it is
 					// reassigned only further down this method.
-					if(PlayerControl.Instance.captainSkillData[i].type==CaptainSkillType.男主角攻击力&& bulletType<2){
+					if(PlayerControl.Instance.captainSkillData[i].type==CaptainSkillType.提升攻击_百分比&& bulletType<2){
 						// Each matching captain skill multiplies the attack as it stands at that
 						// point, so several matching entries compound. For example, attack 100,
 						// baseValue 0.1, incValue 0.05 and advance 2 gives 100 + 100 × 0.2 = 120.
 						// A second such entry would then grow 120, not 100.
 						attackDamageConfig.attack+=attackDamageConfig.attack*(PlayerControl.Instance.captainSkillData[i].baseValue+PlayerControl.Instance.captainSkillData[i].incValue*advance);
-					}else if(PlayerControl.Instance.captainSkillData[i].type==CaptainSkillType.女主角攻击力&& bulletType==2){
+					}else if(PlayerControl.Instance.captainSkillData[i].type==CaptainSkillType.提升技能伤害_百分比&& bulletType==2){
 						attackDamageConfig.attack+=attackDamageConfig.attack*(PlayerControl.Instance.captainSkillData[i].baseValue+PlayerControl.Instance.captainSkillData[i].incValue*advance);
 					}
 				}

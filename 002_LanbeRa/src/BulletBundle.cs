@@ -112,11 +112,11 @@ public class BulletBundle : MonoBehaviour {
                 else
                     parentObj = transform.GetComponentInParent<PlayerBase>().gameObject;
                 if (parentObj.GetComponent<PlayerMain>())
-                    playerType = PlayerType.主角;
+                    playerType = PlayerType.队长;
                 else if (parentObj.GetComponent<PlayerLeft>())
-                    playerType = PlayerType.左伙伴;
+                    playerType = PlayerType.左;
                 else if (parentObj.GetComponent<PlayerRight>())
-                    playerType = PlayerType.右伙伴;
+                    playerType = PlayerType.右;
 
                 bulletLV = DataUtil.GetRoleLevel(GetComponentInParent<PlayerBase>().roleId);
                 // Levels map to advance tiers: 1 to 10 give 0, 11 to 20 give 1, 21 to 30 give 2,
@@ -249,7 +249,7 @@ public class BulletBundle : MonoBehaviour {
         // A failed spawn only logs and returns, yet the caller still counts it as a fired shot.
         GameObject bulletObj = PoolManager.Instance.Spawn(poolName, bulletDataList[bulletIndex].bulletName);
         if (bulletObj == null) {
-            HowinLog.Error("生成子弹失败", "找不到" + bulletDataList[bulletIndex].bulletName + ",无法生成,检查对象池");
+            HowinLog.Error("生成子弹失败: 找不到" + bulletDataList[bulletIndex].bulletName + ",无法生成,检查对象池");
             return;
         }
         Bullet mBullet = bulletObj.GetComponent<Bullet>();

@@ -1,8 +1,9 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using System;
 
-#if UNITY_EDITOR
 
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 public class CNName : PropertyAttribute
@@ -19,4 +20,4 @@ public class CNName : PropertyAttribute
         this.showSaveLoadBtn = showSaveLoadBtn;
     }
 }
-#endif
+

@@ -48,7 +48,10 @@ public enum CameraAniType
     舞台狼死亡,
     舞台狼出场,
     普通胜利_无boss,
-    PlayerFail
+    PlayerFail,
+    // Shots that GameControl and Cage start by name.
+    PlayerRelive,
+    第一次出现笼子,
 }
 
 [System.Serializable]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using System;
-using Common.SHGame;
 
 /// <summary>
 /// Pooled pickup: a tween scatters it, a hand-rolled vertical bounce runs in FixedUpdate, then it

@@ -1,5 +1,7 @@
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 /// <summary>
 /// Editor hook for TrackWaypoint data: keeps waypoint transforms continuous across the chunks of a

@@ -2,7 +2,9 @@ using System;
 using UnityEngine;
 using System.Reflection;
 using System.Text;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 /// <summary>
 /// Scene object that holds serialized data as a base64 string and mirrors its nested arrays and

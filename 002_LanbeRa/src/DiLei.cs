@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 
 //正常的地裂

@@ -152,7 +152,7 @@ public class DoMoveWithPath : MonoBehaviour
         // Overwritten at every point reached, so a point without invincibility clears it.
         enemyBase.bePathInvincible = pathTrackInfo.pathPointData.beInvincible;
 
-        enemyBase.SetActionEvent(pathTrackInfo.pathPointData.aniStateName);
+        enemyBase.SetActionEvent(pathTrackInfo.pathPointData.aniStateName, false);
         if (pathTrackInfo.pathPointData.beChangeMoveIndex)
         {
             enemyBase.SetMoveType(pathTrackInfo.pathPointData.changeMoveType);

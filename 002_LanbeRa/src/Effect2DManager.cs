@@ -90,11 +90,11 @@ public class Effect2DManager : MonoBehaviour {
 
 	private void RoleGetHurt(PlayerStateChangedEvent evt){
 		//角色死亡 隐藏血条
-		if(evt.eventType == PlayerStateType.PLAYER_STATE_DEAD && playerHpList.Count > (int)evt.playerType){
+		if(evt.eventType == PlayerStateType.Dead && playerHpList.Count > (int)evt.playerType){
 			playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
-		}else if(evt.eventType == PlayerStateType.PLAYER_STATE_HP_CHANGE && evt.hpPercent == 0f){
+		}else if(evt.eventType == PlayerStateType.Hurt && evt.hpPercent == 0f){
 			playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
-		}else if(evt.eventType == PlayerStateType.PLAYER_STATE_HP_CHANGE){
+		}else if(evt.eventType == PlayerStateType.Hurt){
 			//扣血 
 			if(playerHpList.Count < PlayerControl.Instance.playerList.Count){
 				for (int i = 0; i < PlayerControl.Instance.playerList.Count; i++) {
@@ -105,9 +105,9 @@ public class Effect2DManager : MonoBehaviour {
 			}
 			Transform tempTransform = null;
 
-			if(evt.playerType == PlayerType.PLAYER_MAIN){
+			if(evt.playerType == PlayerType.队长){
 				tempTransform = PlayerMain.Instance.myTF;
-			}else if(evt.playerType == PlayerType.PLAYER_RIGHT){
+			}else if(evt.playerType == PlayerType.右){
 				tempTransform = PlayerRight.Instance.myTF;
 			}else{
 				tempTransform = PlayerLeft.Instance.myTF;
@@ -127,10 +127,10 @@ public class Effect2DManager : MonoBehaviour {
 				playerHpList[(int)evt.playerType].Init(evt.hpPercent, evt.hpHeight);
 			}
 			playerHpList[(int)evt.playerType].RefreshHp(evt.playerType, evt.hpPercent, evt.hpHeight);
-		}else if(evt.eventType == PlayerStateType.PLAYER_STATE_DEAD){
+		}else if(evt.eventType == PlayerStateType.Dead){
 			if(playerHpList.Count > (int)evt.playerType)
 				playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
-		}else if(evt.eventType == PlayerStateType.PLAYER_STATE_REBORN){
+		}else if(evt.eventType == PlayerStateType.Relive){
 			//复活 激活干掉的Role 
 			if(playerHpList.Count < PlayerControl.Instance.playerList.Count){
 				for (int i = 0; i < PlayerControl.Instance.playerList.Count; i++) {

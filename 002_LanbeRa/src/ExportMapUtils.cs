@@ -5,9 +5,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
 using XMLParser;
-using HowinFrameWork;
-using Game.Logic;
-using Parser.Xml;
 
 /// <summary>
 /// Exports preloading data for every MapRandom under the GroundManager, skipping the work when no
@@ -105,7 +102,7 @@ public static class ExportMapUtils
 		// One XML file per MapRandom, named after its GameObject.
 		DataSerializeManager.SaveToFile(string.Concat(("Assets/" + "Resources/PreloadingData/"), map.name, ".xml"), data);
 		}catch(Exception e){
-			HowinLog.Error(e);
+			HowinLog.Error(e.ToString());
 		}
 	}
 

@@ -1,12 +1,8 @@
 using UnityEngine;
 
-public class FogTrigger : MonoBehaviour {
+public partial class FogTrigger : MonoBehaviour {
     private void Awake() {
         FogInit();
-    }
-    private void Start() {
-    }
-    private void Update() {
     }
     // fog
     [Header("是否雾天触发")]

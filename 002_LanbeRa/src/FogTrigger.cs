@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FogTrigger : MonoBehaviour
+public partial class FogTrigger : MonoBehaviour
 {
 
     //----------雾化---------

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Howin;
 
 /// <summary>
 /// Match driver kept across scene loads; holds per-level progress counters, tutorial flags and the

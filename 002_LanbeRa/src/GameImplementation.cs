@@ -1,7 +1,4 @@
-using OSWrap;
 using UnityEngine;
-using UTools;
-using Tutorial;
 using VacuumShaders.CurvedWorld;
 
 public class GameImplementation : GameInterface
@@ -28,9 +25,9 @@ public class GameImplementation : GameInterface
             if (PlayerControl.Instance.playerList[i] != null && (PlayerControl.Instance.playerList[i].isInSkill || PlayerControl.Instance.playerList[i].isDead))
                 return false;
         }
-        if(type == PlayerType.Self && PlayerMain.Instance != null && !PlayerMain.Instance.isDead) PlayerMain.Instance.StartSkill();
-        else if(type == PlayerType.Left&& PlayerLeft.Instance != null&& !PlayerLeft.Instance.isDead) PlayerLeft.Instance.StartSkill();
-        else if(type == PlayerType.Right && PlayerRight.Instance != null&& !PlayerRight.Instance.isDead) PlayerRight.Instance.StartSkill();
+        if(type == PlayerType.队长 && PlayerMain.Instance != null && !PlayerMain.Instance.isDead) PlayerMain.Instance.StartSkill();
+        else if(type == PlayerType.左&& PlayerLeft.Instance != null&& !PlayerLeft.Instance.isDead) PlayerLeft.Instance.StartSkill();
+        else if(type == PlayerType.右 && PlayerRight.Instance != null&& !PlayerRight.Instance.isDead) PlayerRight.Instance.StartSkill();
         
         return true;
     }
@@ -45,9 +42,9 @@ public class GameImplementation : GameInterface
     /// </summary>
     public float GetSkillMaxCd(PlayerType type)
     {
-        if (type == PlayerType.Self && PlayerMain.Instance != null)return PlayerMain.Instance.GetSkillMaxCD();
-        else if (type == PlayerType.Left && PlayerLeft.Instance != null) return PlayerLeft.Instance.GetSkillMaxCD();
-        else if (type == PlayerType.Right && PlayerRight.Instance != null)return PlayerRight.Instance.GetSkillMaxCD();
+        if (type == PlayerType.队长 && PlayerMain.Instance != null)return PlayerMain.Instance.GetSkillMaxCD();
+        else if (type == PlayerType.左 && PlayerLeft.Instance != null) return PlayerLeft.Instance.GetSkillMaxCD();
+        else if (type == PlayerType.右 && PlayerRight.Instance != null)return PlayerRight.Instance.GetSkillMaxCD();
         else return -1;
     }
 
@@ -93,8 +90,8 @@ public class GameImplementation : GameInterface
 
     public Transform GetSingleRoleTrans(PlayerType type)
     {
-        if(type == PlayerType.Self) return PlayerMain.Instance.myTF;
-        else if(type == PlayerType.Left) return PlayerLeft.Instance.myTF;
+        if(type == PlayerType.队长) return PlayerMain.Instance.myTF;
+        else if(type == PlayerType.左) return PlayerLeft.Instance.myTF;
         else return PlayerRight.Instance.myTF;
     }
 
@@ -125,7 +122,7 @@ public class GameImplementation : GameInterface
     {
         // Only the first captain skill entry is checked. Anger must be strictly above the needed
         // value, so an equal value fails.
-        if (PlayerControl.Instance.captainSkillData != null && PlayerControl.Instance.captainSkillData[0].type == CaptainSkillType.combineAvailable && PlayerMain.Instance.mAngryValue > PlayerControl.Instance.mechCombineNeedValue && !PlayerMain.Instance.isDead)
+        if (PlayerControl.Instance.captainSkillData != null && PlayerControl.Instance.captainSkillData[0].type == CaptainSkillType.变形 && PlayerMain.Instance.mAngryValue > PlayerControl.Instance.mechCombineNeedValue && !PlayerMain.Instance.isDead)
         {
             return true;
         }

@@ -114,70 +114,6 @@ public enum PlebRunState
 }
 
 /// <summary>
-/// 相机动画类型
-/// </summary>
-public enum CameraAniType
-{
-    #region 普通关卡
-
-    PlayerCome,
-    PlayerSkill,
-    PlayerFail,
-    PlayerRelive,
-    PlayerCombine,
-    PlayerDead,
-    PlayerSpecial,
-    ScreenLock,//相机视角固定
-    PlayerWin,
-    EnemyCome,
-
-    #endregion
-
-    /// <summary>
-    /// 爆爆博士 第一阶段
-    /// </summary>
-    BossCome1,
-    BossCome2,
-    BossCome3,
-    BossCome4,
-    BossBomb2_Attack5,
-
-    PlayerWinRight,
-
-    /// <summary>
-    /// 爆爆博士  结束动画
-    /// </summary>
-    BossEnd1,
-    /// <summary>
-    /// 和缇 胜利动画
-    /// </summary>
-    PlayerWinHeTi,
-    PlayerTry,
-    PlayerJump,
-
-    /// <summary>
-    /// 舞台狼boss出场动画
-    /// </summary>
-    舞台狼出场,
-    /// <summary>
-    /// 舞台狼宰Vip 死亡
-    /// </summary>
-    舞台狼死亡,
-    泰迪熊出场,
-    泰迪熊死亡,
-
-    螃蟹怪死亡,
-
-    第一次出现笼子,
-
-    普通胜利_无boss,
-
-
-    ComeFirst,
-    None,
-}
-
-/// <summary>
 /// 相机参数类型
 /// </summary>
 public enum CameraParamType
@@ -317,12 +253,6 @@ public enum WaypointModifierType
 {
     None,
     CaveLighting,
-}
-public enum WaypointInterpolatorType
-{
-	三次插值样条曲线,
-	直线,
-    贝塞尔曲线,
 }
 public enum SegmentType
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 //激光
 public class LaserCreat : MonoBehaviour {

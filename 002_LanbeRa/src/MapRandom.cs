@@ -825,3 +825,12 @@ public class RandomGenerator
         return min + (int)(value * (max - min));
     }
 }
+
+/// <summary>
+/// A level's road plan, set up in the editor under the GroundManager, one per level (named
+/// Level{n}, the name its preload file takes): the scenes it takes its roads from, in order.
+/// </summary>
+public class MapRandom : MonoBehaviour
+{
+    public MapContentArr[] mapContentArrList;
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Howin;
 
 /// <summary>
 /// 角色技能打断管理

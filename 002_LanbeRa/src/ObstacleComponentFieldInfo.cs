@@ -1,6 +1,4 @@
 using UnityEngine;
-using DataContract;
-using AttributeTool;
 
 [System.Serializable]
 public class ObstacleComponentFieldInfo {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AttributeTool;
 using DG.Tweening;
 
 public class ObstacleContainer : MonoBehaviour

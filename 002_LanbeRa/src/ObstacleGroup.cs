@@ -481,7 +481,7 @@ public class ObstacleGroup : MonoBehaviour
                     // In the editor, and for Normal containers, the container itself is the
                     // parent. During play other types get a spline child added, and obstacles go
                     // under that child.
-                    if (obstacleContainers[i].type == MoveObstacleType.Normal || !isPlaying) return obstacleContainers[i].transform;
+                    if (obstacleContainers[i].type == ObstacleContainerType.两点移动 || !isPlaying) return obstacleContainers[i].transform;
                     obstacleContainers[i].AddChildInSplineMode();
                     return obstacleContainers[i].Child;
                     

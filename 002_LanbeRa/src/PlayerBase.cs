@@ -2,10 +2,7 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using VacuumShaders.CurvedWorld;
-using CrazyTank.UI;
 using DG.Tweening;
-using AttributeTool;
-using UTools;
 
 /// <summary>
 /// 玩家实体基类
@@ -297,7 +294,7 @@ public abstract class PlayerBase : MonoBehaviour
         ResetAnimatorState(myAnimator);
         if (isMech) ResetAnimatorState(anotherAnim);
 
-        if (type == PlayerType.Main)
+        if (type == PlayerType.队长)
         {
             myAnimator.SetInteger("PlayerType", 1);
         }
@@ -366,7 +363,7 @@ public abstract class PlayerBase : MonoBehaviour
             // maxHp so that the ratio stays at full health.
             for (int i = 0; i < PlayerControl.Instance.captainSkillData.Length; i++)
             {
-                if(skillData != null && PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.CD)
+                if(skillData != null && PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.减少技能冷却_百分比)
                 {
                     // A CD bonus multiplies the current cooldown, so several CD entries compound.
                     // For example, a cooldown of 10 with value 0.2 gives 8, and a second 0.2 gives
@@ -374,20 +371,20 @@ public abstract class PlayerBase : MonoBehaviour
                     mSkillCd *= (1f - (PlayerControl.Instance.captainSkillData[i].baseValue + PlayerControl.Instance.captainSkillData[i].incValue * index));
                     mMaxSkillCd = mSkillCd;
                 }
-                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.Defence)
+                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.减免伤害_百分比)
                 {
                     defence += (PlayerControl.Instance.captainSkillData[i].baseValue + PlayerControl.Instance.captainSkillData[i].incValue * index);
                 }
-                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.Hp)
+                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.提升生命_百分比)
                 {
                     mHp += (PlayerControl.Instance.captainSkillData[i].baseValue + PlayerControl.Instance.captainSkillData[i].incValue * index);
                     maxHp = mHp;
                 }
-                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.Dodge)
+                else if(PlayerControl.Instance.captainSkillData[i].type == CaptainSkillType.提升闪避_百分比)
                 {
                     dodgeCd += (PlayerControl.Instance.captainSkillData[i].baseValue + PlayerControl.Instance.captainSkillData[i].incValue * index);
                 }
-                else if(PlayerControl.Instance.captainSkillData[i].type ==  CaptainSkillType.feifu)
+                else if(PlayerControl.Instance.captainSkillData[i].type ==  CaptainSkillType.免疫伤害_次数)
                 {
                     PlayerControl.Instance.invincibleNum = (int)(PlayerControl.Instance.captainSkillData[i].baseValue + PlayerControl.Instance.captainSkillData[i].incValue * index);
                 }
@@ -403,9 +400,9 @@ public abstract class PlayerBase : MonoBehaviour
 
     public virtual void ResetPos()
     {
-        if (selfType == PlayerType.Main)
+        if (selfType == PlayerType.队长)
             myTF.position = PlayerControl.Instance.playerOriginPosMain.position;
-        else if (selfType == PlayerType.Left)
+        else if (selfType == PlayerType.左)
             myTF.position = PlayerControl.Instance.playerOriginPosLeft.position;
         else
             myTF.position = PlayerControl.Instance.playerOriginPosRight.position;
@@ -483,14 +480,14 @@ public abstract class PlayerBase : MonoBehaviour
     {
         if (!isCanMove && !isAutoAttack)
             return;
-        if (selfType == PlayerType.Main && myTF.localScale != PlayerControl.Instance.captainScale * Vector3.one)
+        if (selfType == PlayerType.队长 && myTF.localScale != PlayerControl.Instance.captainScale * Vector3.one)
         {
             scaleTime += Time.fixedDeltaTime;
             // The scale lerps from 1 to captainScale over 2 seconds. scaleTime resets only once
             // the target scale is reached.
             myTF.localScale = Vector3.Lerp(Vector3.one, PlayerControl.Instance.captainScale * Vector3.one, scaleTime / 2);
         }
-        else if (selfType != PlayerType.Main && myTF.localScale != Vector3.one)
+        else if (selfType != PlayerType.队长 && myTF.localScale != Vector3.one)
         {
             scaleTime += Time.fixedDeltaTime;
             myTF.localScale = Vector3.Lerp(Vector3.one * PlayerControl.Instance.captainScale, Vector3.one, scaleTime / 2);
@@ -925,7 +922,7 @@ public abstract class PlayerBase : MonoBehaviour
                     PlayAuidoFunc(playerAudio.specialAttackAudio);
                 break;
             case PlayerAnimState.Win:
-                if (playerAudio.winAudio != "" && selfType == PlayerType.Main)
+                if (playerAudio.winAudio != "" && selfType == PlayerType.队长)
                     PlayAuidoFunc(playerAudio.winAudio);
                 break;
             case PlayerAnimState.Change:
@@ -1011,7 +1008,7 @@ public abstract class PlayerBase : MonoBehaviour
         if (isInterruptLogic)
             return;
         // Each incoming hit uses up one charge of invincibleNum instead of dealing damage. The
-        // count is set by the feifu squad-leader bonus and reset to 0 by RemoveCaptainSkill.
+        // count is set by the 免疫伤害_次数 squad-leader bonus and reset to 0 by RemoveCaptainSkill.
         if(PlayerControl.Instance.invincibleNum > 0)
         {
             PlayerControl.Instance.invincibleNum--;
@@ -1060,7 +1057,7 @@ public abstract class PlayerBase : MonoBehaviour
         {
             OnHurtFunc(damage);
             if (damage > 0)
-                UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(selfType, PlayerStateType.受伤, damage, mHp / maxHp, myTF.position,isCritical: isCritical, height: curData.hpHeight));
+                UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(selfType, PlayerStateType.Hurt, damage, mHp / maxHp, myTF.position,isCritical: isCritical, hpHeight: curData.hpHeight));
         }
     }
 
@@ -1088,7 +1085,7 @@ public abstract class PlayerBase : MonoBehaviour
     public virtual void OnDead()
     {
         isDead = true;
-        if (selfType != PlayerType.Main)
+        if (selfType != PlayerType.队长)
             myTF.SetParent(null);
         // For role 1010, the last dead id is recorded as 1009 unless 1010 is in CreatList.
         if (roleId == 1010)
@@ -1623,12 +1620,12 @@ public abstract class PlayerBase : MonoBehaviour
                 {
                     anotherAnim.SetBool("IsMove", false);
                 }
-                if (selfType == PlayerType.Main)
+                if (selfType == PlayerType.队长)
                 {
                     moveTarget = PlayerControl.Instance.playerNode;
                     selfMoveTra = PlayerControl.Instance.playerNode;
                 }
-                else if (selfType == PlayerType.Left)
+                else if (selfType == PlayerType.左)
                 {
                     moveTarget = PlayerControl.Instance.playerOriginPosLeft;
                 }
@@ -1692,7 +1689,7 @@ public abstract class PlayerBase : MonoBehaviour
         SetAnimState(PlayerAnimState.Come);
 		// The main player's entrance sound plays in every case. On the first entrance to level 1,
 		// followers also play theirs immediately instead of after the flourish.
-		if (selfType == PlayerType.Main && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
+		if (selfType == PlayerType.队长 && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
             PlayAuido(PlayerAnimState.Come);
 		else if (GameControl.Instance.IsFirstCome() && GameControl.Instance.levelId == 1)
             PlayAuido(PlayerAnimState.Come);
@@ -1719,15 +1716,15 @@ public abstract class PlayerBase : MonoBehaviour
                             myAnimator.SetInteger("SpecialType", UnityEngine.Random.Range(0, 2));
                             myAnimator.SetTrigger("SpecialIdle");
                             SetAnimState(PlayerAnimState.SpecialIdleMove);
-                            if (selfType != PlayerType.Main && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
+                            if (selfType != PlayerType.队长 && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
                                 PlayAuido(PlayerAnimState.Come);
                         });
                     }
-                    else if (selfType != PlayerType.Main && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
+                    else if (selfType != PlayerType.队长 && (!GameControl.Instance.IsFirstCome() || GameControl.Instance.levelId != 1))
                         PlayAuido(PlayerAnimState.Come);
                     if (roleId == 1010)
                         comeLogic = true;
-                    if ((roleId == 1007 || roleId == 1002) && selfType == PlayerType.Main)
+                    if ((roleId == 1007 || roleId == 1002) && selfType == PlayerType.队长)
                     {
                         myTF.Find("shadow").gameObject.SetActive(true);
                     }
@@ -1833,7 +1830,7 @@ public abstract class PlayerBase : MonoBehaviour
         {
             OnStopRun();
             SetAnimState(PlayerAnimState.Come);
-            if (selfType == PlayerType.Main)
+            if (selfType == PlayerType.队长)
                 PlayAuido(PlayerAnimState.Come);
             tryLogic = false;
         }
@@ -1873,7 +1870,7 @@ public abstract class PlayerBase : MonoBehaviour
         // The mover is unparented for the path and reparented to PlayerControl when the tween
         // completes. Only the last player in playerList ends the group jump.
         selfMoveTra.SetParent(null);
-        if (selfType == PlayerType.Main)
+        if (selfType == PlayerType.队长)
             PlayAuido(PlayerAnimState.Jump);
         isInterruptLogic = true;
         startJumpLogic = true;
@@ -1904,7 +1901,7 @@ public abstract class PlayerBase : MonoBehaviour
 
     protected virtual void JumpFunc()
     {
-        if (selfType == PlayerType.Main)
+        if (selfType == PlayerType.队长)
         {
             // The main jumper drags the PlayerControl root along in z and y.
             PlayerControl.Instance.transform.SetPositionZ(selfMoveTra.position.z);
@@ -1928,7 +1925,7 @@ public abstract class PlayerBase : MonoBehaviour
             Effect2DManager.Instance.ShowBuff("+" + tempAddHp, BuffType.加血, myTF, curData.hpHeight);
         else
             playerEffect.ShowEffect(PlayerEffectType.Buff_Hp);
-        UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(selfType, PlayerStateType.加血, 0, mHp / maxHp, myTF.position, height: curData.hpHeight));
+        UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(selfType, PlayerStateType.AddHp, 0, mHp / maxHp, myTF.position, hpHeight: curData.hpHeight));
     }
 
     public virtual void AddDefence(float percent)
@@ -1963,7 +1960,7 @@ public abstract class PlayerBase : MonoBehaviour
 
     public void IsJumpCome()
     {
-        if ((roleId == 1007 || roleId == 1002) && selfType == PlayerType.Main)
+        if ((roleId == 1007 || roleId == 1002) && selfType == PlayerType.队长)
         {
             // For roles 1007 and 1002 as the main player, the body and shadow are hidden. The
             // shadow is shown again at the end of the entrance.

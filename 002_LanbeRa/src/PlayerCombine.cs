@@ -83,7 +83,7 @@ public class PlayerCombine : MonoBehaviour
 				{
                     // Only the master stays visible; the others are hidden and have their logic
                     // interrupted until the final stage restores them.
-                    if (PlayerControl.Instance.playerList[i].selfType != PlayerType.Master)
+                    if (PlayerControl.Instance.playerList[i].selfType != PlayerType.队长)
 					{
 						PlayerControl.Instance.playerList[i].isInterruptLogic = true;
                         PlayerControl.Instance.playerList[i].gameObject.SetActiveSafe(false);
@@ -138,7 +138,7 @@ public class PlayerCombine : MonoBehaviour
             {
                 // Both the created player and the loaded model start hidden; stage seven reveals
                 // the model on the cube.
-                PlayerBase pb=TSingleton<PlayerCreator>.Instance.CreatPlayer(1010, 0, PlayerType.Master, PlayerControl.Instance.playerNode.position, false);
+                PlayerBase pb=TSingleton<PlayerCreator>.Instance.CreatPlayer(1010, 0, PlayerType.队长, PlayerControl.Instance.playerNode.position, false);
                 obj = TSingleton<PlayerCreator>.Instance.AddPlayer("Player_1010_合体喜羊羊");
                 obj.SetActive(false);
                 pb.gameObject.SetActive(false);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using UTools.Assist;
 
 /*
  * 	以下说明都是假设在前向正方
@@ -576,7 +575,7 @@ public class PlayerControl : MonoBehaviour {
     private void UpdateSkill()
     {
         if (hpAddSkillData == null) return;
-        if(hpAddSkillData.type==CaptainSkillType.Burst)
+        if(hpAddSkillData.type==CaptainSkillType.每30s回复血量_百分比)
         {
             if (PlayerMain.Instance == null) return;
             mAddHpTime += Time.deltaTime;
@@ -620,12 +619,12 @@ public class PlayerControl : MonoBehaviour {
         }
         if (isAllCome)
         {
-            // The first captain skill of type Burst becomes the periodic heal used by UpdateSkill.
+            // The first captain skill of type 每30s回复血量_百分比 becomes the periodic heal used by UpdateSkill.
             if (captainSkillData != null)
             {
                 for (int i = 0; i < captainSkillData.Length; i++)
                 {
-                    if (captainSkillData[i].type == CaptainSkillType.Burst)
+                    if (captainSkillData[i].type == CaptainSkillType.每30s回复血量_百分比)
                     {
                         hpAddSkillData = captainSkillData[i];
                         break;
@@ -704,7 +703,7 @@ public class PlayerControl : MonoBehaviour {
         {
             for (int i = 0; i < captainSkillData.Length; i++)
             {
-                if (captainSkillData[i].type == CaptainSkillType.Burst)
+                if (captainSkillData[i].type == CaptainSkillType.每30s回复血量_百分比)
                 {
                     hpAddSkillData = captainSkillData[i];
                     break;
@@ -1113,12 +1112,12 @@ public class PlayerControl : MonoBehaviour {
         mechObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
         // Data is copied from the old captain before it is deleted; the hp recorded when the
         // combine began is put back after the delay below.
-        CopyPlayerBaseData(mechPb, playerList[0], PlayerType.PlayerMain);
+        CopyPlayerBaseData(mechPb, playerList[0], PlayerType.队长);
         mechPb.myTF.localPosition = Vector3.zero;
         TSingleton<PlayerCreator>.Instance.DeletePlayer(playerList[0]);
         playerList[0] = mechPb;
         mechPb.playerEffect.ShowEffect(PlayerEffectType.CaptainFlag);
-        mechPb.Init(1009, PlayerType.PlayerMain, false);
+        mechPb.Init(1009, PlayerType.队长, false);
         // The model stays hidden while the split effect plays and is shown after 0.2 seconds.
         mechPb.myAnimator.gameObject.SetActive(false);
         GameObject splitFx = PoolManager.Instance.Spawn("Particle", "Jieti_E");
@@ -1132,8 +1131,8 @@ public class PlayerControl : MonoBehaviour {
         PlayerMain.Instance.hp = playerHpRecord[0];
         if (Global.Instance.uiIns != null)
         {
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerMain, 1009, 1);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerMain, 1009);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.队长, 1009, 1);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.队长, 1009);
         }
         if (!EnemyManager.Instance.lockScreen)
             PlayerControl.Instance.StartRun(true);
@@ -1174,7 +1173,7 @@ public class PlayerControl : MonoBehaviour {
         playerList.Remove(pb);
 
 
-        if (pb.selfType == PlayerType.PlayerMain)///主角死亡 如果当随只剩下两个角色时 则将队伍里的主角技能收回来 当只剩下一个角色时 而且还是主角时 则全死
+        if (pb.selfType == PlayerType.队长)///主角死亡 如果当随只剩下两个角色时 则将队伍里的主角技能收回来 当只剩下一个角色时 而且还是主角时 则全死
         {
             // With one member lost, the two survivors give up the captain skill and get the
             // scripts for their new index, so the old left becomes captain and the old right
@@ -1191,7 +1190,7 @@ public class PlayerControl : MonoBehaviour {
             }
             else if (playerList.Count == GameControl.Instance.CreatList.Length - 2 && playerList.Count > 0)
             {
-                ReplacePlayerScripts(playerList[0], PlayerType.PlayerMain);
+                ReplacePlayerScripts(playerList[0], PlayerType.队长);
             }
         }
         else//队员死亡 
@@ -1199,7 +1198,7 @@ public class PlayerControl : MonoBehaviour {
             // When the left member dies the right one moves into the left slot, at index 1.
             if (playerList.Count == GameControl.Instance.CreatList.Length - 1 && playerList.Count > 0)
             {
-                if (pb as PlayerLeft) ReplacePlayerScripts(playerList[1], PlayerType.PlayerSlaverLeft);  //假设原来是主角 左 右 ，当左死时 则右换为左 并重新开始捡随逻辑
+                if (pb as PlayerLeft) ReplacePlayerScripts(playerList[1], PlayerType.左);  //假设原来是主角 左 右 ，当左死时 则右换为左 并重新开始捡随逻辑
             }
         }
 
@@ -1225,17 +1224,17 @@ public class PlayerControl : MonoBehaviour {
         // The UI event depends on how many remain and on who died, so the display can move the
         // captain role onto a survivor.
         if (playerList.Count == 0)                                                                                                                //三人死
-                        UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.PlayerMain, PlayerStateType.Dead));//三人都死时刷新ui显示
+                        UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.队长, PlayerStateType.Dead, 0, 0, Vector3.zero));//三人都死时刷新ui显示
 
 
 
-        else if (playerList.Count == 1 && pb.selfType == PlayerType.PlayerMain)       ///主角死亡 或者右 当剩下1个时
-            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.PlayerMain , PlayerStateType.Dead));//死亡后则刷新UI使前面的角色显示为主角的模式
+        else if (playerList.Count == 1 && pb.selfType == PlayerType.队长)       ///主角死亡 或者右 当剩下1个时
+            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.队长 , PlayerStateType.Dead, 0, 0, Vector3.zero));//死亡后则刷新UI使前面的角色显示为主角的模式
         else if (playerList.Count == 1)                                                                                                                      //左死 只剩游侠
-            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.PlayerSlaverLeft, PlayerStateType.Dead));
+            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(PlayerType.左, PlayerStateType.Dead, 0, 0, Vector3.zero));
 
         else if (playerList.Count == 2)//有1个死亡
-            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(pb.selfType , PlayerStateType.Dead));
+            UGameEventDispatcher.dispatcherEvent(null, new PlayerStateChangedEvent(pb.selfType , PlayerStateType.Dead, 0, 0, Vector3.zero));
     }
 
     /// <summary>
@@ -1254,10 +1253,10 @@ public class PlayerControl : MonoBehaviour {
         else
         {
             old.enabled = false;
-            if (newType == PlayerType.PlayerMain)
+            if (newType == PlayerType.队长)
             {
                 PlayerMain pm = old.gameObject.AddComponent<PlayerMain>();
-                CopyPlayerBaseData(pm, old, PlayerType.PlayerMain);
+                CopyPlayerBaseData(pm, old, PlayerType.队长);
                 old.transform.SetParent(playerNode);//主角的话这里则会把主角挂到 playerNode 下
                 Destroy(old);
                 // The list index is fixed per role, so the list must already be long enough for
@@ -1265,17 +1264,17 @@ public class PlayerControl : MonoBehaviour {
                 playerList[0] = pm;
                 pm.playerEffect.ShowEffect(PlayerEffectType.CaptainFlag);
             }
-            else if (newType == PlayerType.PlayerSlaverLeft)
+            else if (newType == PlayerType.左)
             {
                 PlayerLeft pl = old.gameObject.AddComponent<PlayerLeft>();
-                CopyPlayerBaseData(pl, old, PlayerType.PlayerSlaverLeft);
+                CopyPlayerBaseData(pl, old, PlayerType.左);
                 Destroy(old);
                 playerList[1] = pl;
             }
-            else if (newType == PlayerType.PlayerSlaverRight)
+            else if (newType == PlayerType.右)
             {
                 PlayerRight pr = old.gameObject.AddComponent<PlayerRight>();
-                CopyPlayerBaseData(pr, old, PlayerType.PlayerSlaverRight);
+                CopyPlayerBaseData(pr, old, PlayerType.右);
                 Destroy(old);
                 playerList[2] = pr;
             }
@@ -1526,7 +1525,7 @@ public class PlayerControl : MonoBehaviour {
         newPb.isAttack = oldPb.isAttack;
 
         // The animator's PlayerType is 1 for the captain and 0 for the side members.
-        if (newType == PlayerType.PlayerMain)
+        if (newType == PlayerType.队长)
             newPb.myAnimator.SetInteger("PlayerType", 1);
         else
             newPb.myAnimator.SetInteger("PlayerType", 0);
@@ -1612,16 +1611,16 @@ public class PlayerControl : MonoBehaviour {
             PlayerMain newPb = playerObj.gameObject.AddComponent<PlayerMain>();
             playerObj.transform.SetParent(playerNode);
             playerObj.transform.position = playerList[0].gameObject.transform.position;
-            CopyPlayerBaseData(newPb, playerList[0], PlayerType.PlayerMain);
+            CopyPlayerBaseData(newPb, playerList[0], PlayerType.队长);
             newPb.gameObject.transform.localPosition = Vector3.zero;
             newPb.transform.localScale = Instance.captainScale * Vector3.one;
             TSingleton<PlayerCreator>.Instance.DeletePlayer(playerList[0]);
             playerList[0] = newPb;
             newPb.playerEffect.ShowEffect(PlayerEffectType.CaptainFlag);
-            newPb.Init(1009, PlayerType.PlayerMain, false);
+            newPb.Init(1009, PlayerType.队长, false);
             GameControl.Instance.RecoveryTimeScale();
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerMain, 1009,1);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerMain, 1009);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.队长, 1009,1);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.队长, 1009);
             GameObject hetiFx2 = PoolManager.Instance.Spawn("Particle", "hetiApear");
             USoundManager.Play(tryAudio);
             newPb.myAnimator.gameObject.SetActive(false);
@@ -1641,17 +1640,17 @@ public class PlayerControl : MonoBehaviour {
             // The left reference is taken before the first swap replaces the component held at
             // index 1.
             PlayerBase leftPb = playerList[1];
-            ReplacePlayerScripts(playerList[0], PlayerType.PlayerSlaverLeft);
-            ReplacePlayerScripts(leftPb, PlayerType.PlayerMain);
+            ReplacePlayerScripts(playerList[0], PlayerType.左);
+            ReplacePlayerScripts(leftPb, PlayerType.队长);
             PlayerMain.Instance.myTF.SetParent(playerNode);
             PlayerMain.Instance.myTF.localScale = Instance.captainScale * Vector3.one;
             // The old captain is moved back under this transform, out of playerNode, so it follows
             // the squad and not the swipe offset.
             PlayerLeft.Instance.myTF.SetParent(transform);
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerMain, PlayerMain.Instance.roleId,1);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerMain, PlayerMain.Instance.roleId);
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerSlaverLeft, PlayerLeft.Instance.roleId, PlayerLeft.Instance.hp/PlayerLeft.Instance.maxHp);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerSlaverLeft, PlayerLeft.Instance.roleId);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.队长, PlayerMain.Instance.roleId,1);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.队长, PlayerMain.Instance.roleId);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.左, PlayerLeft.Instance.roleId, PlayerLeft.Instance.hp/PlayerLeft.Instance.maxHp);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.左, PlayerLeft.Instance.roleId);
             ResetPosRightNow();
             GameControl.Instance.RecoveryTimeScale();
             PlayerMain.Instance.Try();
@@ -1660,15 +1659,15 @@ public class PlayerControl : MonoBehaviour {
         else if (PlayerRight.Instance != null && PlayerRight.Instance.roleId == 1009)
         {
             PlayerBase rightPb = playerList[2];
-            ReplacePlayerScripts(playerList[0], PlayerType.PlayerSlaverRight);
-            ReplacePlayerScripts(rightPb, PlayerType.PlayerMain);
+            ReplacePlayerScripts(playerList[0], PlayerType.右);
+            ReplacePlayerScripts(rightPb, PlayerType.队长);
             PlayerMain.Instance.myTF.SetParent(playerNode);
             PlayerMain.Instance.myTF.localScale = Instance.captainScale * Vector3.one;
             PlayerRight.Instance.myTF.SetParent(transform);
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerMain, PlayerMain.Instance.roleId,1);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerMain, PlayerMain.Instance.roleId);
-            Global.Instance.uiIns.RefreshRoleHp(PlayerType.PlayerSlaverRight, PlayerRight.Instance.roleId, PlayerRight.Instance.hp/PlayerRight.Instance.maxHp);
-            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.PlayerSlaverRight, PlayerRight.Instance.roleId);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.队长, PlayerMain.Instance.roleId,1);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.队长, PlayerMain.Instance.roleId);
+            Global.Instance.uiIns.RefreshRoleHp(PlayerType.右, PlayerRight.Instance.roleId, PlayerRight.Instance.hp/PlayerRight.Instance.maxHp);
+            Global.Instance.uiIns.RefreshRoleSkill(PlayerType.右, PlayerRight.Instance.roleId);
             ResetPosRightNow();
             GameControl.Instance.RecoveryTimeScale();
             PlayerMain.Instance.Try();

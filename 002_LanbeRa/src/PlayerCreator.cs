@@ -43,7 +43,7 @@ public class PlayerCreator : TSingleton<PlayerCreator>
 
         // Side heroes follow the car object in car mode. The centre hero always hangs under
         // playerNode, which PlayerMain also uses as its selfMoveTra.
-        if ( type == PlayerType.中 )
+        if ( type == PlayerType.队长 )
             player.transform.SetParent( PlayerControl.Instance.playerNode );
         else
             player.transform.SetParent( PlayerControl.Instance.isCarMode ? PlayerControl.Instance.carModeObj.transform : PlayerControl.Instance.transform );

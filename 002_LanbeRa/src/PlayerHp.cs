@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using Common.SHGame;
 
 /// <summary>
 /// Sprite health bar above a player, driven through a material's _Fill; it hides after displayTime
@@ -124,11 +123,11 @@ public class PlayerHp : MonoBehaviour {
 			gameObject.SetActive(false);
 			return;
 		}
-		if(playerType == PlayerType.PLAYER_MAIN && PlayerMain.Instance != null)
+		if(playerType == PlayerType.队长 && PlayerMain.Instance != null)
 			transform.position = PlayerMain.Instance.myTF.position + new Vector3(0f, height, 0f);
-		else if(playerType == PlayerType.PLAYER_LEFT && PlayerLeft.Instance != null)
+		else if(playerType == PlayerType.左 && PlayerLeft.Instance != null)
 			transform.position = PlayerLeft.Instance.myTF.position + new Vector3(0f, height, 0f);
-		else if(playerType == PlayerType.PLAYER_RIGHT && PlayerRight.Instance != null)
+		else if(playerType == PlayerType.右 && PlayerRight.Instance != null)
 			transform.position = PlayerRight.Instance.myTF.position + new Vector3(0f, height, 0f);
 	}
 

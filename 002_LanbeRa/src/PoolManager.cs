@@ -1,6 +1,4 @@
 using DG.Tweening;
-using Game.Model;
-using LitJson;
 using System;
 using System.Reflection;
 using System.Collections.Generic;

@@ -119,5 +119,6 @@ public enum PropSpawnType
 	Buff_Defend,
 	Buff_Goldcoin,
 	Buff_Health,
-
+	// The plain coin an enemy drops (a Coin, not a buff).
+	PropCoin,
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UTools;
 
 public class RoadBakingTools : MonoBehaviour {
     public int buildId;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using HighlightingSystem;
 
 public class RunModeContainer : MonoBehaviour
 {

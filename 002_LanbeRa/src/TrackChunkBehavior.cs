@@ -166,13 +166,13 @@ public class TrackChunkBehavior : MonoBehaviour
         {
             if (trackPoints.Length > 1)
                 meshBuilder.SetTrackNormalEndpoints(trackPoints[0].normal, trackPoints[trackPoints.Length - 1].normal);
-            trackMesh = meshBuilder.GetMesh();
+            trackMesh = meshBuilder.GetMesh(false);
 
             // Other materials pass colliderMesh as it stands. When it is null, AddMesh uses the
             // visual mesh for collision.
             if (trackMaterial.type == TrackMaterialType.River)
             {
-                colliderMesh = colliderMeshBuilder.GetMesh();
+                colliderMesh = colliderMeshBuilder.GetMesh(false);
             }
 
             // Open-road materials draw the surface with otherMaterial.
@@ -208,7 +208,7 @@ public class TrackChunkBehavior : MonoBehaviour
             {
                 if (!roadShoulderMeshBuilder[i].IsEmpty())
                 {
-                    roadShoulderMesh[i] = roadShoulderMeshBuilder[i].GetMesh();
+                    roadShoulderMesh[i] = roadShoulderMeshBuilder[i].GetMesh(false);
                     AddRoadShoulderMesh(roadShoulderMesh[i], trackMaterial.material, i);
                 }
                 else
@@ -222,7 +222,7 @@ public class TrackChunkBehavior : MonoBehaviour
         {
             if (!sidewallMeshBuilder.IsEmpty())
             {
-                sidewallMesh = sidewallMeshBuilder.GetMesh();
+                sidewallMesh = sidewallMeshBuilder.GetMesh(false);
                 AddSidewallMesh(sidewallMesh, trackMaterial.material);
             }
             else
@@ -235,7 +235,7 @@ public class TrackChunkBehavior : MonoBehaviour
         {
             if (!extraSidewallMeshBuilder.IsEmpty())
             {
-                extraSidewallMesh = extraSidewallMeshBuilder.GetMesh();
+                extraSidewallMesh = extraSidewallMeshBuilder.GetMesh(false);
                 AddExtraSidewallMesh(extraSidewallMesh, trackMaterial.material);
             }
             else

@@ -200,6 +200,7 @@ namespace UnityEngine
         public static Vector4 zero => new Vector4(0, 0, 0, 0);
         public static Vector4 one => new Vector4(1, 1, 1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z + w * w);
+        public Vector4 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
         public float sqrMagnitude => x * x + y * y + z * z + w * w;
         public static Vector4 Lerp(Vector4 a, Vector4 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-using Howin.Bridge.XML;
-using Howin.Bridge.XML.Attribute;
-namespace MapRandom
-{
     [Serializable]
     public class ExportMapData
     {
@@ -64,4 +60,3 @@ namespace MapRandom
             }
         }
     }
-}

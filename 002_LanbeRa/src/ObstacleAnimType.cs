@@ -1,0 +1,7 @@
+/// <summary>
+/// How an obstacle plays its animation. Stored as int in ObstacleComponentFieldInfoData; no value is
+/// named in the code, so the stored ints stand as they are.
+/// </summary>
+public enum ObstacleAnimType
+{
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// An obstacle container of an obstacle plan: placement, trigger box, activation and motion
+/// (enums stored as int).
+/// </summary>
+public class ObstacleContainerFieldInfoData : IDataSerializable
+{
+    [DataSerializable]
+    public int containerId;
+    [DataSerializable]
+    public int type;
+    [DataSerializable]
+    public Vector3 localPosition;
+    [DataSerializable]
+    public Quaternion localRotation;
+    [DataSerializable]
+    public Vector3 localScale;
+    [DataSerializable]
+    public bool openDistanceMode;
+    [DataSerializable]
+    public Vector3 center;
+    [DataSerializable]
+    public Vector3 size;
+    [DataSerializable]
+    public int activeType;
+    [DataSerializable]
+    public float activeDistance;
+    [DataSerializable]
+    public float moveSpeed;
+    [DataSerializable]
+    public Vector3 moveStart;
+    [DataSerializable]
+    public Vector3 moveEnd;
+    [DataSerializable]
+    public Vector3 PointB;
+    [DataSerializable]
+    public float rotationSmooth;
+    [DataSerializable]
+    public bool isLoop;
+    [DataSerializable]
+    public bool AutoClose = true;
+    [DataSerializable]
+    public bool isRot2;
+    [DataSerializable]
+    public Vector3[] splineNodePos;
+    [DataSerializable]
+    public Quaternion[] splineNodeRot;
+
+    public void Serialize(DataSerializer dataSerializer)
+    {
+        dataSerializer.Serialize("containerId", ref containerId);
+        dataSerializer.Serialize("type", ref type);
+        dataSerializer.Serialize("localPosition", ref localPosition);
+        dataSerializer.Serialize("localRotation", ref localRotation);
+        dataSerializer.Serialize("localScale", ref localScale);
+        dataSerializer.Serialize("openDistanceMode", ref openDistanceMode);
+        dataSerializer.Serialize("center", ref center);
+        dataSerializer.Serialize("size", ref size);
+        dataSerializer.Serialize("activeType", ref activeType);
+        dataSerializer.Serialize("activeDistance", ref activeDistance);
+        dataSerializer.Serialize("moveSpeed", ref moveSpeed);
+        dataSerializer.Serialize("moveStart", ref moveStart);
+        dataSerializer.Serialize("moveEnd", ref moveEnd);
+        dataSerializer.Serialize("PointB", ref PointB);
+        dataSerializer.Serialize("rotationSmooth", ref rotationSmooth);
+        dataSerializer.Serialize("isLoop", ref isLoop);
+        dataSerializer.Serialize("AutoClose", ref AutoClose);
+        dataSerializer.Serialize("isRot2", ref isRot2);
+        dataSerializer.Serialize("splineNodePos", ref splineNodePos);
+        dataSerializer.Serialize("splineNodeRot", ref splineNodeRot);
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of object SpawnManagerA hands out.
+/// </summary>
+public enum SpawnType
+{
+    Shikuai1,
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The trigger box that activates an obstacle: its placement and box.
+/// </summary>
+public class TriggerTargetData : IDataSerializable
+{
+    [DataSerializable]
+    public Vector3 localPosition;
+    [DataSerializable]
+    public Quaternion localRotation;
+    [DataSerializable]
+    public Vector3 localScale;
+    [DataSerializable]
+    public Vector3 center;
+    [DataSerializable]
+    public Vector3 size;
+
+    public void Serialize(DataSerializer dataSerializer)
+    {
+        dataSerializer.Serialize("localPosition", ref localPosition);
+        dataSerializer.Serialize("localRotation", ref localRotation);
+        dataSerializer.Serialize("localScale", ref localScale);
+        dataSerializer.Serialize("center", ref center);
+        dataSerializer.Serialize("size", ref size);
+    }
+}
