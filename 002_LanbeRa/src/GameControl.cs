@@ -95,6 +95,8 @@ public class GameControl : MonoBehaviour
         mInstance = this;
         DontDestroyOnLoad(gameObject);
         isFirstLoad = true; 
+        // The game side of the bridge the menus call into, as Testing registers the UI side.
+        TSingleton<Global>.Instance.SetGameInterface(new GameImplementation());
         // The frame cap applies only outside the Windows editor, so editor play runs uncapped.
         if (Application.platform != RuntimePlatform.WindowsEditor)
             Application.targetFrameRate = 35;

@@ -33,14 +33,12 @@ public class GroundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The level's road plan is at hand once the scene is up: the level loading goes on.
+    /// The roads are at hand once the scene is up: the level loading goes on.
     /// </summary>
     void Start()
     {
-        if (GameControl.Instance == null)
-            return;
-        mapRandom = GetMapRandom("Level" + GameControl.Instance.levelId);
-        GameControl.Instance.OnRoadLoaded();
+        if (GameControl.Instance != null)
+            GameControl.Instance.OnRoadLoaded();
     }
 
     private MapRandom GetMapRandom(string mapName)
@@ -70,7 +68,7 @@ public class GroundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Lays out the first two roads again. In play (inEditor false) the first one also shows its
+    /// Lays out the first two roads of the level's plan again. In play (inEditor false) the first one also shows its
     /// buildings and obstacles, whose loading goes on to load the players.
     /// </summary>
     public void Initialize(bool inEditor)
@@ -81,6 +79,7 @@ public class GroundManager : MonoBehaviour
             if (old != null)
                 old.Recycle();
         }
+        mapRandom = GetMapRandom("Level" + (GameControl.Instance != null ? GameControl.Instance.levelId : 1));
         nextRoadIndex = 0;
         curGround = BuildNext(null);
         if (curGround == null)
