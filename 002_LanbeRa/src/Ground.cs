@@ -8,7 +8,9 @@ using UnityEngine;
 /// </summary>
 public class Ground : MonoBehaviour
 {
+    [System.NonSerialized]
     public Ground preGround;
+    [System.NonSerialized]
     public Ground nextGround;
     public int sceneID;
     /// <summary>

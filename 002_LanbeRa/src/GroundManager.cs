@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Lays the level's roads out as grounds, one after the other, from the level's road plan (the
@@ -11,6 +12,10 @@ public class GroundManager : MonoBehaviour
 {
     public static GroundManager instance;
 
+    /// <summary>
+    /// The ground the squad is on; set while the level runs.
+    /// </summary>
+    [System.NonSerialized]
     public Ground curGround;
 
     private MapRandom mapRandom;
@@ -33,11 +38,12 @@ public class GroundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The roads are at hand once the scene is up: the level loading goes on.
+    /// The roads are at hand once the level's scene is up: the level loading goes on. A ground
+    /// manager outside the level's scene (the active one) starts nothing.
     /// </summary>
     void Start()
     {
-        if (GameControl.Instance != null)
+        if (GameControl.Instance != null && gameObject.scene == SceneManager.GetActiveScene())
             GameControl.Instance.OnRoadLoaded();
     }
 
