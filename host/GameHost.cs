@@ -26,10 +26,7 @@ public static class GameHost
 
     private static readonly Assembly[] gameAssemblies =
     {
-        typeof(Testing).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly,
-#if GAMEPLAY
-        typeof(GameControl).Assembly,
-#endif
+        typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly
     };
 
     /// <summary>Defines the scenes, loads the boot scene and runs its first frame.</summary>
@@ -45,7 +42,7 @@ public static class GameHost
     private static void DefineScenes()
     {
         // The boot scene: the UI root with the managers that set their own instance in Awake, then the
-        // start object, then the game's driver.
+        // start object, then the game's driver with the pools, which the menus fill before a level loads.
         StandIn.DefineScene(BootScene,
             new SceneRoot(typeof(UIScene),
                 typeof(CaptainSkillManager), typeof(LevelDataManager), typeof(RoleDataManager), typeof(EquipManager),
@@ -56,18 +53,14 @@ public static class GameHost
                 typeof(AldeniaController), typeof(GeneralControl), typeof(BePopRole), typeof(BeReliveControl),
                 typeof(BeShowCostConfirm), typeof(RandomControl), typeof(ShowBtUI), typeof(ShowGiftsBox),
                 typeof(ShowLoginVIP), typeof(ShowRedBacket), typeof(TryPushControl)),
-            new SceneRoot(typeof(Testing))
-#if GAMEPLAY
-            , new SceneRoot(typeof(GameControl))
-#endif
-            );
+            new SceneRoot(typeof(Testing)),
+            new SceneRoot(typeof(GameControl), typeof(PoolManager)));
         // The menus' 3-D scene: the model loader first, since the level items load their role models as they wake.
         StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager),
             typeof(ModUIController));
-#if GAMEPLAY
-        StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PoolManager), typeof(PathManager),
-            typeof(CameraFollow), typeof(GroundManager), typeof(FingerControl), typeof(WeatherMgr));
-#endif
+        StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PathManager), typeof(Effect2DManager),
+            typeof(CameraFollow), typeof(CameraAnimation), typeof(TrackMaterialFactory), typeof(TrackChunkBehaviorPool),
+            typeof(CurvedShaderManager), typeof(GroundManager));
     }
 
     /// <summary>Runs one typed command; false once the command is quit.</summary>
