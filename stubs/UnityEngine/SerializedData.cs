@@ -69,7 +69,8 @@ namespace UnityEngine
             {
                 StandIn.LogException(e.InnerException ?? e);
             }
-            return null;
+            // The engine makes a [Serializable] class with no parameterless constructor without running one.
+            return t.IsSerializable && !t.IsAbstract && !t.IsInterface ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : null;
         }
 
         /// <summary>Empty arrays and lists, "" for strings and constructed [Serializable] classes, as the engine fills a new component.</summary>
@@ -179,6 +180,12 @@ namespace UnityEngine
             foreach (JsonProperty p in values.EnumerateObject())
             {
                 FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
+                if (f == null && p.Name == "children" && target is Component)
+                {
+                    // Children of the script's object that no field of it references (buttons carrying their own scripts).
+                    AddChildren(host, p.Value, depth);
+                    continue;
+                }
                 if (f == null)
                 {
                     Debug.LogWarning($"{target.GetType().Name} has no serialized field '{p.Name}'");
@@ -186,6 +193,46 @@ namespace UnityEngine
                 }
                 if (p.Value.ValueKind == JsonValueKind.Null) leftEmpty.GetOrCreateValue(target).Add(f.Name);
                 f.SetValue(target, FromJson(p.Value, f.FieldType, f.GetValue(target), host, f.Name, depth + 1));
+            }
+        }
+
+        /// <summary>
+        /// What a prefab or scene object holds, given as an object: the scripts its members name, each with
+        /// its values, and its "children", each given the same way and named after its first script.
+        /// </summary>
+        internal static void AddContent(GameObject go, JsonElement content, int depth)
+        {
+            foreach (JsonProperty p in content.EnumerateObject())
+            {
+                if (p.Name == "children")
+                {
+                    AddChildren(go, p.Value, depth);
+                    continue;
+                }
+                Type script = Resources.ScriptType(p.Name);
+                if (script == null)
+                {
+                    Debug.LogWarning($"No script '{p.Name}' for {go.name}");
+                    continue;
+                }
+                Component part = go.GetComponent(script) ?? go.AddComponent(script);
+                if (part == null || depth > MaxDepth) continue;
+                ApplyInspectorValues(part);
+                SetFromJson(part, p.Value, go, depth);
+                int budget = 400;
+                FillReferences(part, new List<Type> { script }, ref budget);
+            }
+        }
+
+        private static void AddChildren(GameObject go, JsonElement children, int depth)
+        {
+            foreach (JsonElement c in children.EnumerateArray())
+            {
+                string childName = "child";
+                foreach (JsonProperty first in c.EnumerateObject()) { childName = first.Name; break; }
+                GameObject child = new GameObject(childName, false, true);
+                child.transform.LinkParent(go.transform);
+                AddContent(child, c, depth + 1);
             }
         }
 
@@ -207,6 +254,13 @@ namespace UnityEngine
                 int budget = 400;
                 FillReferences(part, new List<Type> { t }, ref budget);
                 return part;
+            }
+            if (t == typeof(GameObject) && e.ValueKind == JsonValueKind.Object)
+            {
+                GameObject child = new GameObject(name, false, true);
+                child.transform.LinkParent(host.transform);
+                AddContent(child, e, depth);
+                return child;
             }
             if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(e.GetString(), t);
             if (t.IsArray)

@@ -1,0 +1,184 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The menus as the start drives them: a new save, typed commands.</summary>
+internal static class Menu
+{
+    /// <summary>
+    /// A first start to the leader select panel, with the first day's gifts claimed (the online
+    /// gift's coins, the login reward's coins and role 1003).
+    /// </summary>
+    public static void BootToLeaderSelect(string saveFolder)
+    {
+        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        EndRun();
+        GameHost.Boot(saveFolder);
+        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
+            "click OnlineRewardPanel.OnClickToGetReward", "click LoginRewardPanel.OnClickToGetLoginRewardItem", "wait 1",
+            "click GetItemRemindPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
+            "click MainPanel.OnClickToStartGame", "wait 1.5");
+    }
+
+    /// <summary>Types the commands; what the last of them printed.</summary>
+    public static string Type(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        foreach (string command in commands)
+        {
+            output.GetStringBuilder().Clear();
+            Assert.True(GameHost.Execute(command, output));
+        }
+        return output.ToString();
+    }
+
+    /// <summary>The animation events of the stage that lowers one role and raises the next.</summary>
+    public static void StageAnimationEnds()
+    {
+        Type("click UIModelSceneManager.stageController.ExecuteModelCallBack",
+            "click UIModelSceneManager.stageController.ExecuteModelAnimCallBack", "wait 0.5");
+    }
+
+    public static int Count(int itemId) => UDataSupport.Instance.GetItemCount(itemId);
+
+    /// <summary>The SDK's state lasts as long as the program: the next run starts offline and unpaid.</summary>
+    public static void EndRun()
+    {
+        USDKUtils.UCommon.SetMobileNet(false);
+        USDKUtils.UPay.CarrierBillingPaid = false;
+    }
+}
+
+public class RoleMenuTests : System.IDisposable
+{
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+    public void Dispose() => Menu.EndRun();
+
+    [Fact]
+    public void FirstCoinHuntOfTheDayIsFreeTheNextCostsCoins()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        int coinsSpent = 0;
+        OnEvent countCoins = (sender, e) =>
+        {
+            ItemCountChangeEvent change = (ItemCountChangeEvent)e;
+            if (change.itemId == 2 && change.isConsume) coinsSpent += change.nums;
+        };
+        UGameEventDispatcher.addListener("ItemCountChangeEvent", countCoins);
+        try
+        {
+            Assert.Contains("remainNumToNormal: 今日还可寻宝20次", Menu.Type("click SelectRolePanel.OnClickToFindTreasure", "wait 1", "screen"));
+            string egg = Menu.Type("click FindTreasurePanel.OnClickToFindTreasureByCoin", "wait 1",
+                "click TreasurePanel.egeAniEvent.EndAnimatorCall", "wait 1", "screen");
+            Assert.Equal(0, coinsSpent);
+            Assert.Equal(10, Menu.Count(200));  // the first hunt's fixed reward
+            Assert.Contains("remainTimes: 今日还可寻宝19次", egg);
+
+            Menu.Type("click TreasurePanel.OnClickToGoBack", "wait 1", "click FindTreasurePanel.OnClickToFindTreasureByCoin", "wait 1");
+            Assert.Equal(1000, coinsSpent);
+            Assert.Equal(2, FindTreasureManager.instance.NumToNormalTreasure);
+        }
+        finally
+        {
+            UGameEventDispatcher.removeListener("ItemCountChangeEvent", countCoins);
+        }
+    }
+
+    [Fact]
+    public void LeaderSelectPagesToARoleExchangesItsBadgesAndChangesLook()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        UDataSupport.Instance.AddItemCount(201, 30);
+
+        Menu.Type("click SelectRolePanel.OnClickToNextRole");
+        Menu.StageAnimationEnds();
+        Menu.Type("click SelectRolePanel.OnClickToExchangeRole", "wait 1");
+        Assert.Equal(1, Menu.Count(1002));
+        Assert.Equal(0, Menu.Count(201));
+
+        Menu.Type("click SelectRolePanel.OnClickToPreviousRole");
+        Menu.StageAnimationEnds();
+        Menu.Type("click SelectRolePanel.OnClickToChangeLook");
+        Assert.True(RoleDataManager.instance.GetRoleWear(1001));
+        Assert.False(RoleDataManager.instance.GetRoleWear(1002));
+    }
+
+    [Fact]
+    public void TeamTakesAnOwnedRoleAsLeftMemberAndShowsMemberDetails()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        UIScene.instance.beIgnoreTeach = true;  // the team tutorial is a job of its own
+        LevelDataManager.instance.SetCurFinishedMaxLevelId(1);
+        Menu.Type("click SelectRolePanel.OnClickToStartGame", "wait 2");
+
+        Object.FindObjectsOfType<TeamPanelChangeMember>().Single(button => button.type == PlayerType.左).ChangeMember();
+        Menu.Type("wait 1");
+        FieldInfo roleOfItem = typeof(QuickSelectMemberItem).GetField("curItemId", BindingFlags.NonPublic | BindingFlags.Instance);
+        Object.FindObjectsOfType<QuickSelectMemberItem>().Single(item => (int)roleOfItem.GetValue(item) == 1003).OnClickToSelectMember();
+        Assert.Equal(1003, RoleDataManager.instance.LeftMemberId);
+        Assert.Contains("teamName: 懒羊羊", Menu.Type("wait 1", "screen"));
+
+        Assert.Contains("roleName: 喜羊羊", Menu.Type("click SelectTeamPanel.OnClickToMemberDetail", "wait 1", "screen"));
+        Assert.Contains("roleName: 灰太狼", Menu.Type("click MemberDetailInfoPanel.OnClickToShowWolf", "wait 1", "screen"));
+    }
+
+    [Fact]
+    public void UpgradeTakesCoinsAndRaisesTheLevelWithTooFewCoinsItOnlyPrompts()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        int coins = Menu.Count(2);
+        Menu.Type("click SelectRolePanel.OnClickToUpgrade", "wait 1", "click RoleUpgradePanel.OnClickToUpgrade", "wait 1");
+        Assert.Equal(2, UDataSupport.Instance.GetItemLevel(1001));
+        Assert.Equal(coins - 200, Menu.Count(2));
+
+        UDataSupport.Instance.UseItemCount(2, Menu.Count(2) - 100);  // level 3 costs 300
+        string screen = Menu.Type("click RoleUpgradePanel.OnClickToUpgrade", "wait 1", "screen");
+        Assert.Contains("LackItemPanel", screen);
+        Menu.Type("click LackItemPanel.OnClickToBuy", "wait 1");  // the coins' top-up is real money: unpaid
+        Assert.Equal(2, UDataSupport.Instance.GetItemLevel(1001));
+        Assert.Equal(100, Menu.Count(2));
+    }
+
+    [Fact]
+    public void GradeStepSpendsTheRolesBadges()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        UDataSupport.Instance.AddItemCount(200, 10);
+        Menu.Type("click SelectRolePanel.OnClickToUpgrade", "wait 1", "click RoleUpgradePanel.OnClickToSteppingByBedge", "wait 1");
+        Assert.Equal(1, RoleDataManager.instance.GetRoleUpGrade(1001));
+        Assert.Equal(0, Menu.Count(200));
+    }
+
+    [Fact]
+    public void BuyPromptsPriceARoleInBadgesAndPayArmourWithDiamonds()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        Assert.Contains("des: 是否花费30暖羊羊徽章购买？", Menu.Type("click RemindBuyRolePanel.Show 1004", "wait 1", "screen"));
+        Menu.Type("click RemindBuyRolePanel.OnClickToBuyRole", "wait 1");
+        Assert.Equal(0, Menu.Count(1004));
+
+        UDataSupport.Instance.AddItemCount(1, 20);
+        Menu.Type("click RemindBuyRoleArmourPanel.Show 4001", "wait 1", "click RemindBuyRoleArmourPanel.OnClickToBuy", "wait 1");
+        Assert.True(Menu.Count(4001) > 0);
+        Assert.Equal(0, Menu.Count(1));
+    }
+
+    [Fact]
+    public void MissingBadgesAreBoughtWithDiamondsBeforeTheExchange()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        UDataSupport.Instance.AddItemCount(201, 20);
+        UDataSupport.Instance.AddItemCount(1, 10);
+        Menu.Type("click SelectRolePanel.OnClickToNextRole");
+        Menu.StageAnimationEnds();
+        Assert.Contains("LackBedgePanel", Menu.Type("click SelectRolePanel.OnClickToExchangeRole", "wait 1", "screen"));
+
+        Menu.Type("click LackBedgePanel.OnClickToBuy", "wait 1");
+        Assert.Equal(1, Menu.Count(1002));
+        Assert.Equal(0, Menu.Count(201));
+        Assert.Equal(0, Menu.Count(1));
+    }
+}
