@@ -154,6 +154,11 @@ namespace UnityEngine
                 {
                     FillReferences(value, host, path, ref budget, depth + 1);
                 }
+                else if (value is IList items && (t.IsArray || t.IsGenericType) && IsPlainDataClass(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0]))
+                {
+                    // The references inside each element of a list of [Serializable] classes, too.
+                    foreach (object item in items) FillReferences(item, host, path, ref budget, depth + 1);
+                }
             }
         }
 
