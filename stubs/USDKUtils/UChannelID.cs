@@ -1,5 +1,5 @@
 // Stand-in for the mobile SDK (USDKUtils): the carrier channel the game was published on. There is no
-// carrier channel here.
+// carrier channel here (a test may set the CU channel).
 
 namespace USDKUtils
 {
@@ -20,9 +20,7 @@ namespace USDKUtils
             get { return false; }
         }
 
-        public static bool IsCU
-        {
-            get { return false; }
-        }
+        /// <summary>Not the CU channel; only a test sets it, to see what the game does on that channel.</summary>
+        public static bool IsCU { get; set; }
     }
 }

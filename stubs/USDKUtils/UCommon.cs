@@ -1,6 +1,6 @@
 // Stand-in for the mobile SDK (USDKUtils): the SDK's common calls. There is no server, no channel, no
-// advert and no store page here: the game starts offline, a CD key finds no server, and the help and
-// about texts ship with the SDK (Resources/SDK/Help.txt, About.txt).
+// advert and no store page here: the game starts offline until it turns the mobile network on, a CD
+// key finds no server, and the help and about texts ship with the SDK (Resources/SDK/Help.txt, About.txt).
 using System;
 using UnityEngine;
 
@@ -14,8 +14,16 @@ namespace USDKUtils
             get { return 0; }
         }
 
-        /// <summary>False until the game turns the mobile network on (SetMobileNet).</summary>
-        public static bool IsHaveInternet { get; private set; }
+        private const string MobileNetKey = "USDK_MobileNet";
+
+        /// <summary>
+        /// False until the game turns the mobile network on (SetMobileNet). The phone keeps that
+        /// setting, so later starts are online too; here it is kept with the saved data.
+        /// </summary>
+        public static bool IsHaveInternet
+        {
+            get { return PlayerPrefs.GetInt(MobileNetKey, 0) == 1; }
+        }
 
         /// <summary>No account, so no special user.</summary>
         public static bool IsSpecialUser
@@ -52,7 +60,8 @@ namespace USDKUtils
 
         public static void SetMobileNet(bool open)
         {
-            IsHaveInternet = open;
+            PlayerPrefs.SetInt(MobileNetKey, open ? 1 : 0);
+            PlayerPrefs.Save();
         }
 
         /// <summary>No adverts.</summary>
