@@ -42,7 +42,8 @@ public static class GameHost
     private static void DefineScenes()
     {
         // The boot scene: the UI root with the managers that set their own instance in Awake, then the
-        // start object, then the game's driver with the pools, which the menus fill before a level loads.
+        // start object with the object the SDK sends its messages to, then the game's driver with the pools,
+        // which the menus fill before a level loads.
         StandIn.DefineScene(BootScene,
             new SceneRoot(typeof(UIScene),
                 typeof(CaptainSkillManager), typeof(LevelDataManager), typeof(RoleDataManager), typeof(EquipManager),
@@ -53,7 +54,7 @@ public static class GameHost
                 typeof(AldeniaController), typeof(GeneralControl), typeof(BePopRole), typeof(BeReliveControl),
                 typeof(BeShowCostConfirm), typeof(RandomControl), typeof(ShowBtUI), typeof(ShowGiftsBox),
                 typeof(ShowLoginVIP), typeof(ShowRedBacket), typeof(TryPushControl)),
-            new SceneRoot(typeof(Testing)),
+            new SceneRoot(typeof(Testing), typeof(SDKBaseLink)),
             new SceneRoot(typeof(GameControl), typeof(PoolManager)));
         // The menus' 3-D scene: the model loader first, since the level items load their role models as they wake.
         StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager),
