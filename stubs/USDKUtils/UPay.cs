@@ -19,6 +19,7 @@ namespace USDKUtils
         /// </summary>
         private class ConfigRow
         {
+            public int count = 1;
             public float priceInRMB;
             public int priceInCoin;
             public int priceInDiamond;
@@ -65,6 +66,8 @@ namespace USDKUtils
                     string[] parts = pair.Split('_');
                     row.priceInFragments.Add(new UPayFragment(int.Parse(parts[0]), int.Parse(parts[1])));
                 }
+                if (!int.TryParse(cell("count"), out row.count) || row.count < 1)
+                    row.count = 1;
                 row.giveReward = cell("giveReward");
                 config[cell("id") + "/" + cell("kind")] = row;
             }
@@ -111,9 +114,10 @@ namespace USDKUtils
                 Debug.LogWarning("No " + kind + " price for item " + id + " in SDK/PayConfig");
                 return item;
             }
-            item.priceInRMB = row.priceInRMB * times;
-            item.priceInCoin = row.priceInCoin * times;
-            item.priceInDiamond = row.priceInDiamond * times;
+            // A row prices count units: the price of times units is scaled from it.
+            item.priceInRMB = (float)((double)row.priceInRMB * times / row.count);
+            item.priceInCoin = (int)Math.Round((double)row.priceInCoin * times / row.count);
+            item.priceInDiamond = (int)Math.Round((double)row.priceInDiamond * times / row.count);
             foreach (UPayFragment f in row.priceInFragments)
                 item.priceInFragments.Add(new UPayFragment(f.itemId, f.Count * times));
             if (item.priceInCoin > 0)
