@@ -57,8 +57,8 @@ public static class GameHost
             new SceneRoot(typeof(Testing), typeof(SDKBaseLink)),
             new SceneRoot(typeof(GameControl), typeof(PoolManager)));
         // The menus' 3-D scene: the model loader first, since the level items load their role models as they wake.
-        StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager),
-            typeof(ModUIController));
+        // The level map's turning controller is on the map itself (UIModelSceneManager's levelModelTF).
+        StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager));
         StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PathManager), typeof(Effect2DManager),
             typeof(CameraFollow), typeof(CameraAnimation), typeof(TrackMaterialFactory), typeof(TrackChunkBehaviorPool),
             typeof(CurvedShaderManager), typeof(GroundManager));
@@ -157,6 +157,12 @@ public static class GameHost
                 return;
             }
             method = FindMethod(instance.GetType(), methodName, args.Length);
+            if (method == null && path.Length > 2 && instance is Component held)
+            {
+                // An animation event calls the method on any script of the animator's object.
+                instance = held.GetComponents<MonoBehaviour>().FirstOrDefault(c => FindMethod(c.GetType(), methodName, args.Length) != null) ?? instance;
+                method = FindMethod(instance.GetType(), methodName, args.Length);
+            }
         }
         if (method == null)
         {

@@ -191,6 +191,12 @@ namespace UnityEngine
                     AddChildren(host, p.Value, depth);
                     continue;
                 }
+                if (f == null && target is Component && Resources.ScriptType(p.Name) != null)
+                {
+                    // Another script on the same object (the animation-event receiver beside an animator).
+                    CarryScript(host, Resources.ScriptType(p.Name), p.Value, depth);
+                    continue;
+                }
                 if (f == null)
                 {
                     Debug.LogWarning($"{target.GetType().Name} has no serialized field '{p.Name}'");
@@ -199,6 +205,48 @@ namespace UnityEngine
                 if (p.Value.ValueKind == JsonValueKind.Null) leftEmpty.GetOrCreateValue(target).Add(f.Name);
                 f.SetValue(target, FromJson(p.Value, f.FieldType, f.GetValue(target), host, f.Name, depth + 1));
             }
+        }
+
+        /// <summary>An engine component's values: its public fields and settable properties, and the scripts beside it.</summary>
+        private static void SetEngineValues(Component part, JsonElement values, GameObject host, int depth)
+        {
+            Type t = part.GetType();
+            foreach (JsonProperty p in values.EnumerateObject())
+            {
+                PropertyInfo prop = t.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance);
+                FieldInfo field = t.GetField(p.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (prop != null && prop.CanWrite)
+                {
+                    prop.SetValue(part, FromJson(p.Value, prop.PropertyType, prop.GetValue(part), host, p.Name, depth + 1));
+                }
+                else if (field != null)
+                {
+                    field.SetValue(part, FromJson(p.Value, field.FieldType, field.GetValue(part), host, p.Name, depth + 1));
+                }
+                else if (Resources.ScriptType(p.Name) != null)
+                {
+                    CarryScript(host, Resources.ScriptType(p.Name), p.Value, depth);
+                }
+                else
+                {
+                    Debug.LogWarning($"{t.Name} has no member '{p.Name}'");
+                }
+            }
+        }
+
+        private static void CarryScript(GameObject go, Type script, JsonElement values, int depth)
+        {
+            Component part = go.GetComponent(script) ?? go.AddComponent(script);
+            if (part == null || depth > MaxDepth) return;
+            if (IsStandInType(script))
+            {
+                SetEngineValues(part, values, go, depth);
+                return;
+            }
+            ApplyInspectorValues(part);
+            SetFromJson(part, values, go, depth);
+            int budget = 400;
+            FillReferences(part, new List<Type> { script }, ref budget);
         }
 
         /// <summary>
@@ -248,11 +296,20 @@ namespace UnityEngine
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t == typeof(bool)) return e.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if (t == typeof(Transform) && e.ValueKind == JsonValueKind.Object)
+            {
+                // A transform given as an object is the place of a child object given as a game object is.
+                GameObject placed = new GameObject(name, false, true);
+                placed.transform.LinkParent(host.transform);
+                AddContent(placed, e, depth);
+                return placed.transform;
+            }
             if (typeof(Component).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.Object && !t.IsAbstract)
             {
                 GameObject child = new GameObject(name, false, true);
                 child.transform.LinkParent(host.transform);
                 Component part = child.AddComponent(t);
+                if (part != null && IsStandInType(t)) SetEngineValues(part, e, child, depth);
                 if (part == null || IsStandInType(t)) return part;
                 ApplyInspectorValues(part);
                 SetFromJson(part, e, child, depth);
