@@ -6,6 +6,7 @@
 //                             another), or the type's static method of that name; TYPE.FIELD.METHOD
 //                             calls it on the object that field holds (what an animation event calls)
 //   screen                    prints each active panel and the texts it shows
+//   touch X Y | touch up      puts a finger on the screen at pixel (X, Y) or moves it there; lifts it
 //   quit
 using System;
 using System.Collections.Generic;
@@ -58,9 +59,12 @@ public static class GameHost
         // The menus' 3-D scene: the model loader first, since the level items load their role models as they wake.
         StandIn.DefineScene("UIModelScene", typeof(UIModelLoadHelp), typeof(UIModelCreator), typeof(UIModelSceneManager),
             typeof(ModUIController));
-        StandIn.DefineScene("Game", typeof(PlayerControl), typeof(EnemyManager), typeof(PathManager), typeof(Effect2DManager),
-            typeof(CameraFollow), typeof(CameraAnimation), typeof(TrackMaterialFactory), typeof(TrackChunkBehaviorPool),
-            typeof(CurvedShaderManager), typeof(GroundManager));
+        // The level scene: the ground manager with its road plan, the track factory with its one road material.
+        StandIn.DefineScene("Game", new SceneRoot(typeof(PlayerControl)), new SceneRoot(typeof(EnemyManager)),
+            new SceneRoot(typeof(PathManager)), new SceneRoot(typeof(Effect2DManager)), new SceneRoot(typeof(CameraFollow)),
+            new SceneRoot(typeof(CameraAnimation)), new SceneRoot(typeof(TrackMaterialFactory), typeof(TrackMaterial)),
+            new SceneRoot(typeof(TrackChunkBehaviorPool)), new SceneRoot(typeof(CurvedShaderManager)),
+            new SceneRoot(typeof(GroundManager), typeof(MapRandom)));
     }
 
     /// <summary>Runs one typed command; false once the command is quit.</summary>
@@ -92,8 +96,18 @@ public static class GameHost
             case "screen":
                 PrintScreen(output);
                 return true;
+            case "touch":
+                float x, y;
+                if (words.Length == 2 && words[1] == "up")
+                    Input.LiftFinger();
+                else if (words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                    && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                    Input.SetFinger(new Vector2(x, y));
+                else
+                    output.WriteLine("usage: touch X Y | touch up");
+                return true;
             default:
-                output.WriteLine("unknown command: " + words[0] + " (wait, click, screen, quit)");
+                output.WriteLine("unknown command: " + words[0] + " (wait, click, screen, touch, quit)");
                 return true;
         }
     }

@@ -13,7 +13,7 @@ public static class Program
         string saveFolder = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save");
         StandIn.PrintLevel = LogType.Warning;
         GameHost.Boot(saveFolder);
-        Console.WriteLine("Game started. Commands: wait SECONDS, click TYPE.METHOD [ARGS], screen, quit");
+        Console.WriteLine("Game started. Commands: wait SECONDS, click TYPE.METHOD [ARGS], screen, touch X Y | touch up, quit");
         string line;
         while ((line = Console.ReadLine()) != null)
         {

@@ -477,7 +477,7 @@ public class PlayerControl : MonoBehaviour {
 
         if(carModeObj!=null)
         {
-            carAnim = carModeObj.GetComponentInChildren<Animation>();
+            carAnim = carModeObj.GetComponentInChildren<Animation>(true);
             carAnim.Stop();
         }
         if (sprintEfect1) sprintEfect1.SetActive(false);

@@ -103,6 +103,15 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] current) { touchList = current ?? new Touch[0]; }
 
+        private static Vector2? finger;
+        private static Vector2? fingerLastFrame;
+
+        /// <summary>Puts one finger on the screen at a point, in pixels, or moves it there; the next frames see it begin, move or rest.</summary>
+        public static void SetFinger(Vector2 position) { finger = position; }
+
+        /// <summary>Lifts the finger that SetFinger put down; the next frame sees it end.</summary>
+        public static void LiftFinger() { finger = null; }
+
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         internal static void BeginFrame()
@@ -113,6 +122,15 @@ namespace UnityEngine
             foreach (KeyCode k in heldLastFrame) if (!held.Contains(k)) up.Add(k);
             heldLastFrame.Clear();
             heldLastFrame.UnionWith(held);
+            if (finger.HasValue || fingerLastFrame.HasValue)
+            {
+                Vector2 from = fingerLastFrame ?? finger.Value;
+                Vector2 at = finger ?? from;
+                TouchPhase phase = !fingerLastFrame.HasValue ? TouchPhase.Began : !finger.HasValue ? TouchPhase.Ended : at != from ? TouchPhase.Moved : TouchPhase.Stationary;
+                touchList = new[] { new Touch { position = at, rawPosition = at, deltaPosition = at - from, deltaTime = Time.deltaTime, tapCount = 1, phase = phase } };
+            }
+            else if (touchList.Length == 1 && touchList[0].phase == TouchPhase.Ended) touchList = new Touch[0];
+            fingerLastFrame = finger;
         }
 
         internal static void ResetState()
@@ -123,6 +141,8 @@ namespace UnityEngine
             up.Clear();
             axes.Clear();
             touchList = new Touch[0];
+            finger = null;
+            fingerLastFrame = null;
             mousePosition = Vector3.zero;
         }
     }

@@ -93,6 +93,7 @@ namespace UnityEngine
         {
             if (cache.TryGetValue((path, typeof(GameObject)), out Object hit) && Object.IsAlive(hit)) return (GameObject)hit;
             GameObject prefab = new GameObject(name, false, true);
+            SerializedData.ApplyPrefabParts(prefab);
             Type script = ScriptType(name);
             if (script != null)
             {

@@ -229,6 +229,7 @@ namespace UnityEngine.SceneManagement
         {
             GameObject go = new GameObject(type.Name, false, typeof(EventSystems.UIBehaviour).IsAssignableFrom(type));
             if (!ReferenceEquals(parent, null)) go.transform.LinkParent(parent);
+            SerializedData.ApplyPrefabParts(go);
             Component c = go.AddComponent(type);
             int budget = 400;
             if (c != null)

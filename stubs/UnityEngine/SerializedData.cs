@@ -160,8 +160,9 @@ namespace UnityEngine
         /// <summary>
         /// The values a prefab or scene holds for a script's serialized fields, where the game ships them:
         /// Resources/Inspector/{script class}.json, one member a field, set on each placeholder or scene
-        /// object carrying that script. Texts name assets to load for fields that reference assets; an
-        /// object given for a component is scene content: a child carrying that component, with those values.
+        /// object carrying that script. Texts name assets to load for fields that reference assets, or an
+        /// object below the script's own (a path, as Transform.Find takes it); an object given for a
+        /// component is scene content: a child carrying that component, with those values.
         /// </summary>
         internal static void ApplyInspectorValues(Component c)
         {
@@ -170,6 +171,76 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(file.text))
             {
                 SetFromJson(c, doc.RootElement, c.gameObject, 0);
+            }
+        }
+
+        /// <summary>
+        /// The parts of an object that the stand-in builds where the engine would read a prefab or a scene
+        /// (a placeholder prefab or a scene root named N), where the game ships them: Resources/Prefab/{N}.json,
+        /// the same form as a GameObject or Transform reference given as an object in an inspector file:
+        /// "components" (type name to its values: a script's as in its inspector file, an engine
+        /// component's by property), "children" (name to the same form, nested), "localPosition", "active" and "layer" (by name).
+        /// </summary>
+        internal static void ApplyPrefabParts(GameObject go)
+        {
+            TextAsset file = Resources.Load<TextAsset>("Prefab/" + go.name);
+            if (file == null) return;
+            using (JsonDocument doc = JsonDocument.Parse(file.text))
+            {
+                BuildParts(go, doc.RootElement, 0);
+            }
+        }
+
+        private static void BuildParts(GameObject go, JsonElement parts, int depth)
+        {
+            if (parts.TryGetProperty("localPosition", out JsonElement position))
+                go.transform.localPosition = (Vector3)FromJson(position, typeof(Vector3), null, go, "localPosition", depth);
+            if (parts.TryGetProperty("active", out JsonElement active))
+                go.activeSelfValue = active.GetBoolean();
+            if (parts.TryGetProperty("layer", out JsonElement layer))
+                go.layer = LayerMask.NameToLayer(layer.GetString());
+            if (parts.TryGetProperty("children", out JsonElement children))
+            {
+                foreach (JsonProperty child in children.EnumerateObject())
+                {
+                    GameObject made = new GameObject(child.Name, false, false);
+                    made.transform.LinkParent(go.transform);
+                    BuildParts(made, child.Value, depth + 1);
+                }
+            }
+            if (!parts.TryGetProperty("components", out JsonElement components)) return;
+            foreach (JsonProperty p in components.EnumerateObject())
+            {
+                Type t = Resources.ScriptType(p.Name);
+                if (t == null)
+                {
+                    Debug.LogWarning($"{go.name}: no component type '{p.Name}'");
+                    continue;
+                }
+                Component c = go.GetComponent(t) ?? go.AddComponent(t);
+                if (c == null) continue;
+                if (IsStandInType(t))
+                {
+                    SetEngineProperties(c, p.Value, go, depth + 1);
+                    continue;
+                }
+                ApplyInspectorValues(c);
+                SetFromJson(c, p.Value, go, depth + 1);
+                int budget = 400;
+                FillReferences(c, new List<Type> { t }, ref budget);
+            }
+        }
+
+        /// <summary>A stand-in component's values, by public property or field.</summary>
+        private static void SetEngineProperties(Component c, JsonElement values, GameObject host, int depth)
+        {
+            foreach (JsonProperty v in values.EnumerateObject())
+            {
+                PropertyInfo prop = c.GetType().GetProperty(v.Name);
+                FieldInfo field = c.GetType().GetField(v.Name);
+                if (prop != null && prop.CanWrite) prop.SetValue(c, FromJson(v.Value, prop.PropertyType, prop.GetValue(c), host, v.Name, depth));
+                else if (field != null) field.SetValue(c, FromJson(v.Value, field.FieldType, field.GetValue(c), host, v.Name, depth));
+                else Debug.LogWarning($"{c.GetType().Name} has no property '{v.Name}'");
             }
         }
 
@@ -196,11 +267,19 @@ namespace UnityEngine
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t == typeof(bool)) return e.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+            if ((t == typeof(GameObject) || t == typeof(Transform)) && e.ValueKind == JsonValueKind.Object)
+            {
+                GameObject child = new GameObject(name, false, false);
+                child.transform.LinkParent(host.transform);
+                BuildParts(child, e, depth);
+                return t == typeof(GameObject) ? (object)child : child.transform;
+            }
             if (typeof(Component).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.Object && !t.IsAbstract)
             {
                 GameObject child = new GameObject(name, false, true);
                 child.transform.LinkParent(host.transform);
                 Component part = child.AddComponent(t);
+                if (part != null && IsStandInType(t)) SetEngineProperties(part, e, child, depth);
                 if (part == null || IsStandInType(t)) return part;
                 ApplyInspectorValues(part);
                 SetFromJson(part, e, child, depth);
@@ -208,7 +287,14 @@ namespace UnityEngine
                 FillReferences(part, new List<Type> { t }, ref budget);
                 return part;
             }
-            if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(e.GetString(), t);
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                // A text naming an object below the one being filled is a reference within the scene or prefab.
+                Transform found = host.transform.Find(e.GetString());
+                if (found != null && t == typeof(GameObject)) return found.gameObject;
+                if (found != null && typeof(Component).IsAssignableFrom(t)) return found.GetComponent(t);
+                return Resources.Load(e.GetString(), t);
+            }
             if (t.IsArray)
             {
                 Array arr = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());

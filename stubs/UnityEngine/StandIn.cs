@@ -120,6 +120,12 @@ namespace UnityEngine
         /// <summary>Destroys every object without callbacks and clears time, input, scenes and counters.</summary>
         public static void Reset()
         {
+            // The old world ends as the engine ends a game: its scripts get OnDisable and OnDestroy, so
+            // what they registered outside the world (event listeners) is let go.
+            foreach (GameObject go in liveObjects.ToArray())
+            {
+                if (Object.IsAlive(go) && ReferenceEquals(go.transform.parent, null)) DestroyNow(go);
+            }
             foreach (GameObject go in liveObjects.ToArray()) MarkDestroyed(go);
             liveObjects.Clear();
             scripts.Clear();

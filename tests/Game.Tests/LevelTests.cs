@@ -1,0 +1,218 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Jobs G1, G2, G13, G14 and G16: level 1 entered from the menus, run, steered, won, lost and left, as the start plays it.
+public class LevelTests : IDisposable
+{
+    public LevelTests()
+    {
+        StandIn.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        GameHost.Boot(Application.persistentDataPath);
+    }
+
+    // The level's scripts let go of the game events they listen to.
+    public void Dispose()
+    {
+        StandIn.Reset();
+    }
+
+    /// <summary>Types the commands as the start reads them; the panels the last of them shows.</summary>
+    private static string[] Type(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        foreach (string command in commands)
+        {
+            output.GetStringBuilder().Clear();
+            Assert.True(GameHost.Execute(command, output));
+        }
+        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
+        return output.ToString().Split('\n').Where(line => line.Length > 0 && !line.StartsWith(" ")).Select(line => line.Trim()).ToArray();
+    }
+
+    /// <summary>A first start, through the menus' buttons to level 1's briefing.</summary>
+    private static void OpenLevelOneBriefing()
+    {
+        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
+            "click OnlineRewardPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
+            "click MainPanel.OnClickToStartGame", "wait 2", "click SelectRolePanel.OnClickToStartGame", "wait 5",
+            "click SelectLevelPanel.OnClickToStartGame", "wait 1");
+    }
+
+    /// <summary>Level 1 loads until its entrance shot starts.</summary>
+    private static void EnterLevelOne()
+    {
+        OpenLevelOneBriefing();
+        Type("click LevelTargetPanel.OnClickToStartGame");
+        for (int i = 0; i < 100 && !(CameraAnimation.Instance && CameraAnimation.Instance.gameObject.activeSelf); i++) Type("wait 0.1");
+    }
+
+    /// <summary>The entrance shot's events bring the three in; then a finger ends the move lesson and the squad runs.</summary>
+    private static void EnterLevelOneAndRun()
+    {
+        EnterLevelOne();
+        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2",
+            "wait 3", "touch 640 360", "wait 1");
+    }
+
+    // G1
+    [Fact]
+    public void TheMenusEnterLevelOneForOneStaminaWithTheSquadOnItsRoad()
+    {
+        OpenLevelOneBriefing();
+        Assert.Equal(20, StrengthManager.instance.StrengthNum);
+
+        Assert.Contains("GameRunPanel", Type("click LevelTargetPanel.OnClickToStartGame", "wait 3", "screen"));
+        Assert.Equal(19, StrengthManager.instance.StrengthNum);
+        Assert.True(SceneManager.GetSceneByName("Game").isLoaded);
+        Assert.Equal(1, GameControl.Instance.levelId);
+        Assert.Equal(new[] { 1001, 1005, 1002 }, PlayerControl.Instance.playerList.Select(p => p.roleId));
+        Assert.Equal(new Vector3(-2, 0, -2), PlayerLeft.Instance.transform.position);
+        Assert.Equal("Road_1_1", GroundManager.instance.curGround.name);
+    }
+
+    [Fact]
+    public void WithoutStaminaTheBriefingOffersSomeInsteadOfEnteringTheLevel()
+    {
+        OpenLevelOneBriefing();
+        StrengthManager.instance.StrengthNum = 0;
+
+        Assert.Contains("LackStrengthPanel", Type("click LevelTargetPanel.OnClickToStartGame", "wait 3", "screen"));
+        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
+    }
+
+    // G2
+    [Fact]
+    public void TheSquadRunsDownTheRoadAndAFingerSteersItWithinTheRoad()
+    {
+        EnterLevelOneAndRun();
+        float z = PlayerControl.Instance.transform.position.z;
+        Type("wait 1");
+        Assert.Equal(z + PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.transform.position.z, 1);
+
+        Type("touch 700 360", "wait 0.1");
+        Assert.InRange(PlayerControl.Instance.playerNode.localPosition.x, 0.5f, 3f);
+        Type("touch 1280 360", "wait 0.1");
+        Assert.Equal(PlayerControl.Instance.horizontalLimitValue, PlayerControl.Instance.playerNode.localPosition.x, 1);
+        Type("touch 0 360", "wait 0.1");
+        Assert.Equal(-PlayerControl.Instance.horizontalLimitValue, PlayerControl.Instance.playerNode.localPosition.x, 1);
+    }
+
+    // G13
+    [Fact]
+    public void TheEntranceShotHoldsTheSquadTillItEndsAndTheWinShotHoldsTheCamera()
+    {
+        EnterLevelOne();
+        Assert.False(CameraFollow.Instance.cam.enabled);
+        Assert.Equal(0, PlayerControl.Instance.speed);
+        Assert.Equal(1, CurvedShaderManager.Instance.curveWorld._V_CW_Bend_X);
+
+        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2", "wait 2.5");
+        Assert.False(CameraAnimation.Instance.gameObject.activeSelf);
+        Assert.True(CameraFollow.Instance.cam.enabled);
+        Assert.True(PlayerControl.Instance.isComeAniEnd);
+
+        Type("touch 640 360", "wait 1", "click GameControl.PlayGameWinCamera", "wait 3");
+        Assert.True(CameraAnimation.Instance.gameObject.activeSelf);
+        Assert.Equal(CameraAniType.PlayerWin, CameraAnimation.Instance.curType);
+        Assert.Equal(0, PlayerControl.Instance.speed);
+    }
+
+    // G14
+    [Fact]
+    public void ALevelsWeatherAndAFogBankOnTheRoadComeBackAfterACameraShot()
+    {
+        EnterLevelOneAndRun();
+        CameraFollow.Instance.SetWeather((int)weatherType.Snow);
+        Assert.Equal(weatherType.Snow, WeatherMgr.Instance.curType);
+
+        GameObject fogBank = new GameObject("FogBank");
+        fogBank.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 0, 15);
+        fogBank.AddComponent<BoxCollider>().isTrigger = true;
+        FogTrigger fog = fogBank.AddComponent<FogTrigger>();
+        fog.changeColor = Color.gray;
+        fog._weatherType = weatherType.Rain;
+        fog.num = 1;
+        Type("wait 3");
+        Assert.Equal(Color.gray, RenderSettings.fogColor);
+        Assert.Equal(weatherType.Rain, WeatherMgr.Instance.curType);
+        Assert.True(GameObject.Find("Rain(Clone)").activeSelf);
+
+        GameControl.Instance.StartCameraAnimation(CameraAniType.PlayerSkill, PlayerControl.Instance.playerNode.position);
+        WeatherMgr.Instance.HideAllWeather();
+        Type("wait 1.5");
+        Assert.Equal(weatherType.Rain, WeatherMgr.Instance.curType);
+    }
+
+    // G16
+    [Fact]
+    public void AWonLevelCountsAsFinishedAndItsResultLeadsBackToTheMenu()
+    {
+        EnterLevelOneAndRun();
+        Type("click GameControl.PlayGameWinCamera", "wait 1", "click CameraAnimFunc.ShowCompleteUI", "click CameraAnimFunc.ShowPlayerWinAnim");
+        Assert.Contains("GameResultPanel", Type("wait 3", "screen"));
+        Assert.Equal(1, LevelDataManager.instance.GetCurFinishedMaxLevelId());
+        Assert.Equal(0, CurvedShaderManager.Instance.curveWorld._V_CW_Bend_X);
+
+        Type("wait 3", "click GameResultPanel.OnClickToGetTreasureBox", "wait 1", "click GameResultPanel.treasureBoxController.boxAniEvent.EndAnimatorCall",
+            "click GameResultPanel.OnClickToGoBack");
+        // The leader select then tells of the team select it opens, a tip that the tips panel shows.
+        StringWriter output = new StringWriter();
+        GameHost.Execute("wait 5", output);
+        GameHost.PrintScreen(output);
+        Assert.Contains("SelectRolePanel", output.ToString());
+        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
+    }
+
+    [Fact]
+    public void ASquadKilledOffIsOfferedAReliveThatPutsItBackOnTheRoad()
+    {
+        EnterLevelOneAndRun();
+        Type("click PlayerMain.OnHurt 100 false", "click PlayerLeft.OnHurt 100 false", "click PlayerRight.OnHurt 100 false", "wait 0.5",
+            "click PlayerMain.OnHurt 99999 false", "click PlayerLeft.OnHurt 99999 false", "click PlayerRight.OnHurt 99999 false");
+        Assert.True(PlayerControl.Instance.IsAllDead());
+        Assert.Equal(new[] { "GameResurrectionPanel" }, Type("wait 2", "screen").Where(p => p != "TeachPanel"));
+
+        Assert.Contains("GameRunPanel", Type("click GameResurrectionPanel.OnClickToResurrection", "wait 2", "screen"));
+        Assert.False(PlayerControl.Instance.IsAllDead());
+        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
+    }
+
+    [Fact]
+    public void TheCountersWinOnlyTheLevelTypesThatCountThem()
+    {
+        EnterLevelOneAndRun();
+        GameControl.Instance.saveNum = 99;
+        Type("wait 0.5");
+        Assert.False(GameControl.Instance.isGameWin);
+
+        // Level 4 rescues five.
+        GameControl.Instance.curLevelData = UDataManager.GetValueById<UDataLevel>(10004);
+        GameControl.Instance.saveNum = 4;
+        Type("wait 0.5");
+        Assert.False(GameControl.Instance.isGameWin);
+        GameControl.Instance.saveNum = 5;
+        Type("wait 0.5");
+        Assert.True(GameControl.Instance.isGameWin);
+        Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
+    }
+
+    [Fact]
+    public void GoingBackToTheMenuUnloadsTheLevelAndParksTheSquad()
+    {
+        EnterLevelOneAndRun();
+        GameObject leader = PlayerMain.Instance.gameObject;
+        TSingleton<Global>.Instance.gameIns.BackToUI();
+        Type("wait 0.5");
+
+        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
+        Assert.True(leader != null && !leader.activeSelf);
+        Assert.Contains(leader, TSingleton<PlayerCreator>.Instance.objList);
+    }
+}
