@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs G1, G2, G13, G14 and G16: level 1 entered from the menus, run, steered, won, lost and left, as the start plays it.
+// Jobs G1, G2, G3, G13, G14 and G16: level 1 entered from the menus, run, steered, won, lost and left, as the start plays it.
 public class LevelTests : IDisposable
 {
     public LevelTests()
@@ -104,6 +104,27 @@ public class LevelTests : IDisposable
         Assert.Equal(-PlayerControl.Instance.horizontalLimitValue, PlayerControl.Instance.playerNode.localPosition.x, 1);
     }
 
+    // G3
+    [Fact]
+    public void TheSpringboardThrowsTheSquadDownTheRoadAndTheSprintPadSpeedsItUp()
+    {
+        EnterLevelOneAndRun();
+        Transform squad = PlayerControl.Instance.transform;
+        for (int i = 0; i < 200 && !PlayerControl.Instance.isJump; i++) Type("wait 0.1");
+        Assert.InRange(squad.position.z, 140, 150);
+        Type("wait 0.7");
+        Assert.True(squad.position.y > 1);
+        Type("wait 1");
+        Assert.False(PlayerControl.Instance.isJump);
+        Assert.InRange(squad.position.z, 175, 185);
+
+        for (int i = 0; i < 100 && !PlayerControl.Instance.isSprint; i++) Type("wait 0.1");
+        Assert.Equal(30, PlayerControl.Instance.speed);
+        Type("wait 2.5");
+        Assert.False(PlayerControl.Instance.isSprint);
+        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
+    }
+
     // G13
     [Fact]
     public void TheEntranceShotHoldsTheSquadTillItEndsAndTheWinShotHoldsTheCamera()
@@ -118,7 +139,19 @@ public class LevelTests : IDisposable
         Assert.True(CameraFollow.Instance.cam.enabled);
         Assert.True(PlayerControl.Instance.isComeAniEnd);
 
-        Type("touch 640 360", "wait 1", "click GameControl.PlayGameWinCamera", "wait 3");
+        // A camera cue in the level plays its shot a while after it shows.
+        GameObject cue = new GameObject("CameraCue");
+        cue.SetActive(false);
+        PlayCameraAnim play = cue.AddComponent<PlayCameraAnim>();
+        play.type = CameraAniType.PlayerSkill;
+        play.delay = 0.5f;
+        play.target = PlayerControl.Instance.playerNode;
+        Type("touch 640 360", "wait 1");
+        cue.SetActive(true);
+        Type("wait 0.6");
+        Assert.Equal(CameraAniType.PlayerSkill, CameraAnimation.Instance.curType);
+
+        Type("wait 1", "click GameControl.PlayGameWinCamera", "wait 3");
         Assert.True(CameraAnimation.Instance.gameObject.activeSelf);
         Assert.Equal(CameraAniType.PlayerWin, CameraAnimation.Instance.curType);
         Assert.Equal(0, PlayerControl.Instance.speed);
