@@ -166,8 +166,9 @@ namespace UnityEngine
         /// <summary>
         /// The values a prefab or scene holds for a script's serialized fields, where the game ships them:
         /// Resources/Inspector/{script class}.json, one member a field, set on each placeholder or scene
-        /// object carrying that script. Texts name assets to load for fields that reference assets; an
-        /// object given for a component is scene content: a child carrying that component, with those values.
+        /// object carrying that script. Texts name assets to load for fields that reference assets, or an
+        /// object below the script's own (a path, as Transform.Find takes it); an object given for a
+        /// component is scene content: a child carrying that component, with those values.
         /// </summary>
         internal static void ApplyInspectorValues(Component c)
         {
@@ -176,6 +177,23 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(file.text))
             {
                 SetFromJson(c, doc.RootElement, c.gameObject, 0);
+            }
+        }
+
+        /// <summary>
+        /// The parts of an object that the stand-in builds where the engine would read a prefab or a scene
+        /// (a placeholder prefab or a scene root named N), where the game ships them: Resources/Prefab/{N}.json,
+        /// the same form as a GameObject or Transform reference given as an object in an inspector file:
+        /// "components" (type name to its values: a script's as in its inspector file, an engine
+        /// component's by property), "children" (name to the same form, nested), "localPosition", "active" and "layer" (by name).
+        /// </summary>
+        internal static void ApplyPrefabParts(GameObject go)
+        {
+            TextAsset file = Resources.Load<TextAsset>("Prefab/" + go.name);
+            if (file == null) return;
+            using (JsonDocument doc = JsonDocument.Parse(file.text))
+            {
+                AddContent(go, doc.RootElement, 0);
             }
         }
 
@@ -251,29 +269,47 @@ namespace UnityEngine
 
         /// <summary>
         /// What a prefab or scene object holds, given as an object: the scripts its members name, each with
-        /// its values, and its "children", each given the same way and named after its first script.
+        /// its values (or under "components", engine components by property), its "children" (a list, each
+        /// named after its first script, or names to the same form), and its "localPosition", "active" and
+        /// "layer" (by name).
         /// </summary>
         internal static void AddContent(GameObject go, JsonElement content, int depth)
         {
             foreach (JsonProperty p in content.EnumerateObject())
             {
-                if (p.Name == "children")
+                switch (p.Name)
                 {
-                    AddChildren(go, p.Value, depth);
-                    continue;
+                    case "children":
+                        if (p.Value.ValueKind == JsonValueKind.Array)
+                        {
+                            AddChildren(go, p.Value, depth);
+                            break;
+                        }
+                        foreach (JsonProperty child in p.Value.EnumerateObject())
+                        {
+                            GameObject made = new GameObject(child.Name, false, false);
+                            made.transform.LinkParent(go.transform);
+                            AddContent(made, child.Value, depth + 1);
+                        }
+                        break;
+                    case "components":
+                        AddContent(go, p.Value, depth);
+                        break;
+                    case "localPosition":
+                        go.transform.localPosition = (Vector3)FromJson(p.Value, typeof(Vector3), null, go, p.Name, depth);
+                        break;
+                    case "active":
+                        go.activeSelfValue = p.Value.GetBoolean();
+                        break;
+                    case "layer":
+                        go.layer = LayerMask.NameToLayer(p.Value.GetString());
+                        break;
+                    default:
+                        Type script = Resources.ScriptType(p.Name);
+                        if (script == null) Debug.LogWarning($"No component type '{p.Name}' for {go.name}");
+                        else CarryScript(go, script, p.Value, depth + 1);
+                        break;
                 }
-                Type script = Resources.ScriptType(p.Name);
-                if (script == null)
-                {
-                    Debug.LogWarning($"No script '{p.Name}' for {go.name}");
-                    continue;
-                }
-                Component part = go.GetComponent(script) ?? go.AddComponent(script);
-                if (part == null || depth > MaxDepth) continue;
-                ApplyInspectorValues(part);
-                SetFromJson(part, p.Value, go, depth);
-                int budget = 400;
-                FillReferences(part, new List<Type> { script }, ref budget);
             }
         }
 
@@ -296,13 +332,13 @@ namespace UnityEngine
             if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
             if (t == typeof(bool)) return e.GetBoolean();
             if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(e.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
-            if (t == typeof(Transform) && e.ValueKind == JsonValueKind.Object)
+            if ((t == typeof(GameObject) || t == typeof(Transform)) && e.ValueKind == JsonValueKind.Object)
             {
-                // A transform given as an object is the place of a child object given as a game object is.
-                GameObject placed = new GameObject(name, false, true);
-                placed.transform.LinkParent(host.transform);
-                AddContent(placed, e, depth);
-                return placed.transform;
+                // A game object or transform given as an object is a child object holding what it names.
+                GameObject child = new GameObject(name, false, true);
+                child.transform.LinkParent(host.transform);
+                AddContent(child, e, depth);
+                return t == typeof(GameObject) ? (object)child : child.transform;
             }
             if (typeof(Component).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.Object && !t.IsAbstract)
             {
@@ -317,14 +353,14 @@ namespace UnityEngine
                 FillReferences(part, new List<Type> { t }, ref budget);
                 return part;
             }
-            if (t == typeof(GameObject) && e.ValueKind == JsonValueKind.Object)
+            if (typeof(Object).IsAssignableFrom(t))
             {
-                GameObject child = new GameObject(name, false, true);
-                child.transform.LinkParent(host.transform);
-                AddContent(child, e, depth);
-                return child;
+                // A text naming an object below the one being filled is a reference within the scene or prefab.
+                Transform found = host.transform.Find(e.GetString());
+                if (found != null && t == typeof(GameObject)) return found.gameObject;
+                if (found != null && typeof(Component).IsAssignableFrom(t)) return found.GetComponent(t);
+                return Resources.Load(e.GetString(), t);
             }
-            if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(e.GetString(), t);
             if (t.IsArray)
             {
                 Array arr = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
