@@ -344,6 +344,21 @@ namespace UnityEngine
         public static float ambientIntensity { get; set; } = 1f;
         public static Material skybox { get; set; }
         public static Light sun { get; set; }
+
+        /// <summary>A new world's settings: what a level changed (its fog) does not carry over.</summary>
+        internal static void ResetSettings()
+        {
+            fog = false;
+            fogColor = Color.gray;
+            fogMode = FogMode.ExponentialSquared;
+            fogDensity = 0.01f;
+            fogStartDistance = 0f;
+            fogEndDistance = 300f;
+            ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+            ambientIntensity = 1f;
+            skybox = null;
+            sun = null;
+        }
     }
 
     public sealed class LightmapData

@@ -304,6 +304,9 @@ namespace UnityEngine
                     case "layer":
                         go.layer = LayerMask.NameToLayer(p.Value.GetString());
                         break;
+                    case "tag":
+                        go.tag = p.Value.GetString();
+                        break;
                     default:
                         Type script = Resources.ScriptType(p.Name);
                         if (script == null) Debug.LogWarning($"No component type '{p.Name}' for {go.name}");

@@ -141,6 +141,7 @@ namespace UnityEngine
             Resources.ClearCache();
             PlayerPrefs.Reload();
             Physics.ResetContacts();
+            RenderSettings.ResetSettings();
         }
 
         /// <summary>Tells the stand-in which root components a scene holds; loading the scene creates them.</summary>
