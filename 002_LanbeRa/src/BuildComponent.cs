@@ -56,6 +56,7 @@ public class BuildComponent : MonoBehaviour
     void Awake()
     {
         trans = transform;
+        playerTrans = PlayerControl.Instance.transform;
 
     }
 
