@@ -81,7 +81,7 @@ public class RoadTests : IDisposable
         {
             GameObject prop = PoolManager.Instance.Spawn("Props", "Buff_Goldcoin");
             prop.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 0, 5);
-            Type("wait 1");
+            Type("wait 0.5");
             Assert.False(prop.activeSelf);
         }
         Assert.Equal(3, PlayerControl.Instance.addCoinUpNum);
