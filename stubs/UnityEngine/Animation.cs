@@ -156,6 +156,9 @@ namespace UnityEngine
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[Mathf.Clamp(layerIndex, 0, 3)] = weight; }
         public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
         public void Rebind() { stateName = ""; stateTime = 0f; }
+
+        /// <summary>When its object is deactivated the controller's state and parameters are cleared (keepAnimatorStateOnDisable is false).</summary>
+        internal void ClearControllerState() { stateName = ""; stateTime = 0f; parameters.Clear(); }
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }

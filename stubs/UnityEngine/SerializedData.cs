@@ -315,6 +315,17 @@ namespace UnityEngine
 
         private static void AddChildren(GameObject go, JsonElement children, int depth)
         {
+            if (children.ValueKind == JsonValueKind.Object)
+            {
+                // Named children (name to the same form), for references that name them by path.
+                foreach (JsonProperty named in children.EnumerateObject())
+                {
+                    GameObject made = new GameObject(named.Name, false, true);
+                    made.transform.LinkParent(go.transform);
+                    AddContent(made, named.Value, depth + 1);
+                }
+                return;
+            }
             foreach (JsonElement c in children.EnumerateArray())
             {
                 string childName = "child";

@@ -228,6 +228,10 @@ namespace UnityEngine
                     Deactivate(mb);
                     StopCoroutines(mb, co => true);
                 }
+                else if (c is Animator animator && Object.IsAlive(animator))
+                {
+                    animator.ClearControllerState();
+                }
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
