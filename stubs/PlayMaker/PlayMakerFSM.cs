@@ -1,9 +1,10 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker): the state-machine component with named variables and
 // named states. SendEvent follows the active state's transition for that event (or a global transition),
 // SetState jumps to a state by name. The machines themselves were authored in the engine's editor and
-// are not in the project, so a component starts with the variables and states its owner gives it.
+// are not in the project, so a component starts with the variables and states its owner gives it (a
+// prefab's data). Of the editor's actions a state holds the two plainest: a wait, after which the state
+// sends FINISHED, and messages sent to the machine's object as the state is entered.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -25,24 +26,29 @@ namespace HutongGames.PlayMaker
 
     public class FsmEnum : NamedVariable { public Enum Value; }
 
-    /// <summary>The machine's variables; Find* gives null for a name the machine does not hold.</summary>
+    /// <summary>
+    /// The machine's variables, by kind; Find* gives null for a name the machine does not hold. Each
+    /// machine holds its own: a machine copied from a prefab has copies of the prefab's variables.
+    /// </summary>
     public class FsmVariables
     {
-        public List<NamedVariable> Variables = new List<NamedVariable>();
+        private readonly PlayMakerFSM fsm;
 
-        private T Find<T>(string name) where T : NamedVariable
+        internal FsmVariables(PlayMakerFSM fsm) { this.fsm = fsm; }
+
+        private static T Find<T>(T[] variables, string name) where T : NamedVariable
         {
-            foreach (NamedVariable v in Variables)
-                if (v is T && v.Name == name) return (T)v;
+            foreach (T v in variables)
+                if (v != null && v.Name == name) return v;
             return null;
         }
 
-        public FsmBool FindFsmBool(string name) { return Find<FsmBool>(name); }
-        public FsmInt FindFsmInt(string name) { return Find<FsmInt>(name); }
-        public FsmFloat FindFsmFloat(string name) { return Find<FsmFloat>(name); }
-        public FsmVector3 FindFsmVector3(string name) { return Find<FsmVector3>(name); }
-        public FsmGameObject FindFsmGameObject(string name) { return Find<FsmGameObject>(name); }
-        public FsmEnum FindFsmEnum(string name) { return Find<FsmEnum>(name); }
+        public FsmBool FindFsmBool(string name) { return Find(fsm.BoolVariables, name); }
+        public FsmInt FindFsmInt(string name) { return Find(fsm.IntVariables, name); }
+        public FsmFloat FindFsmFloat(string name) { return Find(fsm.FloatVariables, name); }
+        public FsmVector3 FindFsmVector3(string name) { return Find(fsm.Vector3Variables, name); }
+        public FsmGameObject FindFsmGameObject(string name) { return Find(fsm.GameObjectVariables, name); }
+        public FsmEnum FindFsmEnum(string name) { return Find(fsm.EnumVariables, name); }
     }
 
     public class FsmTransition
@@ -55,17 +61,28 @@ namespace HutongGames.PlayMaker
     {
         public string Name;
         public FsmTransition[] Transitions = new FsmTransition[0];
+        /// <summary>Seconds the state waits before it sends FINISHED; 0 waits for no time and sends nothing.</summary>
+        public float Wait;
+        /// <summary>Methods called on the scripts of the machine's object as the state is entered.</summary>
+        public string[] SendMessages = new string[0];
     }
 
     public class PlayMakerFSM : MonoBehaviour
     {
-        public FsmVariables FsmVariables = new FsmVariables();
+        public FsmBool[] BoolVariables = new FsmBool[0];
+        public FsmInt[] IntVariables = new FsmInt[0];
+        public FsmFloat[] FloatVariables = new FsmFloat[0];
+        public FsmVector3[] Vector3Variables = new FsmVector3[0];
+        public FsmGameObject[] GameObjectVariables = new FsmGameObject[0];
+        public FsmEnum[] EnumVariables = new FsmEnum[0];
+        public FsmVariables FsmVariables { get { return new FsmVariables(this); } }
         public FsmState[] FsmStates = new FsmState[0];
         /// <summary>Transitions taken from any state.</summary>
         public FsmTransition[] GlobalTransitions = new FsmTransition[0];
         public string StartState = "";
 
         private string activeStateName;
+        private float timeInState;
 
         /// <summary>The start state (or the first state) until an event or SetState moves it on.</summary>
         public string ActiveStateName
@@ -78,9 +95,10 @@ namespace HutongGames.PlayMaker
             }
         }
 
+        /// <summary>A machine that is not running (disabled, or its object inactive) takes no events.</summary>
         public void SendEvent(string eventName)
         {
-            if (!enabled) return;
+            if (!isActiveAndEnabled) return;
             foreach (FsmState state in FsmStates)
                 if (state.Name == ActiveStateName)
                     foreach (FsmTransition t in state.Transitions)
@@ -92,7 +110,31 @@ namespace HutongGames.PlayMaker
         public void SetState(string stateName)
         {
             foreach (FsmState state in FsmStates)
-                if (state.Name == stateName) { activeStateName = stateName; return; }
+            {
+                if (state.Name != stateName) continue;
+                activeStateName = stateName;
+                timeInState = 0;
+                foreach (string message in state.SendMessages) gameObject.SendMessage(message);
+                return;
+            }
+        }
+
+        /// <summary>A machine starts from its start state each time it is enabled (its object too).</summary>
+        private void OnEnable()
+        {
+            activeStateName = null;
+            timeInState = 0;
+        }
+
+        private void Update()
+        {
+            foreach (FsmState state in FsmStates)
+            {
+                if (state.Name != ActiveStateName || state.Wait <= 0) continue;
+                timeInState += Time.deltaTime;
+                if (timeInState >= state.Wait) SendEvent("FINISHED");
+                return;
+            }
         }
     }
 }

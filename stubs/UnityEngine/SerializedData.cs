@@ -225,8 +225,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>An engine component's values: its public fields and settable properties, and the scripts beside it.</summary>
-        private static void SetEngineValues(Component part, JsonElement values, GameObject host, int depth)
+        /// <summary>An engine component's values (or a stand-in's own data): its public fields and settable properties, and the scripts beside it.</summary>
+        private static void SetEngineValues(object part, JsonElement values, GameObject host, int depth)
         {
             Type t = part.GetType();
             foreach (JsonProperty p in values.EnumerateObject())
@@ -387,6 +387,12 @@ namespace UnityEngine
             }
             object made = existing ?? Construct(t);
             if (made == null || depth > MaxDepth) return existing;
+            if (IsStandInType(t))
+            {
+                // A stand-in's own data (a state machine's states) by its public fields and properties.
+                SetEngineValues(made, e, host, depth);
+                return made;
+            }
             FillDefaults(made, 0);
             SetFromJson(made, e, host, depth);
             return made;

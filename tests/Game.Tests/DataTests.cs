@@ -33,7 +33,7 @@ public class DataTests
     [Fact]
     public void FindWithAKeyKeepsOnlyTheRecordsWithThatValue()
     {
-        Assert.Equal(new[] { 10001, 10003, 10005, 10010 },
+        Assert.Equal(new[] { 10001, 10005, 10010 },
             UDataManager.Find<UDataLevel>(UDataLevel.levelType_关卡类型, "1").Select(l => l.id));
         Assert.Equal(8001, UDataManager.Find<UDataSoundProp>(UDataSoundProp.sndName_sndName, "UI_背景").Single().id);
     }

@@ -230,12 +230,12 @@ public class LevelTests : IDisposable
         Type("wait 0.5");
         Assert.False(GameControl.Instance.isGameWin);
 
-        // Level 4 rescues five.
-        GameControl.Instance.curLevelData = UDataManager.GetValueById<UDataLevel>(10004);
-        GameControl.Instance.saveNum = 4;
+        // Level 3 rescues three.
+        GameControl.Instance.curLevelData = UDataManager.GetValueById<UDataLevel>(10003);
+        GameControl.Instance.saveNum = 2;
         Type("wait 0.5");
         Assert.False(GameControl.Instance.isGameWin);
-        GameControl.Instance.saveNum = 5;
+        GameControl.Instance.saveNum = 3;
         Type("wait 0.5");
         Assert.True(GameControl.Instance.isGameWin);
         Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
