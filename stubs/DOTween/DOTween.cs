@@ -370,29 +370,37 @@ namespace DG.Tweening
                 (t, _) => { set(Vector3.LerpUnclamped(start, to, t)); return null; }));
         }
 
+        /// <summary>One axis tweened on its own: the other axes stay as the object has them at each step, so tweens of two axes run together.</summary>
+        private static Tweener Axis(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, int axis, float endValue)
+        {
+            float start = 0;
+            return DOTween.Register(new Tweener(target, duration, () => { start = get()[axis]; },
+                (t, _) => { Vector3 v = get(); v[axis] = Mathf.LerpUnclamped(start, endValue, t); set(v); return null; }));
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Vector(target, duration, () => target.position, v => target.position = v, s => endValue);
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.position, v => target.position = v, s => new Vector3(endValue, s.y, s.z));
+            Axis(target, duration, () => target.position, v => target.position = v, 0, endValue);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.position, v => target.position = v, s => new Vector3(s.x, endValue, s.z));
+            Axis(target, duration, () => target.position, v => target.position = v, 1, endValue);
 
         public static Tweener DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.position, v => target.position = v, s => new Vector3(s.x, s.y, endValue));
+            Axis(target, duration, () => target.position, v => target.position = v, 2, endValue);
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Vector(target, duration, () => target.localPosition, v => target.localPosition = v, s => endValue);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.localPosition, v => target.localPosition = v, s => new Vector3(endValue, s.y, s.z));
+            Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.localPosition, v => target.localPosition = v, s => new Vector3(s.x, endValue, s.z));
+            Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, duration, () => target.localPosition, v => target.localPosition = v, s => new Vector3(s.x, s.y, endValue));
+            Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, duration, () => target.localScale, v => target.localScale = v, s => endValue);

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs G7, G8, G9 and G11: the enemies and waves of level 4, the boss of level 1, enemy paths and the cages of level 3,
+// played from the start; enemies are hurt through the game's own damage call, as the squad's bullets hurt them.
+public class EnemyTests : IDisposable
+{
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+    public void Dispose()
+    {
+        Menu.EndRun();
+        StandIn.Reset();
+    }
+
+    private static void Type(params string[] commands) => Menu.Type(commands);
+
+    private static void NoExceptions() => Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
+
+    private static Transform Squad => PlayerControl.Instance.transform;
+
+    private static List<EnemyBase> Enemies => EnemyManager.Instance.TotalList;
+
+    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+    private static void WaitFor(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.1f) Type("wait 0.1");
+        Assert.True(done());
+    }
+
+    private static void Hurt(EnemyBase enemy, float attack)
+    {
+        enemy.SetReceiveAttack(new ReceiveAttackData { attack = attack, hurtType = HurtType.受伤 }, false);
+    }
+
+    /// <summary>A start with the levels before it finished: from the level map into the level, its briefing's start button.</summary>
+    private void EnterLevel(int level)
+    {
+        StandIn.Reset();
+        Application.persistentDataPath = saveFolder;
+        PlayerPrefs.SetInt("CurFinishedMaxLevelId", level - 1);
+        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
+        PlayerPrefs.Save();
+        Menu.BootToLeaderSelect(saveFolder);
+        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
+            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
+        WaitFor(() => GameControl.Instance.isInGame && PlayerControl.Instance.speed > 0, 10);
+        Assert.Equal(level, GameControl.Instance.levelId);
+    }
+
+    /// <summary>A first start into level 1, through its story, entrance and move lesson, on to its boss.</summary>
+    private void RunToLevelOnesBoss()
+    {
+        Menu.BootToLeaderSelect(saveFolder);
+        Type("click SelectRolePanel.OnClickToStartGame", "wait 5", "click SelectLevelPanel.OnClickToStartGame", "wait 1",
+            "click LevelTargetPanel.OnClickToStartGame", "wait 9", "click CameraAnimFunc.ShowRoleDialog 0",
+            "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2", "wait 3", "touch 640 360", "wait 1", "touch 760 360", "wait 4", "touch up");
+        WaitFor(() => Enemies.Any(e => e is Boss), 60);
+    }
+
+    // G7
+    [Fact]
+    public void TheDefenceLevelsWavesComeOneAfterAnotherAndTheThirdWinsIt()
+    {
+        EnterLevel(4);
+        int most = 0;
+        for (int i = 0; i < 600 && !GameControl.Instance.isGameWin; i++)
+        {
+            Type("wait 0.1");
+            most = Math.Max(most, Enemies.Count);
+        }
+
+        // A wave waits for the one before it to be gone; the foxes died running into the squad.
+        Assert.Equal(3, most);
+        Assert.Equal(3, GameControl.Instance.waveNum);
+        Assert.True(PlayerMain.Instance.hp < PlayerMain.Instance.maxHp);
+        Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void AContainerSendsItsWaveOnlyOnceTheSquadIsWithinItsDistance()
+    {
+        EnterLevel(4);
+        float before = Squad.position.z;
+        WaitFor(() => Enemies.Count > 0, 10);
+
+        // The first wave's container stands 60 into the road and wakes 40 before it; its foxes come 30 ahead of the squad.
+        Assert.True(before < 20);
+        Assert.InRange(Squad.position.z, 20, 20.5f);
+        Assert.Equal(3, Enemies.Count);
+        Assert.All(Enemies, fox => Assert.InRange(fox.transform.position.z - Squad.position.z, 29, 30.5f));
+    }
+
+    [Fact]
+    public void AWaveCountsOnlyOnceEachOfItsEnemiesIsDead()
+    {
+        EnterLevel(4);
+        WaitFor(() => Enemies.Count == 3, 10);
+        EnemyBase last = Enemies[2];
+        Hurt(Enemies[0], 1000);
+        Hurt(Enemies[1], 1000);
+        Type("wait 1.1");
+        Assert.Equal(new[] { last }, Enemies);
+        Assert.Equal(0, GameControl.Instance.waveNum);
+
+        Hurt(last, 1000);
+        Type("wait 1.1");
+        Assert.Empty(Enemies);
+        Assert.Equal(1, GameControl.Instance.waveNum);
+    }
+
+    [Fact]
+    public void ADoorSendsOutAGroupWhoseFirstAloneCanBeHurtAndWhoseFirstsDeathTakesTheOthers()
+    {
+        EnterLevel(4);
+        SceneDoor door = UnityEngine.Object.FindObjectOfType<SceneDoor>();
+        WaitFor(() => Enemies.Count(e => e.enemyContainer == null) == 3, 20);
+        Assert.InRange(door.transform.position.z - Squad.position.z, 29, 30.5f);
+        EnemyBase[] group = Enemies.Where(e => e.enemyContainer == null).ToArray();
+
+        Hurt(group[1], 50);
+        Assert.Equal(group[1].maxHp, group[1].curHp);
+        Hurt(group[0], 1000);
+        Type("wait 0.1");
+        Assert.All(group, member => Assert.True(member.beDead));
+    }
+
+    // G8
+    [Fact]
+    public void LevelOnesBossStopsTheSquadAndKillingBothItsFormsWinsTheLevel()
+    {
+        RunToLevelOnesBoss();
+        Boss first = (Boss)Enemies.Single();
+        Assert.Equal(BossEnum.爆爆博士形态一, first.bossEnum);
+        Type("wait 2");
+        Assert.Equal(0, PlayerControl.Instance.speed);
+
+        Hurt(first, first.maxHp);
+        Type("wait 2.5");
+        Boss second = (Boss)Enemies.Single();
+        Assert.Equal(BossEnum.爆爆博士形态二, second.bossEnum);
+        Assert.False(first.gameObject.activeSelf);
+        Assert.False(GameControl.Instance.isGameWin);
+
+        Hurt(second, second.maxHp);
+        Assert.True(GameControl.Instance.isGameWin);
+        Assert.Equal(CameraAniType.PlayerWin, CameraAnimation.Instance.curType);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheBossHpBarCountsWholeBarsAndTheShareOfTheTopOne()
+    {
+        List<BossHp> bars = new List<BossHp>();
+        OnEvent record = (sender, e) => bars.Add((BossHp)e);
+        UGameEventDispatcher.addListener(BossHp.Name, record);
+        try
+        {
+            RunToLevelOnesBoss();
+            Boss boss = (Boss)Enemies.Single();
+            Hurt(boss, 1000);
+            Hurt(boss, 575);
+        }
+        finally
+        {
+            UGameEventDispatcher.removeListener(BossHp.Name, record);
+        }
+
+        // 5500 hp in 7 bars of 785: 7 full bars and 5/785 of an eighth; a bar left full counts as a whole one.
+        Assert.Equal(new[] { ("爆爆博士", 8, 5f / 785), ("爆爆博士", 6, 575f / 785), ("爆爆博士", 5, 1f) },
+            bars.Select(b => (b.bossName, b.hpBarNum, b.hpPercent)));
+    }
+
+    // G9
+    [Fact]
+    public void AnEnemyOnAPathMovesAlongItsPointsAndStopsAtTheLast()
+    {
+        EnterLevel(4);
+        GameObject fox = PoolManager.Instance.Spawn("Enemy", "EnemyFox_Basic");
+        Vector3 start = Squad.position + new Vector3(8, 0, 80);
+        fox.transform.position = start;
+        EnemyBase enemy = fox.GetComponent<EnemyBase>();
+        enemy.SetData(new EnemyData { moveSpeed = 20, pathConfigDatas = new[] { new PathConfigData { pathControllerName = "Path_FoxRush", pathLoopLimit = 0 } } });
+
+        Type("wait 0.5");
+        Assert.Equal(start.x, fox.transform.position.x, 3);
+        Assert.InRange(start.z - fox.transform.position.z, 9, 13);
+        Type("wait 2.5");
+        Assert.Equal(start.z - 40, fox.transform.position.z, 3);
+        Assert.Equal(start.x, fox.transform.position.x, 3);
+        NoExceptions();
+    }
+
+    // G11. The squad's auto attack starts after level 3's attack lesson; its bullets are another job's.
+    [Fact]
+    public void TheRescueLevelIsWonByOpeningItsThreeCages()
+    {
+        EnterLevel(3);
+        for (int cage = 1; cage <= 3; cage++)
+        {
+            WaitFor(() => Enemies.Any(e => e is Cage && e.myPMF.ActiveStateName == "Up"), 20);
+            Type("click Cage.SetDead", "wait 1.5");
+            Assert.Equal(cage, GameControl.Instance.saveNum);
+        }
+        Assert.True(GameControl.Instance.isGameWin);
+        Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
+    }
+
+    [Fact]
+    public void ACageHoldsTheSquadTillItIsOpenedThenCountsARescueAndPaysBigCoins()
+    {
+        EnterLevel(3);
+        WaitFor(() => Enemies.Any(e => e is Cage), 20);
+        Cage cage = (Cage)Enemies.Single();
+        WaitFor(() => PlayerControl.Instance.speed == 0, 5);
+        Type("wait 2");
+        Assert.Equal(0, PlayerControl.Instance.speed);
+        Assert.Equal(0, GameControl.Instance.saveNum);
+        Assert.Equal(1, PlayerPrefs.GetInt("FirstCage", 0));
+
+        Vector3 at = cage.transform.position;
+        Hurt(cage, cage.maxHp);
+        Type("wait 0.1");
+        Assert.Equal(1, GameControl.Instance.saveNum);
+        // Its three big coins fly up and out to the places its coin settings give, in 0.6 seconds.
+        Coin[] coins = UnityEngine.Object.FindObjectsOfType<Coin>();
+        Type("wait 0.5");
+        Assert.Equal(new[] { (-2f, 4f), (0f, 5f), (2f, 4f) },
+            coins.Select(coin => coin.transform.position - at).Select(d => ((float)Math.Round(d.x, 1), (float)Math.Round(d.z, 1))).OrderBy(d => d.Item1));
+        Assert.All(coins, coin => Assert.True(coin.transform.position.y > 2.5f));
+        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
+        Assert.Equal(0, EnemyManager.Instance.lockEnemyNum);
+    }
+}
