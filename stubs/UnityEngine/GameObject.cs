@@ -215,13 +215,12 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (includeInactive || activeInHierarchy)
-            {
-                Component c = GetComponent(type);
-                if (c != null) return c;
-            }
+            // The object itself is always searched; its children only while active, unless asked.
+            Component own = GetComponent(type);
+            if (own != null) return own;
             foreach (Transform child in transform.children)
             {
+                if (!includeInactive && !child.gameObject.activeInHierarchy) continue;
                 Component c = child.gameObject.GetComponentInChildren(type, includeInactive);
                 if (c != null) return c;
             }

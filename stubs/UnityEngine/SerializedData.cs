@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -275,7 +276,8 @@ namespace UnityEngine
         /// </summary>
         internal static void AddContent(GameObject go, JsonElement content, int depth)
         {
-            foreach (JsonProperty p in content.EnumerateObject())
+            // The children first: the parts' values may name them ("normalAttack": "Attack"), as a prefab's references do.
+            foreach (JsonProperty p in content.EnumerateObject().OrderBy(x => x.Name != "children"))
             {
                 switch (p.Name)
                 {
