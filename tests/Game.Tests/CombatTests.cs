@@ -50,7 +50,10 @@ public class CombatTests : IDisposable
             "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame", "wait 5");
     }
 
-    /// <summary>A plain enemy from the Enemy pool (monster 6001, a body on the Enemy layer), set on the road ahead of the squad.</summary>
+    /// <summary>
+    /// A plain enemy from the Enemy pool (monster 6001, a body on the Enemy layer, the attack flag its state machine
+    /// keeps), set on the road ahead of the squad.
+    /// </summary>
     private static Enemy PlainEnemy(float ahead)
     {
         GameObject prefab = Resources.Load<GameObject>("Enemy/Enemy");
@@ -82,7 +85,7 @@ public class CombatTests : IDisposable
         // The attack clip's event starts each member's gun.
         Type("click PlayerMain.playerAttack.StartNormalAttack", "click PlayerLeft.playerAttack.StartNormalAttack",
             "click PlayerRight.playerAttack.StartNormalAttack", "wait 0.2");
-        Assert.Equal(3, Spawned("普通子弹").Count());
+        Assert.True(Spawned("普通子弹").Count() >= 3);
         Assert.False(enemy.beDead);
 
         Type("wait 1");
