@@ -65,7 +65,7 @@ public class CombatTests : IDisposable
             prefab.AddComponent<BoxCollider>().center = new Vector3(0, 1, 0);
             prefab.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
             plain.myCenterTF.localPosition = new Vector3(0, 1, 0);
-            plain.myPMF.FsmVariables.Variables.Add(new FsmBool { Name = "beOnAttack" });
+            plain.myPMF.BoolVariables = plain.myPMF.BoolVariables.Append(new FsmBool { Name = "beOnAttack" }).ToArray();
         }
         Enemy enemy = PoolManager.Instance.Spawn("Enemy", "Enemy").GetComponent<Enemy>();
         enemy.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 0, ahead);
