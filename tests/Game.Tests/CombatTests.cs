@@ -36,13 +36,18 @@ public class CombatTests : IDisposable
             "wait 3", "touch 640 360", "wait 1");
     }
 
-    /// <summary>Level 5 (the first four won, the team tutorial done) with what the save holds besides, to its start.</summary>
+    /// <summary>
+    /// Level 5 (the first four won; the team tutorial and level 1's mech lessons, which its boss gives, done) with what
+    /// the save holds besides, to its start.
+    /// </summary>
     private void EnterLevelFive(params (string key, int value)[] saved)
     {
         StandIn.Reset();
         Application.persistentDataPath = saveFolder;
         PlayerPrefs.SetInt("CurFinishedMaxLevelId", 4);
         PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
+        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.机甲集气, 1);
+        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.合体机甲技能, 1);
         foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
         PlayerPrefs.Save();
         Menu.BootToLeaderSelect(saveFolder);
@@ -238,6 +243,8 @@ public class CombatTests : IDisposable
         TryTheMech();
         FillTheCombineGauge();
         float hp = PlayerMain.Instance.hp;
+        // A 10 s bar instead of the designers' 120 s spares the test's time.
+        GameRunPanel.Instance.heTiController.heTiTime.totalTime = 10;
 
         // The members step aside while the mech and the hidden combined mech merge, then all three run on.
         Type("click RoleHeTiController.SetStartHeTi", "wait 2");
@@ -249,8 +256,8 @@ public class CombatTests : IDisposable
         Assert.All(PlayerControl.Instance.playerList, p => Assert.True(p.gameObject.activeInHierarchy));
         Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
 
-        // The HUD's banner (4 s and 3 s), then its 120 s bar: the mech is back, with the hp it had.
-        Type("wait 126");
+        // The HUD's banner (4 s and 3 s), then its bar: the mech is back, with the hp it had.
+        Type("wait 16");
         Assert.Equal(new[] { 1009, 1005, 1002 }, PlayerControl.Instance.playerList.Select(p => p.roleId));
         Assert.Equal(hp, PlayerMain.Instance.hp);
         Assert.All(PlayerControl.Instance.playerList, p => Assert.True(p.gameObject.activeInHierarchy));

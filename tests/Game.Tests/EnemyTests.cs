@@ -196,12 +196,15 @@ public class EnemyTests : IDisposable
         NoExceptions();
     }
 
-    // G11. The squad's auto attack starts after level 3's attack lesson; its bullets are another job's.
+    // G11. After level 3's attack lesson the squad takes aim at what comes in reach. Its gun fires the first time it aims,
+    // so its first volley opens the first cage on the way; later its gun waits for the attack clip's event, which no
+    // animation plays here, so the other two cages hold the squad till they are opened.
     [Fact]
     public void TheRescueLevelIsWonByOpeningItsThreeCages()
     {
         EnterLevel(3);
-        for (int cage = 1; cage <= 3; cage++)
+        WaitFor(() => GameControl.Instance.saveNum == 1, 10);
+        for (int cage = 2; cage <= 3; cage++)
         {
             WaitFor(() => Enemies.Any(e => e is Cage && e.myPMF.ActiveStateName == "Up"), 20);
             Type("click Cage.SetDead", "wait 1.5");
@@ -214,19 +217,20 @@ public class EnemyTests : IDisposable
     [Fact]
     public void ACageHoldsTheSquadTillItIsOpenedThenCountsARescueAndPaysBigCoins()
     {
+        // The second cage: the squad's first volley opened the first on the way.
         EnterLevel(3);
-        WaitFor(() => Enemies.Any(e => e is Cage), 20);
-        Cage cage = (Cage)Enemies.Single();
+        WaitFor(() => GameControl.Instance.saveNum == 1 && Enemies.Any(e => e is Cage && !e.beDead), 20);
+        Cage cage = (Cage)Enemies.Single(e => !e.beDead);
         WaitFor(() => PlayerControl.Instance.speed == 0, 5);
         Type("wait 2");
         Assert.Equal(0, PlayerControl.Instance.speed);
-        Assert.Equal(0, GameControl.Instance.saveNum);
+        Assert.Equal(1, GameControl.Instance.saveNum);
         Assert.Equal(1, PlayerPrefs.GetInt("FirstCage", 0));
 
         Vector3 at = cage.transform.position;
         Hurt(cage, cage.maxHp);
         Type("wait 0.1");
-        Assert.Equal(1, GameControl.Instance.saveNum);
+        Assert.Equal(2, GameControl.Instance.saveNum);
         // Its three big coins fly up and out to the places its coin settings give, in 0.6 seconds.
         Coin[] coins = UnityEngine.Object.FindObjectsOfType<Coin>();
         Type("wait 0.5");
