@@ -2,8 +2,9 @@
 // named states. SendEvent follows the active state's transition for that event (or a global transition),
 // SetState jumps to a state by name. The machines themselves were authored in the engine's editor and
 // are not in the project, so a component starts with the variables and states its owner gives it (a
-// prefab's data). Of the editor's actions a state holds the two plainest: a wait, after which the state
-// sends FINISHED, and messages sent to the machine's object as the state is entered.
+// prefab's data). Of the editor's actions a state holds the plainest: a wait, after which the state
+// sends FINISHED, messages sent to the machine's object and bool variables set as the state is entered,
+// and objects below the machine's object shown while the state is active.
 using System;
 using UnityEngine;
 
@@ -65,6 +66,10 @@ namespace HutongGames.PlayMaker
         public float Wait;
         /// <summary>Methods called on the scripts of the machine's object as the state is entered.</summary>
         public string[] SendMessages = new string[0];
+        /// <summary>Bool variables of the machine set to these values as the state is entered.</summary>
+        public FsmBool[] SetBools = new FsmBool[0];
+        /// <summary>Objects below the machine's object (by path) activated as the state is entered, deactivated as it is left.</summary>
+        public string[] ActivateObjects = new string[0];
     }
 
     public class PlayMakerFSM : MonoBehaviour
@@ -112,10 +117,30 @@ namespace HutongGames.PlayMaker
             foreach (FsmState state in FsmStates)
             {
                 if (state.Name != stateName) continue;
+                ActivateObjectsOf(ActiveStateName, false);
                 activeStateName = stateName;
                 timeInState = 0;
+                foreach (FsmBool set in state.SetBools)
+                {
+                    FsmBool variable = FsmVariables.FindFsmBool(set.Name);
+                    if (variable != null) variable.Value = set.Value;
+                }
+                ActivateObjectsOf(stateName, true);
                 foreach (string message in state.SendMessages) gameObject.SendMessage(message);
                 return;
+            }
+        }
+
+        private void ActivateObjectsOf(string stateName, bool active)
+        {
+            foreach (FsmState state in FsmStates)
+            {
+                if (state.Name != stateName) continue;
+                foreach (string path in state.ActivateObjects)
+                {
+                    Transform found = transform.Find(path);
+                    if (found != null) found.gameObject.SetActive(active);
+                }
             }
         }
 
@@ -124,6 +149,12 @@ namespace HutongGames.PlayMaker
         {
             activeStateName = null;
             timeInState = 0;
+        }
+
+        /// <summary>A machine that stops leaves its state: the objects the state shows are hidden.</summary>
+        private void OnDisable()
+        {
+            if (activeStateName != null) ActivateObjectsOf(activeStateName, false);
         }
 
         private void Update()

@@ -5,7 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs G7, G8, G9 and G11: the enemies and waves of level 4, the boss of level 1, enemy paths and the cages of level 3,
+// Jobs G7, G8, G9 and G11: the enemies and waves of level 4, the portal of level 6, the bosses of levels 1, 5 and 10,
+// enemy paths and the cages of level 3,
 // played from the start; enemies are hurt through the game's own damage call, as the squad's bullets hurt them.
 public class EnemyTests : IDisposable
 {
@@ -37,13 +38,17 @@ public class EnemyTests : IDisposable
         enemy.SetReceiveAttack(new ReceiveAttackData { attack = attack, hurtType = HurtType.受伤 }, false);
     }
 
-    /// <summary>A start with the levels before it finished: from the level map into the level, its briefing's start button.</summary>
-    private void EnterLevel(int level)
+    /// <summary>
+    /// A start with the levels before it finished (and what the save holds besides): from the level map into the level,
+    /// its briefing's start button.
+    /// </summary>
+    private void EnterLevel(int level, params (string key, int value)[] saved)
     {
         StandIn.Reset();
         Application.persistentDataPath = saveFolder;
         PlayerPrefs.SetInt("CurFinishedMaxLevelId", level - 1);
         PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
+        foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
         PlayerPrefs.Save();
         Menu.BootToLeaderSelect(saveFolder);
         Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
@@ -130,6 +135,31 @@ public class EnemyTests : IDisposable
         Assert.All(group, member => Assert.True(member.beDead));
     }
 
+    // G7: level 6's second wave is a portal whose foxes come out together once its machine opens it.
+    [Fact]
+    public void ThePortalsFoxesComeOutTogetherOnlyTheFirstCanBeHurtAndItsDeathEndsTheWave()
+    {
+        EnterLevel(6);
+        WaitFor(() => Enemies.Any(e => e is EnemyGroup), 30);
+        EnemyGroup portal = (EnemyGroup)Enemies.Single();
+        Assert.False(portal.CanBeShoot());
+        Type("wait 0.5");
+        Assert.Single(Enemies);
+
+        Type("wait 0.6");
+        EnemyBase[] foxes = Enemies.Where(e => e != portal).ToArray();
+        Assert.Equal(3, foxes.Length);
+        Hurt(foxes[1], 50);
+        Assert.Equal(foxes[1].maxHp, foxes[1].curHp);
+        Hurt(foxes[0], 1000);
+        Type("wait 0.1");
+        Assert.All(foxes, fox => Assert.True(fox.beDead));
+        Assert.True(portal.beDead);
+        Type("wait 1.5");
+        Assert.Equal(2, GameControl.Instance.waveNum);
+        NoExceptions();
+    }
+
     // G8
     [Fact]
     public void LevelOnesBossStopsTheSquadAndKillingBothItsFormsWinsTheLevel()
@@ -151,6 +181,125 @@ public class EnemyTests : IDisposable
         Assert.True(GameControl.Instance.isGameWin);
         Assert.Equal(CameraAniType.PlayerWin, CameraAnimation.Instance.curType);
         NoExceptions();
+    }
+
+    [Fact]
+    public void TheSecondFormsAttackSetsOffItsBombsBlastWhichGrowsThenGoes()
+    {
+        RunToLevelOnesBoss();
+        Hurt(Enemies.Single(), 10000);
+        WaitFor(() => Enemies.Any(e => e is Boss boss && boss.bossEnum == BossEnum.爆爆博士形态二 && e.myPMF.ActiveStateName == "Attack"), 10);
+        BossBombSkill bomb = UnityEngine.Object.FindObjectOfType<BossBombSkill>();
+        Assert.NotNull(bomb);
+
+        // The blast grows to its full size in half a second and is gone after one and a half.
+        Type("wait 0.6");
+        Assert.Equal(bomb.targetScale, bomb.skillEffect.transform.localScale);
+        Type("wait 1");
+        Assert.False(bomb.skillEffect.activeSelf);
+        Type("wait 0.5");
+        Assert.False(bomb.gameObject.activeInHierarchy);
+        NoExceptions();
+    }
+
+    // The crab of level 5 (its trial mech owned) jumps in, waits for its clip's event to land, holds the squad and its
+    // death shot wins the level.
+    [Fact]
+    public void LevelFivesCrabJumpsInAndItsDeathShotWinsTheLevel()
+    {
+        EnterLevel(5, ("1009", 1));
+        WaitFor(() => Enemies.Any(e => e is Boss), 60);
+        Boss crab = (Boss)Enemies.Single();
+        Assert.Equal(BossEnum.螃蟹Boss, crab.bossEnum);
+        Type("wait 0.6");
+        Assert.Equal("JumpToTop", crab.myPMF.ActiveStateName);
+        Assert.InRange(crab.transform.position.y, 7, 8);
+
+        Type("click Boss.SetJumpDown", "wait 2");
+        Assert.Equal(0, crab.transform.position.y, 3);
+        Assert.Equal(0, PlayerControl.Instance.speed);
+
+        Hurt(crab, crab.maxHp);
+        Assert.Equal(CameraAniType.螃蟹怪死亡, CameraAnimation.Instance.curType);
+        Type("click CameraAnimFunc.ShowPlayerWinAnim", "wait 2.1");
+        Assert.True(GameControl.Instance.isGameWin);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void BelowItsHpLimitTheCrabLeapsOnceWhileItsCameraHoldsTheSquadUnharmed()
+    {
+        EnterLevel(5, ("1009", 1));
+        WaitFor(() => Enemies.Any(e => e is Boss && e.myPMF.ActiveStateName == "Idle"), 60);
+        Boss crab = (Boss)Enemies.Single();
+        Hurt(crab, crab.maxHp * 0.39f);
+        Type("wait 1.5");
+        Assert.Equal("Idle", crab.myPMF.ActiveStateName);
+
+        Hurt(crab, crab.maxHp * 0.02f);
+        Type("wait 1.1");
+        Assert.Equal("Leap", crab.myPMF.ActiveStateName);
+        Assert.True(BossCrabCamera.Instance.isActiveAndEnabled);
+        Assert.False(FingerControl.Instance.GetCanControl());
+        float hp = PlayerLeft.Instance.hp;
+        Type("click PlayerLeft.OnHurt 100 false", "click Boss.PlayerJump 3", "wait 0.5");
+        Assert.Equal(hp, PlayerLeft.Instance.hp);
+        Assert.All(PlayerControl.Instance.playerList, p => Assert.True(p.transform.localPosition.y > 2));
+
+        Type("wait 2.5");
+        Assert.False(BossCrabCamera.Instance.isActiveAndEnabled);
+        Assert.True(FingerControl.Instance.GetCanControl());
+        Assert.All(PlayerControl.Instance.playerList, p => Assert.False(p.isInterruptLogic));
+        Hurt(crab, crab.maxHp * 0.02f);
+        Type("wait 1.1");
+        Assert.NotEqual("Leap", crab.myPMF.ActiveStateName);
+        NoExceptions();
+    }
+
+    // The stage wolf of level 10: its entrance shot's events bring the stage fog in and take it away, its death shot wins.
+    [Fact]
+    public void LevelTensStageWolfsEntranceShotFogsTheStageAndItsDeathShotWinsTheLevel()
+    {
+        EnterLevel(10);
+        WaitFor(() => CameraAnimation.Instance.curType == CameraAniType.舞台狼出场, 20);
+        BossStageStarWolf wolf = (BossStageStarWolf)Enemies.Single();
+        Color fogColor = RenderSettings.fogColor;
+        Type("click CameraAnimFunc.SetBossStageStarWolfShowFog");
+        Assert.True(RenderSettings.fog);
+        Assert.Equal(wolf.appearFogConf.fogColor, RenderSettings.fogColor);
+        Assert.Equal(wolf.appearFogConf.fogEndDistance, RenderSettings.fogEndDistance);
+        Type("click CameraAnimFunc.SetBossStageStarWolfHideFog");
+        Assert.False(RenderSettings.fog);
+        Assert.Equal(fogColor, RenderSettings.fogColor);
+
+        Type("wait 2");
+        Assert.Equal(0, PlayerControl.Instance.speed);
+        Hurt(wolf, wolf.maxHp);
+        Assert.Equal(CameraAniType.舞台狼死亡, CameraAnimation.Instance.curType);
+        Type("click CameraAnimFunc.ShowPlayerWinAnim", "wait 2.1");
+        Assert.True(GameControl.Instance.isGameWin);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TheStageWolfBegsOnceItsHpFallsToItsShareAndTakesItsWolvesAlongWhenItDies()
+    {
+        EnterLevel(10);
+        WaitFor(() => Enemies.Count == 1, 20);
+        BossStageStarWolf wolf = (BossStageStarWolf)Enemies.Single();
+        Hurt(wolf, wolf.maxHp * 0.69f);
+        Assert.False(USoundManager.IsPlaying(wolf.begAudio));
+        Hurt(wolf, wolf.maxHp * 0.02f);
+        Assert.True(USoundManager.IsPlaying(wolf.begAudio));
+
+        Vector3 left = wolf.wolfLeft.localPosition;
+        Hurt(wolf, wolf.maxHp);
+        Assert.Same(wolf.transform, wolf.wolfLeft.parent);
+        Type("wait 2.5");
+        GameObject again = PoolManager.Instance.Spawn("Enemy", "Boss_StageWolf");
+        Assert.Same(wolf.gameObject, again);
+        Assert.NotSame(wolf.transform, wolf.wolfLeft.parent);
+        Assert.Equal(left, wolf.wolfLeft.localPosition);
     }
 
     [Fact]

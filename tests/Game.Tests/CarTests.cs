@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Car mode (job G2 with G16): level 7, the cart level, played from the start. Its foxes run at the squad's cart.
+public class CarTests : IDisposable
+{
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+    public void Dispose()
+    {
+        Menu.EndRun();
+        StandIn.Reset();
+    }
+
+    private static string Type(params string[] commands)
+    {
+        string printed = Menu.Type(commands);
+        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
+        return printed;
+    }
+
+    private static List<EnemyBase> Enemies => EnemyManager.Instance.TotalList;
+
+    private static void WaitFor(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.1f) Type("wait 0.1");
+        Assert.True(done());
+    }
+
+    /// <summary>The first six levels won: from the level map into level 7, its briefing's start button.</summary>
+    private void EnterLevelSeven()
+    {
+        StandIn.Reset();
+        Application.persistentDataPath = saveFolder;
+        PlayerPrefs.SetInt("CurFinishedMaxLevelId", 6);
+        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
+        PlayerPrefs.Save();
+        Menu.BootToLeaderSelect(saveFolder);
+        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
+            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
+        WaitFor(() => GameControl.Instance.isInGame && PlayerControl.Instance.speed > 0, 10);
+        Assert.Equal(7, GameControl.Instance.levelId);
+    }
+
+    [Fact]
+    public void TheSquadRidesTheCartWhichWinsTheLevelOnceThirtyFoxesAreOffTheRoad()
+    {
+        EnterLevelSeven();
+        PlayerControl squad = PlayerControl.Instance;
+        Assert.True(squad.isCarMode);
+        Assert.Same(squad.carModeObj.transform, squad.playerNode.parent);
+        Assert.Equal(squad.carSpeed, squad.speed);
+
+        WaitFor(() => GameControl.Instance.isGameWin, 60);
+        Assert.Equal(30, GameControl.Instance.enemyNum);
+        Assert.All(squad.playerList, p => Assert.Equal(p.maxHp, p.hp));
+        // The cart drives off, then the result shows.
+        Assert.Equal(20, squad.speed);
+        Assert.Contains("GameResultPanel", Type("wait 2.5", "screen"));
+    }
+
+    [Fact]
+    public void AFoxThatRunsIntoTheCartIsThrownOffToItsSideAndCountsOnceItIsGone()
+    {
+        EnterLevelSeven();
+        WaitFor(() => Enemies.Count == 3, 10);
+        EnemyBase right = Enemies.Single(e => e.transform.position.x > 0);
+        WaitFor(() => right.beDead, 5);
+        Assert.Equal(0, GameControl.Instance.enemyNum);
+
+        Type("wait 0.1");
+        Assert.True(right.transform.position.x > 2);
+        WaitFor(() => Enemies.Count == 0, 2);
+        Assert.Equal(3, GameControl.Instance.enemyNum);
+        Assert.All(PlayerControl.Instance.playerList, p => Assert.Equal(p.maxHp, p.hp));
+    }
+}
