@@ -1,8 +1,8 @@
 // Stand-in for the engine (UnityEngine): Resources reads the Resources/ folders copied next to the
 // program. Text and bytes load as TextAsset. Missing art is a blank placeholder: a prefab path with no
 // file loads a blank game object named after the path's last segment, carrying the script of that
-// name where one exists, and what a JSON file at its path adds; sprites, clips, materials and textures
-// load as blank objects.
+// name where one exists, and the parts that Resources/Prefab/{name}.json lists; sprites, clips,
+// materials and textures load as blank objects.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,28 +94,7 @@ namespace UnityEngine
         {
             if (cache.TryGetValue((path, typeof(GameObject)), out Object hit) && Object.IsAlive(hit)) return (GameObject)hit;
             GameObject prefab = new GameObject(name, false, true);
-            SerializedData.ApplyPrefabParts(prefab);
-            Type script = ScriptType(name);
-            if (script != null)
-            {
-                Component c = prefab.AddComponent(script);
-                int budget = 400;
-                if (c != null)
-                {
-                    SerializedData.ApplyInspectorValues(c);
-                    SerializedData.FillReferences(c, new List<Type> { script }, ref budget);
-                }
-            }
-            // A prefab's content that its scripts' values cannot give (the scripts it carries beside the one
-            // of its name, its children) ships as a JSON file at its path, in the form of AddContent.
-            string file = FindFile(path);
-            if (file != null && file.EndsWith(".json"))
-            {
-                using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
-                {
-                    SerializedData.AddContent(prefab, doc.RootElement, 0);
-                }
-            }
+            SerializedData.Furnish(prefab, ScriptType(name));
             cache[(path, typeof(GameObject))] = prefab;
             return prefab;
         }

@@ -229,14 +229,7 @@ namespace UnityEngine.SceneManagement
         {
             GameObject go = new GameObject(type.Name, false, typeof(EventSystems.UIBehaviour).IsAssignableFrom(type));
             if (!ReferenceEquals(parent, null)) go.transform.LinkParent(parent);
-            SerializedData.ApplyPrefabParts(go);
-            Component c = go.AddComponent(type);
-            int budget = 400;
-            if (c != null)
-            {
-                SerializedData.ApplyInspectorValues(c);
-                SerializedData.FillReferences(c, new List<Type> { type }, ref budget);
-            }
+            SerializedData.Furnish(go, type);
             return go;
         }
 

@@ -188,7 +188,7 @@ namespace UnityEngine
         /// "components" (type name to its values: a script's as in its inspector file, an engine
         /// component's by property), "children" (name to the same form, nested), "localPosition", "active" and "layer" (by name).
         /// </summary>
-        internal static void ApplyPrefabParts(GameObject go)
+        private static void ApplyPrefabParts(GameObject go)
         {
             TextAsset file = Resources.Load<TextAsset>("Prefab/" + go.name);
             if (file == null) return;
@@ -196,6 +196,22 @@ namespace UnityEngine
             {
                 AddContent(go, doc.RootElement, 0);
             }
+        }
+
+        /// <summary>
+        /// What the stand-in gives a placeholder prefab or a scene object that it builds, not live yet: the parts
+        /// its prefab file lists, then the script (where there is one) with its inspector values and blank
+        /// children for the references left null.
+        /// </summary>
+        internal static void Furnish(GameObject go, Type script)
+        {
+            ApplyPrefabParts(go);
+            if (script == null) return;
+            Component c = go.AddComponent(script);
+            if (c == null) return;
+            ApplyInspectorValues(c);
+            int budget = 400;
+            FillReferences(c, new List<Type> { script }, ref budget);
         }
 
         private static void SetFromJson(object target, JsonElement values, GameObject host, int depth)
@@ -257,15 +273,21 @@ namespace UnityEngine
         {
             Component part = go.GetComponent(script) ?? go.AddComponent(script);
             if (part == null || depth > MaxDepth) return;
-            if (IsStandInType(script))
+            SetPartValues(part, values, go, depth);
+        }
+
+        /// <summary>A component's given values: an engine component's by property, a script's over its inspector values, with blank children for the rest.</summary>
+        private static void SetPartValues(Component part, JsonElement values, GameObject host, int depth)
+        {
+            if (IsStandInType(part.GetType()))
             {
-                SetEngineValues(part, values, go, depth);
+                SetEngineValues(part, values, host, depth);
                 return;
             }
             ApplyInspectorValues(part);
-            SetFromJson(part, values, go, depth);
+            SetFromJson(part, values, host, depth);
             int budget = 400;
-            FillReferences(part, new List<Type> { script }, ref budget);
+            FillReferences(part, new List<Type> { part.GetType() }, ref budget);
         }
 
         /// <summary>
@@ -282,17 +304,7 @@ namespace UnityEngine
                 switch (p.Name)
                 {
                     case "children":
-                        if (p.Value.ValueKind == JsonValueKind.Array)
-                        {
-                            AddChildren(go, p.Value, depth);
-                            break;
-                        }
-                        foreach (JsonProperty child in p.Value.EnumerateObject())
-                        {
-                            GameObject made = new GameObject(child.Name, false, false);
-                            made.transform.LinkParent(go.transform);
-                            AddContent(made, child.Value, depth + 1);
-                        }
+                        AddChildren(go, p.Value, depth);
                         break;
                     case "components":
                         AddContent(go, p.Value, depth);
@@ -361,12 +373,7 @@ namespace UnityEngine
                 GameObject child = new GameObject(name, false, true);
                 child.transform.LinkParent(host.transform);
                 Component part = child.AddComponent(t);
-                if (part != null && IsStandInType(t)) SetEngineValues(part, e, child, depth);
-                if (part == null || IsStandInType(t)) return part;
-                ApplyInspectorValues(part);
-                SetFromJson(part, e, child, depth);
-                int budget = 400;
-                FillReferences(part, new List<Type> { t }, ref budget);
+                if (part != null) SetPartValues(part, e, child, depth);
                 return part;
             }
             if (typeof(Object).IsAssignableFrom(t))

@@ -117,7 +117,7 @@ namespace UnityEngine
             for (float t = 0f; t < seconds - 1e-5f; t += step) Step(step);
         }
 
-        /// <summary>Destroys every object without callbacks and clears time, input, scenes and counters.</summary>
+        /// <summary>Ends the world (each script's OnDisable and OnDestroy) and clears time, input, scenes and counters.</summary>
         public static void Reset()
         {
             // The old world ends as the engine ends a game: its scripts get OnDisable and OnDestroy, so
