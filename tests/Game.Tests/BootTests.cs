@@ -18,21 +18,11 @@ public class BootTests
     /// <summary>The main menu has not been shown yet in this run of the program.</summary>
     private static void NewRunOfTheGame()
     {
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
     }
 
     /// <summary>Types the commands as the start reads them; the panels the last of them shows.</summary>
-    private static string[] Type(params string[] commands)
-    {
-        StringWriter output = new StringWriter();
-        foreach (string command in commands)
-        {
-            output.GetStringBuilder().Clear();
-            Assert.True(GameHost.Execute(command, output));
-        }
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return output.ToString().Split('\n').Where(line => line.Length > 0 && !line.StartsWith(" ")).Select(line => line.Trim()).ToArray();
-    }
+    private static string[] Type(params string[] commands) => Menu.Panels(Menu.TypeCleanly(commands));
 
     [Fact]
     public void FirstStartSkipsTheSplashToTheMainMenuWhichOpensTheFirstDayPopUps()

@@ -16,20 +16,11 @@ public class CarTests : IDisposable
         StandIn.Reset();
     }
 
-    private static string Type(params string[] commands)
-    {
-        string printed = Menu.Type(commands);
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return printed;
-    }
+    private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
     private static List<EnemyBase> Enemies => EnemyManager.Instance.TotalList;
 
-    private static void WaitFor(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f) Type("wait 0.1");
-        Assert.True(done());
-    }
+    private static void WaitFor(Func<bool> done, float seconds) => Menu.WaitFor(done, seconds);
 
     /// <summary>The first six levels won: from the level map into level 7, its briefing's start button.</summary>
     private void EnterLevelSeven()

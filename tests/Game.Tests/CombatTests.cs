@@ -19,12 +19,7 @@ public class CombatTests : IDisposable
     }
 
     /// <summary>Types the commands; what the last of them printed. The game logs no exception on the way.</summary>
-    private static string Type(params string[] commands)
-    {
-        string printed = Menu.Type(commands);
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return printed;
-    }
+    private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
     /// <summary>Level 1 from a first start: its story and entrance over, a finger on the screen, the squad runs.</summary>
     private void RunLevelOne()

@@ -26,12 +26,7 @@ public class EnemyTests : IDisposable
 
     private static List<EnemyBase> Enemies => EnemyManager.Instance.TotalList;
 
-    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
-    private static void WaitFor(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f) Type("wait 0.1");
-        Assert.True(done());
-    }
+    private static void WaitFor(Func<bool> done, float seconds) => Menu.WaitFor(done, seconds);
 
     private static void Hurt(EnemyBase enemy, float attack)
     {

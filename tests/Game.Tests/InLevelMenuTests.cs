@@ -26,21 +26,16 @@ public class InLevelMenuTests : IDisposable
     }
 
     /// <summary>Types the commands; what the last printed. No exception on the way.</summary>
-    private static string Type(params string[] commands)
-    {
-        string printed = Menu.Type(commands);
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return printed;
-    }
+    private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
-    private static bool Shows<T>() where T : UPanelBase<T> => UPanelBase<T>.Instance != null && UPanelBase<T>.Instance.gameObject.activeInHierarchy;
+    private static bool Shows<T>() where T : UPanelBase<T> => Menu.Shows<T>();
 
     /// <summary>A first start to level 1's briefing, with the saved values an earlier run left.</summary>
     private static void ToBriefing(params (string key, int value)[] saved)
     {
         foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
         PlayerPrefs.Save();
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
         GameHost.Boot(Application.persistentDataPath);
         Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
             "click OnlineRewardPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",

@@ -12,14 +12,9 @@ public class LevelMenuTests : IDisposable
     public void Dispose() => Menu.EndRun();
 
     /// <summary>Types the commands; what the last printed. The menus log no exception on the way.</summary>
-    private static string Type(params string[] commands)
-    {
-        string printed = Menu.Type(commands);
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return printed;
-    }
+    private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
-    private static bool Shows<T>() where T : UPanelBase<T> => UPanelBase<T>.Instance != null && UPanelBase<T>.Instance.gameObject.activeInHierarchy;
+    private static bool Shows<T>() where T : UPanelBase<T> => Menu.Shows<T>();
 
     private static string[] Tips() => UIScene.instance.tipRoot.GetComponentsInChildren<TipsPanel>().Select(t => t.tips.text).ToArray();
 

@@ -13,7 +13,7 @@ public class LevelTests : IDisposable
     {
         StandIn.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
         GameHost.Boot(Application.persistentDataPath);
     }
 
@@ -24,17 +24,7 @@ public class LevelTests : IDisposable
     }
 
     /// <summary>Types the commands as the start reads them; the panels the last of them shows.</summary>
-    private static string[] Type(params string[] commands)
-    {
-        StringWriter output = new StringWriter();
-        foreach (string command in commands)
-        {
-            output.GetStringBuilder().Clear();
-            Assert.True(GameHost.Execute(command, output));
-        }
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return output.ToString().Split('\n').Where(line => line.Length > 0 && !line.StartsWith(" ")).Select(line => line.Trim()).ToArray();
-    }
+    private static string[] Type(params string[] commands) => Menu.Panels(Menu.TypeCleanly(commands));
 
     /// <summary>A first start, through the menus' buttons to level 1's briefing.</summary>
     private static void OpenLevelOneBriefing()

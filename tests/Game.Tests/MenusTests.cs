@@ -12,7 +12,7 @@ public class MenusTests
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(Application.persistentDataPath);
         // A new run of the game: the main menu has not been shown yet.
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
     }
 
     /// <summary>

@@ -16,21 +16,11 @@ public class RetentionTests
         StandIn.Reset();
         Application.persistentDataPath = saveFolder;
         // A new run of the game: the main menu has not been shown yet.
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
     }
 
     /// <summary>Types the commands as the start reads them; what the last one printed.</summary>
-    private static string Type(params string[] commands)
-    {
-        StringWriter output = new StringWriter();
-        foreach (string command in commands)
-        {
-            output.GetStringBuilder().Clear();
-            Assert.True(GameHost.Execute(command, output));
-        }
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-        return output.ToString();
-    }
+    private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
     /// <summary>Starts the game on the save folder and plays the first start to the main menu, its first checks run.</summary>
     private void StartToMainMenu()
@@ -41,7 +31,7 @@ public class RetentionTests
 
     private static int Count(int itemId) => UDataSupport.Instance.GetItemCount(itemId);
 
-    private static bool Shows<T>() where T : UPanelBase<T> => UPanelBase<T>.Instance != null && UPanelBase<T>.Instance.gameObject.activeInHierarchy;
+    private static bool Shows<T>() where T : UPanelBase<T> => Menu.Shows<T>();
 
     private static string[] Tips() => UIScene.instance.tipRoot.GetComponentsInChildren<TipsPanel>().Select(t => t.tips.text).ToArray();
 
@@ -201,7 +191,7 @@ public class RetentionTests
         Assert.Equal("在线奖励已领完，明天可重新领取", RedPacketPanel_30.Instance.tipDetialText.text);
 
         Saved(("ON_LINE_lastDateTime", DateTime.Now.AddDays(-1)));
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Menu.NewRunOfTheGame();
         GameHost.Boot(saveFolder);
         Type("wait 3");
         Assert.False(RedPacketManager.instance.beHasGetRewardMaxTime);
@@ -270,7 +260,7 @@ public class RetentionTests
         UChannelID.IsCU = true;
         try
         {
-            typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            Menu.NewRunOfTheGame();
             StartToMainMenu();
         }
         finally

@@ -16,11 +16,7 @@ public class RoadTests : IDisposable
     }
 
     /// <summary>Types the commands as the start reads them; the game logs no exception on the way.</summary>
-    private static void Type(params string[] commands)
-    {
-        Menu.Type(commands);
-        Assert.True(StandIn.ExceptionCount == 0, string.Join("\n", StandIn.Exceptions));
-    }
+    private static void Type(params string[] commands) => Menu.TypeCleanly(commands);
 
     /// <summary>
     /// A start with level 1 won and the menus' tutorials done: leader, team, map, level 2's briefing and

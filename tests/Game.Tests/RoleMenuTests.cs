@@ -4,53 +4,6 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menus as the start drives them: a new save, typed commands.</summary>
-internal static class Menu
-{
-    /// <summary>
-    /// A first start to the leader select panel, with the first day's gifts claimed (the online
-    /// gift's coins, the login reward's coins and role 1003).
-    /// </summary>
-    public static void BootToLeaderSelect(string saveFolder)
-    {
-        typeof(MainPanel).GetField("beFirstShowMain", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-        EndRun();
-        GameHost.Boot(saveFolder);
-        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
-            "click OnlineRewardPanel.OnClickToGetReward", "click LoginRewardPanel.OnClickToGetLoginRewardItem", "wait 1",
-            "click GetItemRemindPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
-            "click MainPanel.OnClickToStartGame", "wait 1.5");
-    }
-
-    /// <summary>Types the commands; what the last of them printed.</summary>
-    public static string Type(params string[] commands)
-    {
-        StringWriter output = new StringWriter();
-        foreach (string command in commands)
-        {
-            output.GetStringBuilder().Clear();
-            Assert.True(GameHost.Execute(command, output));
-        }
-        return output.ToString();
-    }
-
-    /// <summary>The animation events of the stage that lowers one role and raises the next.</summary>
-    public static void StageAnimationEnds()
-    {
-        Type("click UIModelSceneManager.stageController.ExecuteModelCallBack",
-            "click UIModelSceneManager.stageController.ExecuteModelAnimCallBack", "wait 0.5");
-    }
-
-    public static int Count(int itemId) => UDataSupport.Instance.GetItemCount(itemId);
-
-    /// <summary>The SDK's state lasts as long as the program: the next run starts offline and unpaid.</summary>
-    public static void EndRun()
-    {
-        USDKUtils.UCommon.SetMobileNet(false);
-        USDKUtils.UPay.CarrierBillingPaid = false;
-    }
-}
-
 public class RoleMenuTests : System.IDisposable
 {
     private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
