@@ -22,25 +22,10 @@ public class CarTests : IDisposable
 
     private static void WaitFor(Func<bool> done, float seconds) => Menu.WaitFor(done, seconds);
 
-    /// <summary>The first six levels won: from the level map into level 7, its briefing's start button.</summary>
-    private void EnterLevelSeven()
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = saveFolder;
-        PlayerPrefs.SetInt("CurFinishedMaxLevelId", 6);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
-        PlayerPrefs.Save();
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
-        WaitFor(() => GameControl.Instance.isInGame && PlayerControl.Instance.speed > 0, 10);
-        Assert.Equal(7, GameControl.Instance.levelId);
-    }
-
     [Fact]
     public void TheSquadRidesTheCartWhichWinsTheLevelOnceThirtyFoxesAreOffTheRoad()
     {
-        EnterLevelSeven();
+        Menu.EnterLevel(7, saveFolder);
         PlayerControl squad = PlayerControl.Instance;
         Assert.True(squad.isCarMode);
         Assert.Same(squad.carModeObj.transform, squad.playerNode.parent);
@@ -57,7 +42,7 @@ public class CarTests : IDisposable
     [Fact]
     public void AFoxThatRunsIntoTheCartIsThrownOffToItsSideAndCountsOnceItIsGone()
     {
-        EnterLevelSeven();
+        Menu.EnterLevel(7, saveFolder);
         WaitFor(() => Enemies.Count == 3, 10);
         EnemyBase right = Enemies.Single(e => e.transform.position.x > 0);
         WaitFor(() => right.beDead, 5);

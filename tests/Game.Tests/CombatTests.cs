@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
 
@@ -21,53 +20,19 @@ public class CombatTests : IDisposable
     /// <summary>Types the commands; what the last of them printed. The game logs no exception on the way.</summary>
     private static string Type(params string[] commands) => Menu.TypeCleanly(commands);
 
-    /// <summary>Level 1 from a first start: its story and entrance over, a finger on the screen, the squad runs.</summary>
-    private void RunLevelOne()
-    {
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 5", "click SelectLevelPanel.OnClickToStartGame", "wait 1",
-            "click LevelTargetPanel.OnClickToStartGame", "wait 9",
-            "click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2",
-            "wait 3", "touch 640 360", "wait 1");
-    }
-
     /// <summary>
     /// Level 5 (the first four won; the team tutorial and level 1's mech lessons, which its boss gives, done) with what
-    /// the save holds besides, to its start.
+    /// the save holds besides, till the squad runs.
     /// </summary>
     private void EnterLevelFive(params (string key, int value)[] saved)
     {
-        StandIn.Reset();
-        Application.persistentDataPath = saveFolder;
-        PlayerPrefs.SetInt("CurFinishedMaxLevelId", 4);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.机甲集气, 1);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.合体机甲技能, 1);
-        foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 1.5",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame", "wait 5");
+        Menu.EnterLevel(5, saveFolder, new[] { ("Save_Has_Teach" + (int)TeachType.机甲集气, 1), ("Save_Has_Teach" + (int)TeachType.合体机甲技能, 1) }.Concat(saved).ToArray());
     }
 
-    /// <summary>
-    /// A plain enemy from the Enemy pool (monster 6001, a body on the Enemy layer, the attack flag its state machine
-    /// keeps), set on the road ahead of the squad.
-    /// </summary>
+    /// <summary>A plain fox from the Enemy pool, set on the road ahead of the squad.</summary>
     private static Enemy PlainEnemy(float ahead)
     {
-        GameObject prefab = Resources.Load<GameObject>("Enemy/Enemy");
-        Enemy plain = prefab.GetComponent<Enemy>();
-        if (plain.EnemyId == 0)
-        {
-            plain.EnemyId = 6001;
-            prefab.layer = LayerMask.NameToLayer("Enemy");
-            prefab.AddComponent<BoxCollider>().center = new Vector3(0, 1, 0);
-            prefab.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-            plain.myCenterTF.localPosition = new Vector3(0, 1, 0);
-            plain.myPMF.BoolVariables = plain.myPMF.BoolVariables.Append(new FsmBool { Name = "beOnAttack" }).ToArray();
-        }
-        Enemy enemy = PoolManager.Instance.Spawn("Enemy", "Enemy").GetComponent<Enemy>();
+        Enemy enemy = PoolManager.Instance.Spawn("Enemy", "EnemyFox_Basic").GetComponent<Enemy>();
         enemy.transform.position = PlayerControl.Instance.transform.position + new Vector3(0, 0, ahead);
         enemy.SetData(new EnemyData { beMoveWithCamera = true });
         return enemy;
@@ -79,7 +44,7 @@ public class CombatTests : IDisposable
     [Fact]
     public void AHeldFingerFiresTheSquadsBulletsFromThePoolAndTheyWearAnEnemyDown()
     {
-        RunLevelOne();
+        Menu.RunLevelOne(saveFolder);
         Enemy enemy = PlainEnemy(15);
 
         // The attack clip's event starts each member's gun.
@@ -181,7 +146,7 @@ public class CombatTests : IDisposable
         EnterLevelFive(("1009", 1));
         PlayerBase leader = PlayerMain.Instance;
         // The skill buttons come in with the rest of the HUD, once the level's target has shown.
-        Type("wait 8", "click SkillCDController.OnClickToSkillBtn", "wait 0.2");
+        Type("wait 9.5", "click SkillCDController.OnClickToSkillBtn", "wait 0.2");
         Assert.True(leader.isInSkill);
         Assert.Equal(CameraAniType.PlayerSkill, CameraAnimation.Instance.curType);
         Assert.All(PlayerControl.Instance.playerList, p => Assert.True(p.isInterruptLogic));
@@ -207,7 +172,7 @@ public class CombatTests : IDisposable
         Assert.Equal(20, game.GetSkillMaxCd(PlayerType.左));
 
         // Used, the skill starts cooling down, and its button with it.
-        Type("wait 8", "click SkillCDController.OnClickToSkillBtn", "wait 0.2", "click PlayerMain.EndSkill");
+        Type("wait 9.5", "click SkillCDController.OnClickToSkillBtn", "wait 0.2", "click PlayerMain.EndSkill");
         Assert.Equal(0, game.GetSkillCd());
         Assert.True(GameRunPanel.Instance.skillController.skillCDControllers[0].IsCDing);
     }

@@ -33,32 +33,11 @@ public class EnemyTests : IDisposable
         enemy.SetReceiveAttack(new ReceiveAttackData { attack = attack, hurtType = HurtType.受伤 }, false);
     }
 
-    /// <summary>
-    /// A start with the levels before it finished (and what the save holds besides): from the level map into the level,
-    /// its briefing's start button.
-    /// </summary>
-    private void EnterLevel(int level, params (string key, int value)[] saved)
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = saveFolder;
-        PlayerPrefs.SetInt("CurFinishedMaxLevelId", level - 1);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
-        foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
-        WaitFor(() => GameControl.Instance.isInGame && PlayerControl.Instance.speed > 0, 10);
-        Assert.Equal(level, GameControl.Instance.levelId);
-    }
-
     /// <summary>A first start into level 1, through its story, entrance and move lesson, on to its boss.</summary>
     private void RunToLevelOnesBoss()
     {
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 5", "click SelectLevelPanel.OnClickToStartGame", "wait 1",
-            "click LevelTargetPanel.OnClickToStartGame", "wait 9", "click CameraAnimFunc.ShowRoleDialog 0",
-            "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2", "wait 3", "touch 640 360", "wait 1", "touch 760 360", "wait 4", "touch up");
+        Menu.RunLevelOne(saveFolder);
+        Type("touch 760 360", "wait 4", "touch up");
         WaitFor(() => Enemies.Any(e => e is Boss), 60);
     }
 
@@ -66,7 +45,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void TheDefenceLevelsWavesComeOneAfterAnotherAndTheThirdWinsIt()
     {
-        EnterLevel(4);
+        Menu.EnterLevel(4, saveFolder);
         int most = 0;
         for (int i = 0; i < 600 && !GameControl.Instance.isGameWin; i++)
         {
@@ -85,7 +64,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void AContainerSendsItsWaveOnlyOnceTheSquadIsWithinItsDistance()
     {
-        EnterLevel(4);
+        Menu.EnterLevel(4, saveFolder);
         float before = Squad.position.z;
         WaitFor(() => Enemies.Count > 0, 10);
 
@@ -99,7 +78,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void AWaveCountsOnlyOnceEachOfItsEnemiesIsDead()
     {
-        EnterLevel(4);
+        Menu.EnterLevel(4, saveFolder);
         WaitFor(() => Enemies.Count == 3, 10);
         EnemyBase last = Enemies[2];
         Hurt(Enemies[0], 1000);
@@ -117,7 +96,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void ADoorSendsOutAGroupWhoseFirstAloneCanBeHurtAndWhoseFirstsDeathTakesTheOthers()
     {
-        EnterLevel(4);
+        Menu.EnterLevel(4, saveFolder);
         SceneDoor door = UnityEngine.Object.FindObjectOfType<SceneDoor>();
         WaitFor(() => Enemies.Count(e => e.enemyContainer == null) == 3, 20);
         Assert.InRange(door.transform.position.z - Squad.position.z, 29, 30.5f);
@@ -134,7 +113,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void ThePortalsFoxesComeOutTogetherOnlyTheFirstCanBeHurtAndItsDeathEndsTheWave()
     {
-        EnterLevel(6);
+        Menu.EnterLevel(6, saveFolder);
         WaitFor(() => Enemies.Any(e => e is EnemyGroup), 30);
         EnemyGroup portal = (EnemyGroup)Enemies.Single();
         Assert.False(portal.CanBeShoot());
@@ -202,7 +181,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void LevelFivesCrabJumpsInAndItsDeathShotWinsTheLevel()
     {
-        EnterLevel(5, ("1009", 1));
+        Menu.EnterLevel(5, saveFolder, ("1009", 1));
         WaitFor(() => Enemies.Any(e => e is Boss), 60);
         Boss crab = (Boss)Enemies.Single();
         Assert.Equal(BossEnum.螃蟹Boss, crab.bossEnum);
@@ -224,7 +203,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void BelowItsHpLimitTheCrabLeapsOnceWhileItsCameraHoldsTheSquadUnharmed()
     {
-        EnterLevel(5, ("1009", 1));
+        Menu.EnterLevel(5, saveFolder, ("1009", 1));
         WaitFor(() => Enemies.Any(e => e is Boss && e.myPMF.ActiveStateName == "Idle"), 60);
         Boss crab = (Boss)Enemies.Single();
         Hurt(crab, crab.maxHp * 0.39f);
@@ -255,7 +234,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void LevelTensStageWolfsEntranceShotFogsTheStageAndItsDeathShotWinsTheLevel()
     {
-        EnterLevel(10);
+        Menu.EnterLevel(10, saveFolder);
         WaitFor(() => CameraAnimation.Instance.curType == CameraAniType.舞台狼出场, 20);
         BossStageStarWolf wolf = (BossStageStarWolf)Enemies.Single();
         Color fogColor = RenderSettings.fogColor;
@@ -279,7 +258,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void TheStageWolfBegsOnceItsHpFallsToItsShareAndTakesItsWolvesAlongWhenItDies()
     {
-        EnterLevel(10);
+        Menu.EnterLevel(10, saveFolder);
         WaitFor(() => Enemies.Count == 1, 20);
         BossStageStarWolf wolf = (BossStageStarWolf)Enemies.Single();
         Hurt(wolf, wolf.maxHp * 0.69f);
@@ -324,7 +303,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void AnEnemyOnAPathMovesAlongItsPointsAndStopsAtTheLast()
     {
-        EnterLevel(4);
+        Menu.EnterLevel(4, saveFolder);
         GameObject fox = PoolManager.Instance.Spawn("Enemy", "EnemyFox_Basic");
         Vector3 start = Squad.position + new Vector3(8, 0, 80);
         fox.transform.position = start;
@@ -346,7 +325,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void TheRescueLevelIsWonByOpeningItsThreeCages()
     {
-        EnterLevel(3);
+        Menu.EnterLevel(3, saveFolder);
         WaitFor(() => GameControl.Instance.saveNum == 1, 10);
         for (int cage = 2; cage <= 3; cage++)
         {
@@ -362,7 +341,7 @@ public class EnemyTests : IDisposable
     public void ACageHoldsTheSquadTillItIsOpenedThenCountsARescueAndPaysBigCoins()
     {
         // The second cage: the squad's first volley opened the first on the way.
-        EnterLevel(3);
+        Menu.EnterLevel(3, saveFolder);
         WaitFor(() => GameControl.Instance.saveNum == 1 && Enemies.Any(e => e is Cage && !e.beDead), 20);
         Cage cage = (Cage)Enemies.Single(e => !e.beDead);
         WaitFor(() => PlayerControl.Instance.speed == 0, 5);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -12,11 +11,7 @@ using Xunit;
 /// </summary>
 public class InLevelMenuTests : IDisposable
 {
-    public InLevelMenuTests()
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-    }
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
     // The level's scripts let go of the game events they listen to.
     public void Dispose()
@@ -30,38 +25,15 @@ public class InLevelMenuTests : IDisposable
 
     private static bool Shows<T>() where T : UPanelBase<T> => Menu.Shows<T>();
 
-    /// <summary>A first start to level 1's briefing, with the saved values an earlier run left.</summary>
-    private static void ToBriefing(params (string key, int value)[] saved)
-    {
-        foreach ((string key, int value) in saved) PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-        Menu.NewRunOfTheGame();
-        GameHost.Boot(Application.persistentDataPath);
-        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
-            "click OnlineRewardPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
-            "click MainPanel.OnClickToStartGame", "wait 2", "click SelectRolePanel.OnClickToStartGame", "wait 5",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1");
-    }
-
     private static void WaitFor(Func<bool> done)
     {
         for (int i = 0; i < 150 && !done(); i++) Type("wait 0.1");
     }
 
-    /// <summary>Level 1 through its story dialog and its entrance shot's events, a finger on the screen ending the move lesson.</summary>
-    private static void RunLevelOne(params (string key, int value)[] saved)
-    {
-        ToBriefing(saved);
-        Type("click LevelTargetPanel.OnClickToStartGame");
-        WaitFor(() => Shows<StoryDialogPanel>());
-        WaitFor(() => !Shows<StoryDialogPanel>());
-        WaitFor(() => CameraAnimation.Instance && CameraAnimation.Instance.gameObject.activeSelf);
-        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2",
-            "wait 3", "touch 640 360", "wait 1");
-    }
+    private void RunLevelOne(params (string key, int value)[] saved) => Menu.RunLevelOne(saveFolder, saved);
 
     /// <summary>The HUD slides in once the lesson is over and the level's target has shown.</summary>
-    private static GameRunPanel RunLevelOneToTheHud(params (string key, int value)[] saved)
+    private GameRunPanel RunLevelOneToTheHud(params (string key, int value)[] saved)
     {
         RunLevelOne(saved);
         for (int i = 0; i < 40 && !GameRunPanel.Instance.roleHPController.gameObject.activeInHierarchy; i++) Type("wait 0.5");
@@ -88,7 +60,7 @@ public class InLevelMenuTests : IDisposable
     [Fact]
     public void TheBriefingsStartShowsTheLoadingPanelsWordAndProgressThenTheHud()
     {
-        ToBriefing();
+        Menu.ToLevelOnesBriefing(saveFolder);
         string loading = Type("click LevelTargetPanel.OnClickToStartGame", "screen");
         Assert.Contains("loadingWord: 第一次加载需要较长时间，请耐心等待", loading);
         Assert.Contains("progressText: 0%", loading);
@@ -133,19 +105,10 @@ public class InLevelMenuTests : IDisposable
 
     // U17
     [Fact]
-    public void PauseOffersToQuitAndQuittingGoesBackToTheMenu()
-    {
-        RunLevelOne();
-        Assert.Contains("PauseGamePanel", Type("click GameRunPanel.OnClickToPauseGame", "wait 0.5", "screen"));
-        Assert.Contains("QuitGamePanel", Type("click PauseGamePanel.OnClickToQuitGame", "wait 0.5", "screen"));
-        Assert.Contains("SelectRolePanel", Type("click QuitGamePanel.OnClickToConfirmQuit", "wait 5", "screen"));
-    }
-
-    [Fact]
     public void PauseStopsTheLevelUntilItGoesOnAndQuitUnloadsIt()
     {
         RunLevelOne();
-        Type("click GameRunPanel.OnClickToPauseGame");
+        Assert.Contains("PauseGamePanel", Type("click GameRunPanel.OnClickToPauseGame", "screen"));
         float z = PlayerControl.Instance.transform.position.z;
         Type("wait 1");
         Assert.Equal(0, Time.timeScale);
@@ -154,7 +117,8 @@ public class InLevelMenuTests : IDisposable
         Type("click PauseGamePanel.OnClickToGoBack", "wait 1");
         Assert.True(PlayerControl.Instance.transform.position.z > z);
 
-        Type("click GameRunPanel.OnClickToPauseGame", "click PauseGamePanel.OnClickToQuitGame", "click QuitGamePanel.OnClickToConfirmQuit", "wait 5");
+        Assert.Contains("QuitGamePanel", Type("click GameRunPanel.OnClickToPauseGame", "click PauseGamePanel.OnClickToQuitGame", "screen"));
+        Assert.Contains("SelectRolePanel", Type("click QuitGamePanel.OnClickToConfirmQuit", "wait 5", "screen"));
         Assert.Equal(1, Time.timeScale);
         Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
         Assert.False(Shows<GameRunPanel>());
@@ -164,7 +128,7 @@ public class InLevelMenuTests : IDisposable
     [Fact]
     public void LevelOnesStoryHoldsTheGameALineAtATimeAndTheSquadGreetsOnEntering()
     {
-        ToBriefing();
+        Menu.ToLevelOnesBriefing(saveFolder);
         Type("click LevelTargetPanel.OnClickToStartGame");
         WaitFor(() => Shows<StoryDialogPanel>());
         Assert.Contains("dialogText: 爆爆博士又来捣乱了，大家跟我来！", Type("wait 1", "screen"));
@@ -200,17 +164,19 @@ public class InLevelMenuTests : IDisposable
         Assert.Equal(TeachPanel.Instance.targetParent, GameRunPanel.Instance.heTiController.hetiBtn.parent);
     }
 
-    // U20
+    // U20 (and G16's relive)
     [Fact]
     public void TheFirstReviveIsFreeAndPutsTheSquadBackOnTheRoad()
     {
         RunLevelOne();
         KillTheSquad();
+        Assert.True(PlayerControl.Instance.IsAllDead());
         Assert.Contains("resurrectBtnText: 免费复活", Type("wait 1", "screen"));
 
         Type("click GameResurrectionPanel.OnClickToResurrection", "wait 2");
         Assert.True(Shows<GameRunPanel>());
         Assert.False(PlayerControl.Instance.IsAllDead());
+        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
         Assert.Equal(0, Menu.Count(2));
     }
 
@@ -231,7 +197,7 @@ public class InLevelMenuTests : IDisposable
         Assert.False(PlayerControl.Instance.IsAllDead());
     }
 
-    // U21
+    // U21 (and G16's win)
     [Fact]
     public void AWinShowsItsStarsAndTheBoxsRewardsThenGoesBackToTheMenu()
     {
@@ -242,6 +208,8 @@ public class InLevelMenuTests : IDisposable
         Assert.Contains("passCondition: 被攻击不超过5次", result);
         Assert.Equal(3, GameResultPanel.Instance.starController.starList.Count(star => star.activeSelf));
         Assert.Equal(3, LevelDataManager.instance.GetLevelStarNum(1));
+        Assert.Equal(1, LevelDataManager.instance.GetCurFinishedMaxLevelId());
+        Assert.Equal(0, CurvedShaderManager.Instance.curveWorld._V_CW_Bend_X);
 
         string box = Type("wait 1", "click GameResultPanel.OnClickToGetTreasureBox", "wait 1",
             "click GameResultPanel.treasureBoxController.boxAniEvent.EndAnimatorCall", "screen");
@@ -252,6 +220,7 @@ public class InLevelMenuTests : IDisposable
         Assert.Contains("backBtnText: 下一关", box);
 
         Assert.Contains("SelectRolePanel", Type("click GameResultPanel.OnClickToGoBack", "wait 5", "screen"));
+        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
     }
 
     [Fact]

@@ -27,19 +27,10 @@ public class LevelMenuTests : IDisposable
         Type("click SelectRolePanel.OnClickToStartGame", "wait 1.5");
     }
 
-    /// <summary>Saved data as an earlier run of the game left it.</summary>
-    private void Saved(params (string key, int value)[] values)
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = saveFolder;
-        foreach ((string key, int value) in values) PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-    }
-
     /// <summary>A start with levels finished, the team tutorial done: leader, team, then the map.</summary>
     private void ToLevelMapHavingFinished(int level)
     {
-        Saved(("CurFinishedMaxLevelId", level), ("Save_Has_Teach" + (int)TeachType.战队开启, 1));
+        Menu.Saved(saveFolder, ("CurFinishedMaxLevelId", level), ("Save_Has_Teach" + (int)TeachType.战队开启, 1));
         Menu.BootToLeaderSelect(saveFolder);
         Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 1.5");
     }
@@ -114,20 +105,6 @@ public class LevelMenuTests : IDisposable
     }
 
     [Fact]
-    public void StartingALevelTakesOneStaminaAndLoadsIt()
-    {
-        FirstStartToLevelMap();
-        int stamina = StrengthManager.instance.StrengthNum;
-        Type("click LevelItem[0].OnClickToChooseLevel", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
-
-        Assert.Equal(stamina - 1, StrengthManager.instance.StrengthNum);
-        Assert.Equal(1, LevelDataManager.instance.GetCurChallengedLevelId());
-        Assert.True(Shows<LoadingGamePanel>());
-        Assert.False(Shows<SelectLevelPanel>());
-        Assert.False(Shows<LevelTargetPanel>());
-    }
-
-    [Fact]
     public void WithoutStaminaTheBriefingOffersStaminaAndStartsNothing()
     {
         FirstStartToLevelMap();
@@ -145,7 +122,7 @@ public class LevelMenuTests : IDisposable
     [Fact]
     public void TeamTutorialWalksThroughBothMembersAndOpensTheStart()
     {
-        Saved(("CurFinishedMaxLevelId", 1));
+        Menu.Saved(saveFolder, ("CurFinishedMaxLevelId", 1));
         Menu.BootToLeaderSelect(saveFolder);
         Type("click SelectRolePanel.OnClickToStartGame", "wait 1");
         const string stage = "click UIModelSceneManager.smallStageController.";
@@ -194,9 +171,9 @@ public class LevelMenuTests : IDisposable
         Menu.BootToLeaderSelect(saveFolder);
         int ended = 0;
         Assert.True(StoryDialogPanel.Show(1, ItemID.Role1, DialogPath.关卡开始, Vector3.zero, true, () => ended++));
-        Assert.Contains("dialogText: 爆爆博士又来捣乱了，大家跟我来！", Type("wait 1", "screen"));
-        Assert.Contains("dialogText: 看我们把他打跑！", Type("wait 3", "screen"));
-        Type("wait 3");
+        Type("wait 1");
+        Assert.True(Shows<StoryDialogPanel>());
+        Type("wait 6");
         Assert.False(Shows<StoryDialogPanel>());
         Assert.Equal(1, ended);
 

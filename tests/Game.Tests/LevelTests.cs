@@ -1,21 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs G1, G2, G3, G13, G14 and G16: level 1 entered from the menus, run, steered, won, lost and left, as the start plays it.
+// Jobs G1, G2, G3, G13, G14 and G16: level 1 entered from the menus, run, steered, won and left, as the start plays it
+// (its result and its relive are InLevelMenuTests').
 public class LevelTests : IDisposable
 {
-    public LevelTests()
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Menu.NewRunOfTheGame();
-        GameHost.Boot(Application.persistentDataPath);
-    }
+    private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
     // The level's scripts let go of the game events they listen to.
     public void Dispose()
@@ -26,43 +20,17 @@ public class LevelTests : IDisposable
     /// <summary>Types the commands as the start reads them; the panels the last of them shows.</summary>
     private static string[] Type(params string[] commands) => Menu.Panels(Menu.TypeCleanly(commands));
 
-    /// <summary>A first start, through the menus' buttons to level 1's briefing.</summary>
-    private static void OpenLevelOneBriefing()
-    {
-        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
-            "click OnlineRewardPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
-            "click MainPanel.OnClickToStartGame", "wait 2", "click SelectRolePanel.OnClickToStartGame", "wait 5",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1");
-    }
-
-    /// <summary>Level 1 loads until its entrance shot starts.</summary>
-    private static void EnterLevelOne()
-    {
-        OpenLevelOneBriefing();
-        Type("click LevelTargetPanel.OnClickToStartGame");
-        // Level 1 opens with its story dialog; the entrance shot plays on once the dialog is over.
-        Func<bool> dialog = () => UPanelBase<StoryDialogPanel>.Instance && UPanelBase<StoryDialogPanel>.Instance.gameObject.activeInHierarchy;
-        for (int i = 0; i < 100 && !dialog(); i++) Type("wait 0.1");
-        for (int i = 0; i < 100 && dialog(); i++) Type("wait 0.1");
-        for (int i = 0; i < 100 && !(CameraAnimation.Instance && CameraAnimation.Instance.gameObject.activeSelf); i++) Type("wait 0.1");
-    }
-
-    /// <summary>The entrance shot's events bring the three in; then a finger ends the move lesson and the squad runs.</summary>
-    private static void EnterLevelOneAndRun()
-    {
-        EnterLevelOne();
-        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2",
-            "wait 3", "touch 640 360", "wait 1");
-    }
-
     // G1
     [Fact]
     public void TheMenusEnterLevelOneForOneStaminaWithTheSquadOnItsRoad()
     {
-        OpenLevelOneBriefing();
+        Menu.ToLevelOnesBriefing(saveFolder);
         Assert.Equal(20, StrengthManager.instance.StrengthNum);
 
-        Assert.Contains("GameRunPanel", Type("click LevelTargetPanel.OnClickToStartGame", "wait 3", "screen"));
+        string[] panels = Type("click LevelTargetPanel.OnClickToStartGame", "wait 3", "screen");
+        Assert.Contains("GameRunPanel", panels);
+        Assert.DoesNotContain("SelectLevelPanel", panels);
+        Assert.DoesNotContain("LevelTargetPanel", panels);
         Assert.Equal(19, StrengthManager.instance.StrengthNum);
         Assert.True(SceneManager.GetSceneByName("Game").isLoaded);
         Assert.Equal(1, GameControl.Instance.levelId);
@@ -71,21 +39,11 @@ public class LevelTests : IDisposable
         Assert.Equal("Road_1_1", GroundManager.instance.curGround.name);
     }
 
-    [Fact]
-    public void WithoutStaminaTheBriefingOffersSomeInsteadOfEnteringTheLevel()
-    {
-        OpenLevelOneBriefing();
-        StrengthManager.instance.StrengthNum = 0;
-
-        Assert.Contains("LackStrengthPanel", Type("click LevelTargetPanel.OnClickToStartGame", "wait 3", "screen"));
-        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
-    }
-
     // G2
     [Fact]
     public void TheSquadRunsDownTheRoadAndAFingerSteersItWithinTheRoad()
     {
-        EnterLevelOneAndRun();
+        Menu.RunLevelOne(saveFolder);
         float z = PlayerControl.Instance.transform.position.z;
         Type("wait 1");
         Assert.Equal(z + PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.transform.position.z, 1);
@@ -102,7 +60,7 @@ public class LevelTests : IDisposable
     [Fact]
     public void TheSpringboardThrowsTheSquadDownTheRoadAndTheSprintPadSpeedsItUp()
     {
-        EnterLevelOneAndRun();
+        Menu.RunLevelOne(saveFolder);
         Transform squad = PlayerControl.Instance.transform;
         for (int i = 0; i < 200 && !PlayerControl.Instance.isJump; i++) Type("wait 0.1");
         Assert.InRange(squad.position.z, 140, 150);
@@ -123,7 +81,7 @@ public class LevelTests : IDisposable
     [Fact]
     public void TheEntranceShotHoldsTheSquadTillItEndsAndTheWinShotHoldsTheCamera()
     {
-        EnterLevelOne();
+        Menu.EnterLevelOne(saveFolder);
         Assert.False(CameraFollow.Instance.cam.enabled);
         Assert.Equal(0, PlayerControl.Instance.speed);
         Assert.Equal(1, CurvedShaderManager.Instance.curveWorld._V_CW_Bend_X);
@@ -155,7 +113,7 @@ public class LevelTests : IDisposable
     [Fact]
     public void ALevelsWeatherAndAFogBankOnTheRoadComeBackAfterACameraShot()
     {
-        EnterLevelOneAndRun();
+        Menu.RunLevelOne(saveFolder);
         CameraFollow.Instance.SetWeather((int)weatherType.Snow);
         Assert.Equal(weatherType.Snow, WeatherMgr.Instance.curType);
 
@@ -177,45 +135,10 @@ public class LevelTests : IDisposable
         Assert.Equal(weatherType.Rain, WeatherMgr.Instance.curType);
     }
 
-    // G16
-    [Fact]
-    public void AWonLevelCountsAsFinishedAndItsResultLeadsBackToTheMenu()
-    {
-        EnterLevelOneAndRun();
-        Type("click GameControl.PlayGameWinCamera", "wait 1", "click CameraAnimFunc.ShowCompleteUI", "click CameraAnimFunc.ShowPlayerWinAnim");
-        // Level 1 ends with its story dialog before the result.
-        Assert.Contains("GameResultPanel", Type("wait 6", "screen"));
-        Assert.Equal(1, LevelDataManager.instance.GetCurFinishedMaxLevelId());
-        Assert.Equal(0, CurvedShaderManager.Instance.curveWorld._V_CW_Bend_X);
-
-        Type("wait 3", "click GameResultPanel.OnClickToGetTreasureBox", "wait 1", "click GameResultPanel.treasureBoxController.boxAniEvent.EndAnimatorCall",
-            "click GameResultPanel.OnClickToGoBack");
-        // The leader select then tells of the team select it opens, a tip that the tips panel shows.
-        StringWriter output = new StringWriter();
-        GameHost.Execute("wait 5", output);
-        GameHost.PrintScreen(output);
-        Assert.Contains("SelectRolePanel", output.ToString());
-        Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
-    }
-
-    [Fact]
-    public void ASquadKilledOffIsOfferedAReliveThatPutsItBackOnTheRoad()
-    {
-        EnterLevelOneAndRun();
-        Type("click PlayerMain.OnHurt 100 false", "click PlayerLeft.OnHurt 100 false", "click PlayerRight.OnHurt 100 false", "wait 0.5",
-            "click PlayerMain.OnHurt 99999 false", "click PlayerLeft.OnHurt 99999 false", "click PlayerRight.OnHurt 99999 false");
-        Assert.True(PlayerControl.Instance.IsAllDead());
-        Assert.Equal(new[] { "GameResurrectionPanel" }, Type("wait 2", "screen").Where(p => p != "TeachPanel"));
-
-        Assert.Contains("GameRunPanel", Type("click GameResurrectionPanel.OnClickToResurrection", "wait 2", "screen"));
-        Assert.False(PlayerControl.Instance.IsAllDead());
-        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
-    }
-
     [Fact]
     public void TheCountersWinOnlyTheLevelTypesThatCountThem()
     {
-        EnterLevelOneAndRun();
+        Menu.RunLevelOne(saveFolder);
         GameControl.Instance.saveNum = 99;
         Type("wait 0.5");
         Assert.False(GameControl.Instance.isGameWin);
@@ -234,7 +157,7 @@ public class LevelTests : IDisposable
     [Fact]
     public void GoingBackToTheMenuUnloadsTheLevelAndParksTheSquad()
     {
-        EnterLevelOneAndRun();
+        Menu.RunLevelOne(saveFolder);
         GameObject leader = PlayerMain.Instance.gameObject;
         TSingleton<Global>.Instance.gameIns.BackToUI();
         Type("wait 0.5");

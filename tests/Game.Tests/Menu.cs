@@ -23,6 +23,59 @@ internal static class Menu
             "click MainPanel.OnClickToStartGame", "wait 1.5");
     }
 
+    /// <summary>Saved values as an earlier run of the game left them.</summary>
+    public static void Saved(string saveFolder, params (string key, int value)[] values)
+    {
+        StandIn.Reset();
+        Application.persistentDataPath = saveFolder;
+        foreach ((string key, int value) in values) PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// A start with the levels before it finished and the team tutorial done (and what the save holds besides): leader,
+    /// team, the level map's next level and its briefing's start, till the squad runs.
+    /// </summary>
+    public static void EnterLevel(int level, string saveFolder, params (string key, int value)[] saved)
+    {
+        Saved(saveFolder, new[] { ("CurFinishedMaxLevelId", level - 1), ("Save_Has_Teach" + (int)TeachType.战队开启, 1) }.Concat(saved).ToArray());
+        BootToLeaderSelect(saveFolder);
+        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 2",
+            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
+        WaitFor(() => GameControl.Instance.isInGame && PlayerControl.Instance.speed > 0, 10);
+        Assert.Equal(level, GameControl.Instance.levelId);
+    }
+
+    /// <summary>A first start (the first day's gifts left) through the menus' buttons to level 1's briefing.</summary>
+    public static void ToLevelOnesBriefing(string saveFolder, params (string key, int value)[] saved)
+    {
+        Saved(saveFolder, saved);
+        NewRunOfTheGame();
+        GameHost.Boot(saveFolder);
+        Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3",
+            "click OnlineRewardPanel.OnClickToGoBack", "click LoginRewardPanel.OnClickToGoBack", "wait 1",
+            "click MainPanel.OnClickToStartGame", "wait 2", "click SelectRolePanel.OnClickToStartGame", "wait 5",
+            "click SelectLevelPanel.OnClickToStartGame", "wait 1");
+    }
+
+    /// <summary>Level 1 from a first start loads, plays its story dialog and starts its entrance shot.</summary>
+    public static void EnterLevelOne(string saveFolder, params (string key, int value)[] saved)
+    {
+        ToLevelOnesBriefing(saveFolder, saved);
+        Type("click LevelTargetPanel.OnClickToStartGame");
+        WaitFor(() => Shows<StoryDialogPanel>(), 10);
+        WaitFor(() => !Shows<StoryDialogPanel>(), 15);
+        WaitFor(() => CameraAnimation.Instance && CameraAnimation.Instance.gameObject.activeSelf, 10);
+    }
+
+    /// <summary>The entrance shot's events bring the three in; then a finger ends the move lesson and the squad runs.</summary>
+    public static void RunLevelOne(string saveFolder, params (string key, int value)[] saved)
+    {
+        EnterLevelOne(saveFolder, saved);
+        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2",
+            "wait 3", "touch 640 360", "wait 1");
+    }
+
     /// <summary>Types the commands; what the last of them printed.</summary>
     public static string Type(params string[] commands)
     {

@@ -18,24 +18,8 @@ public class RoadTests : IDisposable
     /// <summary>Types the commands as the start reads them; the game logs no exception on the way.</summary>
     private static void Type(params string[] commands) => Menu.TypeCleanly(commands);
 
-    /// <summary>
-    /// A start with level 1 won and the menus' tutorials done: leader, team, map, level 2's briefing and
-    /// its start; then the entrance shot's events bring the three in and the squad runs.
-    /// </summary>
-    private void EnterLevelTwoAndRun()
-    {
-        StandIn.Reset();
-        Application.persistentDataPath = saveFolder;
-        PlayerPrefs.SetInt("CurFinishedMaxLevelId", 1);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.战队开启, 1);
-        PlayerPrefs.SetInt("Save_Has_Teach" + (int)TeachType.在线奖励, 1);
-        PlayerPrefs.Save();
-        Menu.BootToLeaderSelect(saveFolder);
-        Type("click SelectRolePanel.OnClickToStartGame", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 3",
-            "click SelectLevelPanel.OnClickToStartGame", "wait 1", "click LevelTargetPanel.OnClickToStartGame");
-        for (int i = 0; i < 100 && !(CameraAnimation.Instance && CameraAnimation.Instance.gameObject.activeSelf); i++) Type("wait 0.1");
-        Type("click CameraAnimFunc.ShowRoleDialog 0", "click CameraAnimFunc.ShowRoleDialog 1", "click CameraAnimFunc.ShowRoleDialog 2", "wait 3");
-    }
+    /// <summary>A start with level 1 won and the map's tutorial done, into level 2 till the squad runs.</summary>
+    private void EnterLevelTwoAndRun() => Menu.EnterLevel(2, saveFolder, ("Save_Has_Teach" + (int)TeachType.在线奖励, 1));
 
     /// <summary>Runs until the squad is that far down the road.</summary>
     private static void RunTo(float z)
