@@ -96,8 +96,7 @@ public class RemindBuyRoleArmourPanel : UPanelBase<RemindBuyRoleArmourPanel>, Ui
                 payItem.id = itemId;
                 payItem.count = 1;
                 payItem.priceInDiamond = diamondNum;
-                // The reward is allNeedMoney of itemId, not 1. With the example above that is 10.
-                payItem.giveReward = payItem.isBuy + "$" + itemId + "$" + allNeedMoney + "$$";
+                payItem.giveReward = payItem.isBuy + "$" + itemId + "$" + 1 + "$$";
                 desInlackBedge.text = string.Format("徽章不足，是否花费{0}钻石购买{1}徽章？", diamondNum,
                     needMoney);
                 beDiamondEnough = true;

@@ -56,8 +56,8 @@ public class StrengthManager : MonoBehaviour {
     public TimeSpan remainTime{
         get
         {
-            // The value is lastRecoverStrengthTime + 5 minutes - now.
-            return lastRecoverStrengthTime - DateTime.Now.AddMinutes(-5);
+            // The value is lastRecoverStrengthTime + 10 minutes - now.
+            return lastRecoverStrengthTime - DateTime.Now.AddMinutes(-10);
         }
     }
 
@@ -68,8 +68,7 @@ public class StrengthManager : MonoBehaviour {
 
     public bool IsMaxStrength()
     {
-        // Counts above maxStrength return false.
-        return StrengthNum == maxStrength;
+        return StrengthNum >= maxStrength;
     }
 
     void Update()

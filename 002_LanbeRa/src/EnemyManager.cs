@@ -438,9 +438,9 @@ public class EnemyManager : MonoBehaviour
             int[] reasultList = GameControl.Instance.CreatList;
             System.Array.Sort(reasultList);
             // In level 3 the trial is refused when the picks are exactly those three roles, each
-            // item count is above 1 and all three are worn.
-            if (reasultList.SequenceEqual(new int[] { 1006, 1007, 1008 }) && UDataSupport.Instance.GetItemCount(4051) > 1
-                && UDataSupport.Instance.GetItemCount(4061) > 1 && UDataSupport.Instance.GetItemCount(4071) > 1
+            // armour is owned and all three are worn.
+            if (reasultList.SequenceEqual(new int[] { 1006, 1007, 1008 }) && UDataSupport.Instance.GetItemCount(4051) > 0
+                && UDataSupport.Instance.GetItemCount(4061) > 0 && UDataSupport.Instance.GetItemCount(4071) > 0
                 && DataUtil.GetRoleWear(1006) && DataUtil.GetRoleWear(1007) && DataUtil.GetRoleWear(1008))
             {
                 return false;

@@ -148,11 +148,11 @@ public class PlayerRight : PlayerBase
                     {
                         if( curAttackEnemy == null )//是否存储最相近的目标
                             curAttackEnemy = list[i];
-                        // Prefers larger x, then overrides with smaller z. Both checks run, so the
-                        // z check wins.
+                        // Auto mode prefers larger x (rightmost), falling back to smaller z. The
+                        // result depends on list order.
                         if( curAttackEnemy.transform.position.x < list[i].transform.position.x) //sort
                             curAttackEnemy = list[i];
-                        if ( curAttackEnemy.transform.position.z > list[i].transform.position.z )
+                        else if ( curAttackEnemy.transform.position.z > list[i].transform.position.z )
                             curAttackEnemy = list[i];
                     }
                 }

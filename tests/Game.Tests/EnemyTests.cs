@@ -358,6 +358,15 @@ public class EnemyTests : IDisposable
         Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
     }
 
+    // U19. Level 3 offers no trial to the squad of the three wolves that owns and wears their armours.
+    [Fact]
+    public void LevelThreeOffersNoTrialToTheWolvesInTheirArmours()
+    {
+        EnterLevel(3, ("4051", 1), ("4061", 1), ("4071", 1), ("PlayerWear_1006", 1), ("PlayerWear_1007", 1), ("PlayerWear_1008", 1));
+        Global.Instance.gameIns.SetPlayer(new[] { 1007, 1006, 1008 });  // as the team panel sets the squad
+        Assert.False(EnemyManager.Instance.IsCanTry());
+    }
+
     [Fact]
     public void ACageHoldsTheSquadTillItIsOpenedThenCountsARescueAndPaysBigCoins()
     {

@@ -225,11 +225,14 @@ public class RetentionTests
         Type("wait 0.1");
         Assert.Equal(8, strength.StrengthNum);
         Assert.True(DateTime.Now - strength.lastRecoverStrengthTime < TimeSpan.FromMinutes(1));
+        Assert.True(strength.remainTime > TimeSpan.FromMinutes(9));
 
         strength.StrengthNum = 19;
         strength.lastRecoverStrengthTime = DateTime.Now.AddMinutes(-35);
         Type("wait 0.1");
         Assert.Equal(20, strength.StrengthNum);
+        Assert.True(strength.IsMaxStrength());
+        strength.StrengthNum = 25;  // as a login reward can leave it
         Assert.True(strength.IsMaxStrength());
     }
 

@@ -115,7 +115,7 @@ public class RoleMenuTests : System.IDisposable
 
         UDataSupport.Instance.AddItemCount(1, 20);
         Menu.Type("click RemindBuyRoleArmourPanel.Show 4001", "wait 1", "click RemindBuyRoleArmourPanel.OnClickToBuy", "wait 1");
-        Assert.True(Menu.Count(4001) > 0);
+        Assert.Equal(1, Menu.Count(4001));
         Assert.Equal(0, Menu.Count(1));
     }
 
