@@ -22,7 +22,7 @@ public class UPanelManager : USingletonMono<UPanelManager>
     }
 
     /// <summary>
-    /// 打开面板：parent为null时放在UI根节点下；beTop为true时放到最前面
+    /// 打开面板：放在UI根节点下；beTop为true时放到最前面
     /// </summary>
     public void OpenPanel(string panelName, Transform parent = null, bool beTop = false)
     {
@@ -39,7 +39,7 @@ public class UPanelManager : USingletonMono<UPanelManager>
                 HowinLog.Error("没有面板：" + panelName);
                 return;
             }
-            panel = Instantiate(prefab, parent != null ? parent : UIScene.instance.canvas.transform, false);
+            panel = Instantiate(prefab, UIScene.instance.canvas.transform, false);
             panel.name = panelName;
             panel.SetActive(true);
             panels[panelName] = panel;

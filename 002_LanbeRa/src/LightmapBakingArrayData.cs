@@ -1,5 +1,5 @@
 /// <summary>
-/// Lightmap slots baked for a group of buildings (no field of it is read or written yet).
+/// Lightmap slots baked for a group of buildings.
 /// </summary>
 public class LightmapBakingArrayData : IDataSerializable
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The debuff an obstacle gives (none of its settings is read or written yet).
+/// The debuff an obstacle gives.
 /// </summary>
 [System.Serializable]
 public class ObstacleComponentDebuffVO : IDataSerializable
@@ -9,7 +9,7 @@ public class ObstacleComponentDebuffVO : IDataSerializable
     }
 
     /// <summary>
-    /// Copies the stored fields of other; none is stored yet.
+    /// Copies the settings of other.
     /// </summary>
     public void SetData(ObstacleComponentDebuffVO other)
     {

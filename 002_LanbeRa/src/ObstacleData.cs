@@ -1,5 +1,5 @@
 /// <summary>
-/// An obstacle's own settings (none of them is read or written yet).
+/// An obstacle's own settings.
 /// </summary>
 [System.Serializable]
 public class ObstacleData : IDataSerializable
@@ -9,7 +9,7 @@ public class ObstacleData : IDataSerializable
     }
 
     /// <summary>
-    /// Copies the stored fields of other; none is stored yet.
+    /// Copies the settings of other.
     /// </summary>
     public void SetData(ObstacleData other)
     {

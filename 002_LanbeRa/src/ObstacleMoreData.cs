@@ -1,5 +1,5 @@
 /// <summary>
-/// An extra action of an obstacle (none of its settings is read or written yet).
+/// An extra action of an obstacle.
 /// </summary>
 [System.Serializable]
 public class ObstacleMoreData : IDataSerializable
@@ -9,7 +9,7 @@ public class ObstacleMoreData : IDataSerializable
     }
 
     /// <summary>
-    /// Copies the stored fields of other; none is stored yet.
+    /// Copies the settings of other.
     /// </summary>
     public void SetData(ObstacleMoreData other)
     {

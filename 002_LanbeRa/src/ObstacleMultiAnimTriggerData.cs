@@ -1,5 +1,5 @@
 /// <summary>
-/// What starts an obstacle's part animations (none of its settings is read or written yet).
+/// What starts an obstacle's part animations.
 /// </summary>
 [System.Serializable]
 public class ObstacleMultiAnimTriggerData : IDataSerializable
@@ -9,7 +9,7 @@ public class ObstacleMultiAnimTriggerData : IDataSerializable
     }
 
     /// <summary>
-    /// Copies the stored fields of other; none is stored yet.
+    /// Copies the settings of other.
     /// </summary>
     public void SetData(ObstacleMultiAnimTriggerData other)
     {

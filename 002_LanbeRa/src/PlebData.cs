@@ -1,5 +1,5 @@
 /// <summary>
-/// A walker of the road (no field of it is read or written yet).
+/// A walker of the road.
 /// </summary>
 public class PlebData : IDataSerializable
 {

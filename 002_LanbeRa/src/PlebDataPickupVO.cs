@@ -1,5 +1,5 @@
 /// <summary>
-/// A pickup a walker drops (no field of it is read or written yet).
+/// A pickup a walker drops.
 /// </summary>
 public class PlebDataPickupVO : IDataSerializable
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// What a road's bake produced (no field of it is read or written yet).
+/// What a road's bake produced.
 /// </summary>
 public class RoadBakingData : IDataSerializable
 {

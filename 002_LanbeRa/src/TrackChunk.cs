@@ -51,11 +51,6 @@ public class TrackChunk : IDataSerializable
         if (shoulderType != (roadShoulderMeshGenerator != null ? roadShoulderMeshGenerator.type : RoadShoulderMeshGeneratorType.None))
             roadShoulderMeshGenerator = shoulderType == RoadShoulderMeshGeneratorType.Default ? new RoadShoulderMeshGeneratorDefult() : null;
 
-        SidewallMeshGeneratorType sidewallType = sidewallMeshGenerator != null ? sidewallMeshGenerator.type : SidewallMeshGeneratorType.None;
-        dataSerializer.Serialize<SidewallMeshGeneratorType>("sidewallMeshGenerator", ref sidewallType);
-        if (sidewallType != (sidewallMeshGenerator != null ? sidewallMeshGenerator.type : SidewallMeshGeneratorType.None))
-            sidewallMeshGenerator = sidewallType != SidewallMeshGeneratorType.None ? new SidewallMeshGenerator(sidewallType) : null;
-
         ExtraSidewallMeshGeneratorType extraType = extraSidewallMeshGenerator != null ? extraSidewallMeshGenerator.type : ExtraSidewallMeshGeneratorType.None;
         dataSerializer.Serialize<ExtraSidewallMeshGeneratorType>("extraSidewallMeshGenerator", ref extraType);
         if (extraType != (extraSidewallMeshGenerator != null ? extraSidewallMeshGenerator.type : ExtraSidewallMeshGeneratorType.None))
@@ -130,7 +125,6 @@ public class TrackChunk : IDataSerializable
         chunk.interpolatorType = interpolatorType;
         chunk.trackMeshGenerator = trackMeshGenerator;
         chunk.roadShoulderMeshGenerator = roadShoulderMeshGenerator;
-        chunk.sidewallMeshGenerator = sidewallMeshGenerator;
         chunk.extraSidewallMeshGenerator = extraSidewallMeshGenerator;
         chunk.waypointModifier = waypointModifier;
         chunk.debugInfo = debugInfo;

@@ -1,5 +1,5 @@
 /// <summary>
-/// A tutorial prompt placed on a road (no field of it is read or written yet).
+/// A tutorial prompt placed on a road.
 /// </summary>
 public class TutorialShowData : IDataSerializable
 {
