@@ -462,8 +462,8 @@ public class GameRunPanel : UPanelBase<GameRunPanel>, UiCommonInf
         {
             skillController.RefreshSkill(playerType, stateType);
         }
-        // Only leader 1009 has the combine button. It is hidden and disabled when the leader dies and
-        // re-initialised when it revives.
+        // Only leader 1009 has the combine button. It is hidden and disabled on "out" and
+        // re-initialised on "normal".
         if(playerType == PlayerType.队长 && RoleDataManager.instance.LeaderId == 1009)
         {
             if(stateType == PlayerStateType.Dead)

@@ -368,7 +368,7 @@ public class RoleUpgradePanel : UPanelBase<RoleUpgradePanel>, UiCommonInf
         {
             if (result1.code == UPayResultCode.Success)
             {
-                // The stage is stored only after the SDK reports success. AdjustRoleUpGrade then
+                // The stage is stored only after the SDK reports SUCCESS. AdjustRoleUpGrade then
                 // runs on the new value, and the panel is refreshed by hand.
                 RoleDataManager.instance.SetRoleUpGrade(roleId, RoleDataManager.instance.GetRoleUpGrade(roleId) + 1);
                 RoleDataManager.instance.AdjustRoleUpGrade(roleId);

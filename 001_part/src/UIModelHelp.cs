@@ -159,7 +159,7 @@ public class UIModelHelp : MonoBehaviour
         uiAnimatorController = GetComponentInChildren<UIAnimatorController>();
         if (uiAnimatorController == null)
         {
-            HowinLog.Error("uiAnimatorController为空");
+            HowinLog.Error(new object[] { "uiAnimatorController为空" });
             return;
         }
         uiAnimatorController.ShowRoleAnim(type, false);
@@ -217,7 +217,7 @@ public class UIModelHelp : MonoBehaviour
         look = GetComponentInChildren<PlayerChangeLook>();
         if (look == null)
         {
-            HowinLog.Error("PlayerChangeLook为空");
+            HowinLog.Error(new object[] { "PlayerChangeLook为空" });
             return;
         }
         look.Show(lookIndex, id, beWear);
@@ -397,7 +397,7 @@ public class UIModelHelp : MonoBehaviour
         uiAnimatorController = GetComponentInChildren<UIAnimatorController>();
         if (uiAnimatorController == null)
         {
-            HowinLog.Error("uiAnimatorController为空");
+            HowinLog.Error(new object[] { "uiAnimatorController为空" });
             return;
         }
         uiAnimatorController.SetWeaponShow(beShow);

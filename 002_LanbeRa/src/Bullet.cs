@@ -257,8 +257,8 @@ public class Bullet:MonoBehaviour
 			}
 			if(PlayerControl.Instance.captainSkillData!=null){
 				for(int i=0;i<PlayerControl.Instance.captainSkillData.Length;i++){
-					// Bullet types below 2 only take the 提升攻击_百分比 bonus, and type 2 only takes the
-					// 提升技能伤害_百分比 bonus. bulletType here is the value set in Awake, because it is
+					// Bullet types below 2 only take the 男主角攻击力 bonus, and type 2 only takes the
+					// 女主角攻击力 bonus. bulletType here is the value set in Awake, because it is
 					// reassigned only further down this method.
 					if(PlayerControl.Instance.captainSkillData[i].type==CaptainSkillType.提升攻击_百分比&& bulletType<2){
 						// Each matching captain skill multiplies the attack as it stands at that

@@ -249,7 +249,7 @@ public class BulletBundle : MonoBehaviour {
         // A failed spawn only logs and returns, yet the caller still counts it as a fired shot.
         GameObject bulletObj = PoolManager.Instance.Spawn(poolName, bulletDataList[bulletIndex].bulletName);
         if (bulletObj == null) {
-            HowinLog.Error("生成子弹失败: 找不到" + bulletDataList[bulletIndex].bulletName + ",无法生成,检查对象池");
+            HowinLog.Error("生成子弹失败", "找不到" + bulletDataList[bulletIndex].bulletName + ",无法生成,检查对象池");
             return;
         }
         Bullet mBullet = bulletObj.GetComponent<Bullet>();

@@ -102,7 +102,7 @@ public static class ExportMapUtils
 		// One XML file per MapRandom, named after its GameObject.
 		DataSerializeManager.SaveToFile(string.Concat(("Assets/" + "Resources/PreloadingData/"), map.name, ".xml"), data);
 		}catch(Exception e){
-			HowinLog.Error(e.ToString());
+			HowinLog.Error(e);
 		}
 	}
 

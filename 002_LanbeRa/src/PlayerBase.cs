@@ -1008,7 +1008,7 @@ public abstract class PlayerBase : MonoBehaviour
         if (isInterruptLogic)
             return;
         // Each incoming hit uses up one charge of invincibleNum instead of dealing damage. The
-        // count is set by the 免疫伤害_次数 squad-leader bonus and reset to 0 by RemoveCaptainSkill.
+        // count is set by the feifu squad-leader bonus and reset to 0 by RemoveCaptainSkill.
         if(PlayerControl.Instance.invincibleNum > 0)
         {
             PlayerControl.Instance.invincibleNum--;

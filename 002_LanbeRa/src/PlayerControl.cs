@@ -477,7 +477,7 @@ public class PlayerControl : MonoBehaviour {
 
         if(carModeObj!=null)
         {
-            carAnim = carModeObj.GetComponentInChildren<Animation>(true);
+            carAnim = carModeObj.GetComponentInChildren<Animation>();
             carAnim.Stop();
         }
         if (sprintEfect1) sprintEfect1.SetActive(false);
@@ -619,7 +619,7 @@ public class PlayerControl : MonoBehaviour {
         }
         if (isAllCome)
         {
-            // The first captain skill of type 每30s回复血量_百分比 becomes the periodic heal used by UpdateSkill.
+            // The first captain skill of type Burst becomes the periodic heal used by UpdateSkill.
             if (captainSkillData != null)
             {
                 for (int i = 0; i < captainSkillData.Length; i++)

@@ -23,8 +23,8 @@ public static class HowinLog
             Debug.Log(message);
     }
 
-    public static void Error(string message)
+    public static void Error(params object[] messages)
     {
-        Debug.LogError(message);
+        Debug.LogError(string.Join(" ", messages));
     }
 }
