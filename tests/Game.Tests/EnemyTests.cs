@@ -341,7 +341,7 @@ public class EnemyTests : IDisposable
     [Fact]
     public void LevelThreeOffersNoTrialToTheWolvesInTheirArmours()
     {
-        EnterLevel(3, ("4051", 1), ("4061", 1), ("4071", 1), ("PlayerWear_1006", 1), ("PlayerWear_1007", 1), ("PlayerWear_1008", 1));
+        Menu.EnterLevel(3, saveFolder, ("4051", 1), ("4061", 1), ("4071", 1), ("PlayerWear_1006", 1), ("PlayerWear_1007", 1), ("PlayerWear_1008", 1));
         Global.Instance.gameIns.SetPlayer(new[] { 1007, 1006, 1008 });  // as the team panel sets the squad
         Assert.False(EnemyManager.Instance.IsCanTry());
     }
