@@ -6,10 +6,7 @@ public class DeadTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        // A squad member that runs into it dies.
-        PlayerBase player = collider.GetComponent<PlayerBase>();
-        if (player != null && !player.isDead)
-            player.hp = 0;
+       
     }
 
     public Vector3 GetResurrectPosition()

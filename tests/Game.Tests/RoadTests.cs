@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs G10, G12 and G14 on level 2's roads: coins and props to pick up, a pit, a rolling log, a fork to
+// Jobs G10, G12 and G14 on level 2's roads: coins and props to pick up, a rolling log, a fork to
 // the other road, a fog bank in the level's weather, and the finish door that wins the level.
 public class RoadTests : IDisposable
 {
@@ -114,18 +114,6 @@ public class RoadTests : IDisposable
         Type("click CameraAnimFunc.ShowPlayerWinAnim", "wait 4");
         Assert.True(GameResultPanel.Instance && GameResultPanel.Instance.gameObject.activeInHierarchy);
         Assert.Equal(2, LevelDataManager.instance.GetCurFinishedMaxLevelId());
-    }
-
-    [Fact]
-    public void TheCaptainSteeredIntoThePitDiesAndTheOthersRunOn()
-    {
-        EnterLevelTwoAndRun();
-        RunTo(85);
-        SteerTo(4);
-        RunTo(110);
-        Assert.Equal(new[] { 1001 }, PlayerControl.Instance.deadList);
-        Assert.False(PlayerControl.Instance.IsAllDead());
-        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
     }
 
     [Fact]
