@@ -179,6 +179,16 @@ public class EnemyTests : IDisposable
     }
 
     [Fact]
+    public void ABossesAttackFiresABulletThatHurtsTheLeaderAndCountsAHit()
+    {
+        RunToLevelOnesBoss();
+        float hp = PlayerMain.Instance.hp;
+        WaitFor(() => PlayerMain.Instance.hp < hp, 10);
+        Assert.Equal(1, GameResultInfo.instance.beAttackedNum);
+        NoExceptions();
+    }
+
+    [Fact]
     public void TheSecondFormsAttackSetsOffItsBombsBlastWhichGrowsThenGoes()
     {
         RunToLevelOnesBoss();
