@@ -38,7 +38,7 @@ public class CarTests : IDisposable
     }
 
     [Fact]
-    public void TheSquadRidesTheCartWhichWinsTheLevelOnceThirtyFoxesAreOffTheRoad()
+    public void TheSquadRidesTheCartWhichWinsTheLevelOnceSixFoxesAreOffTheRoad()
     {
         EnterLevelSeven();
         PlayerControl squad = PlayerControl.Instance;
@@ -46,8 +46,8 @@ public class CarTests : IDisposable
         Assert.Same(squad.carModeObj.transform, squad.playerNode.parent);
         Assert.Equal(squad.carSpeed, squad.speed);
 
-        WaitFor(() => GameControl.Instance.isGameWin, 60);
-        Assert.Equal(30, GameControl.Instance.enemyNum);
+        WaitFor(() => GameControl.Instance.isGameWin, 20);
+        Assert.Equal(6, GameControl.Instance.enemyNum);
         Assert.All(squad.playerList, p => Assert.Equal(p.maxHp, p.hp));
         // The cart drives off, then the result shows.
         Assert.Equal(20, squad.speed);
