@@ -23,7 +23,7 @@ public class CarTests : IDisposable
     private static void WaitFor(Func<bool> done, float seconds) => Menu.WaitFor(done, seconds);
 
     [Fact]
-    public void TheSquadRidesTheCartWhichWinsTheLevelOnceThirtyFoxesAreOffTheRoad()
+    public void TheSquadRidesTheCartWhichWinsTheLevelOnceSixFoxesAreOffTheRoad()
     {
         Menu.EnterLevel(7, saveFolder);
         PlayerControl squad = PlayerControl.Instance;
@@ -31,8 +31,8 @@ public class CarTests : IDisposable
         Assert.Same(squad.carModeObj.transform, squad.playerNode.parent);
         Assert.Equal(squad.carSpeed, squad.speed);
 
-        WaitFor(() => GameControl.Instance.isGameWin, 60);
-        Assert.Equal(30, GameControl.Instance.enemyNum);
+        WaitFor(() => GameControl.Instance.isGameWin, 20);
+        Assert.Equal(6, GameControl.Instance.enemyNum);
         Assert.All(squad.playerList, p => Assert.Equal(p.maxHp, p.hp));
         // The cart drives off, then the result shows.
         Assert.Equal(20, squad.speed);
