@@ -86,6 +86,10 @@ public class LevelTests : IDisposable
     public void TheSquadRunsDownTheRoadAndAFingerSteersItWithinTheRoad()
     {
         EnterLevelOneAndRun();
+        // Lifted before the lesson's distance is run, the finger brings the lesson back till it is down again.
+        Type("touch up", "wait 1.5");
+        Assert.True(Menu.Shows<TeachPanel>());
+        Type("touch 640 360", "wait 1");
         float z = PlayerControl.Instance.transform.position.z;
         Type("wait 1");
         Assert.Equal(z + PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.transform.position.z, 1);
