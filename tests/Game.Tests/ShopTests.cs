@@ -34,6 +34,10 @@ public class ShopTests : System.IDisposable
         Menu.BootToLeaderSelect(saveFolder);
         int coins = Menu.Count(2);
         Assert.Contains("num: " + coins, Menu.Type("click BackPackPanel.Show", "wait 1", "screen"));
+        // Only the item slots show, the template not among them: the first slot is the diamonds'.
+        Assert.Equal(BackPackPanel.Instance.backPackItemAttrs.Length, Object.FindObjectsOfType<BackPackItem>().Length);
+        Assert.Contains("name: 钻石", Menu.TypeCleanly("click BackPackItem[0].OnClickToShowDetail", "wait 1", "screen"));
+        Menu.Type("click ItemDetailPanel.OnClickToGoBack");
 
         FieldInfo attrOfItem = typeof(BackPackItem).GetField("attr", BindingFlags.NonPublic | BindingFlags.Instance);
         Object.FindObjectsOfType<BackPackItem>().Single(item => (attrOfItem.GetValue(item) as BackPackItemAttr)?.ItemId == ItemID.普通寻宝).OnClickToShowDetail();
