@@ -74,7 +74,9 @@ public class RoleMenuTests : System.IDisposable
         Assert.Equal(1003, RoleDataManager.instance.LeftMemberId);
         Assert.Contains("teamName: 懒羊羊", Menu.Type("wait 1", "screen"));
 
-        Assert.Contains("roleName: 喜羊羊", Menu.Type("click SelectTeamPanel.OnClickToMemberDetail", "wait 1", "screen"));
+        string detail = Menu.Type("click SelectTeamPanel.OnClickToMemberDetail", "wait 1", "screen");
+        Assert.Contains("roleName: 喜羊羊", detail);
+        Assert.Contains("num_qian: 1050", detail);  // the hp row
         Assert.Contains("roleName: 灰太狼", Menu.Type("click MemberDetailInfoPanel.OnClickToShowWolf", "wait 1", "screen"));
     }
 
@@ -83,8 +85,9 @@ public class RoleMenuTests : System.IDisposable
     {
         Menu.BootToLeaderSelect(saveFolder);
         int coins = Menu.Count(2);
-        Menu.Type("click SelectRolePanel.OnClickToUpgrade", "wait 1", "click RoleUpgradePanel.OnClickToUpgrade", "wait 1");
+        string rows = Menu.Type("click SelectRolePanel.OnClickToUpgrade", "wait 1", "click RoleUpgradePanel.OnClickToUpgrade", "wait 1", "screen");
         Assert.Equal(2, UDataSupport.Instance.GetItemLevel(1001));
+        Assert.Contains("num_qian: 120\n  num_hou: 130", rows);  // the attack row, now and next level
         Assert.Equal(coins - 200, Menu.Count(2));
 
         UDataSupport.Instance.UseItemCount(2, Menu.Count(2) - 100);  // level 3 costs 300
