@@ -56,6 +56,14 @@ public class LevelMenuTests : IDisposable
     }
 
     [Fact]
+    public void WithThreeLevelsWonTheMapTurnsToTheNextLevel()
+    {
+        ToLevelMapHavingFinished(3);
+        Assert.Equal(72, UIModelSceneManager.instance.levelModelTF.eulerAngles.x, 1);  // by level 4's 108° round the map, less levelCurFinishAngleV3's 36°
+        Assert.Contains("level: 第4关", Type("click LevelItem[3].OnClickToChooseLevel", "wait 1", "screen"));
+    }
+
+    [Fact]
     public void ALevelPastTheNextOneIsLocked()
     {
         FirstStartToLevelMap();
