@@ -101,6 +101,7 @@ public class LevelMenuTests : IDisposable
 
         string box = Type("click LevelStarRewardInfo.OnClickToGetReward 2", "wait 1", "screen");
         Assert.Contains("titleText: 第1-5关奖励", box);
+        Assert.Contains("rewardNum: 2000\n  rewardNum: 20\n", box);
         Assert.Contains("btnText: 领取", box);
         Type("click RewardItemPanel.OnClickToGetReward", "wait 1");
         Assert.Equal(coins + 2000, Menu.Count(2));
