@@ -1,5 +1,7 @@
 // Stand-in for the mobile SDK (USDKUtils): the flags a server would send. There is no server, so each
-// flag is the default the game gives.
+// flag is the default the game gives, but "datetime", today's date as the server sends it (yyyy-MM-dd).
+using System;
+using System.Globalization;
 
 namespace USDKUtils
 {
@@ -12,7 +14,7 @@ namespace USDKUtils
 
         public static string GetServerParamS(string key, string defaultValue)
         {
-            return defaultValue;
+            return key == "datetime" ? DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : defaultValue;
         }
     }
 }

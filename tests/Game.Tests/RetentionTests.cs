@@ -29,6 +29,9 @@ public class RetentionTests
         Type("wait 3", "click SiGePanel.OnClickToGo", "wait 5", "click MainPanel.logoAni.EndAnimatorCall", "wait 3");
     }
 
+    /// <summary>Today's date as the server sends it.</summary>
+    private static string Today() => DateTime.Today.ToString("yyyy-MM-dd");
+
     private static int Count(int itemId) => UDataSupport.Instance.GetItemCount(itemId);
 
     private static bool Shows<T>() where T : UPanelBase<T> => Menu.Shows<T>();
@@ -101,7 +104,7 @@ public class RetentionTests
     public void DailyTaskRewardIsClaimedWhenTheGoalIsMetAndTwiceAtMost()
     {
         // Today's tasks as drawn earlier: gain coins, pass levels, beat bosses.
-        Saved(("DayTask_DateTime", "0"), ("CurDayTask_0_TaskType", 1), ("CurDayTask_1_TaskType", 0), ("CurDayTask_2_TaskType", 2));
+        Saved(("DayTask_DateTime", Today()), ("CurDayTask_0_TaskType", 1), ("CurDayTask_1_TaskType", 0), ("CurDayTask_2_TaskType", 2));
         StartToMainMenu();
         Type("click DayTaskPanel.Show");
         DayTaskPanel.TaskShow[] rows = DayTaskPanel.Instance.taskShowList;
@@ -124,6 +127,17 @@ public class RetentionTests
         Assert.Equal(1900, Count(2));
         Assert.True(rows[0].hasGet.activeSelf);
         Assert.False(rows[0].btnGet.activeSelf);
+    }
+
+    [Fact]
+    public void DailyTasksAreDrawnAgainOnANewDay()
+    {
+        // Yesterday's tasks, the first one done and claimed.
+        Saved(("DayTask_DateTime", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd")), ("CurDayTask_0_TaskProgress", 1000), ("CurDayTask_0_BeFinish", 1));
+        StartToMainMenu();
+        Assert.Equal(Today(), PlayerPrefs.GetString("DayTask_DateTime"));
+        Assert.Equal(0, DayTaskManager.instance.GetCurDayTask(0).taskProgressNum);
+        Assert.False(DayTaskManager.instance.GetCurDayTask(0).beFinish);
     }
 
     [Fact]
