@@ -20,7 +20,7 @@ namespace USDKUtils
         private class ConfigRow
         {
             public int count = 1;
-            public float priceInRMB;
+            public int priceInFen;
             public int priceInCoin;
             public int priceInDiamond;
             public List<UPayFragment> priceInFragments = new List<UPayFragment>();
@@ -58,7 +58,7 @@ namespace USDKUtils
                 string[] cells = lines[i].Split('\t');
                 Func<string, string> cell = name => columns.IndexOf(name) < cells.Length ? cells[columns.IndexOf(name)].Trim() : "";
                 ConfigRow row = new ConfigRow();
-                float.TryParse(cell("priceInRMB"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out row.priceInRMB);
+                int.TryParse(cell("priceInFen"), out row.priceInFen);
                 int.TryParse(cell("priceInCoin"), out row.priceInCoin);
                 int.TryParse(cell("priceInDiamond"), out row.priceInDiamond);
                 foreach (string pair in cell("priceInFragments").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
@@ -114,8 +114,8 @@ namespace USDKUtils
                 Debug.LogWarning("No " + kind + " price for item " + id + " in SDK/PayConfig");
                 return item;
             }
-            // A row prices count units: the price of times units is scaled from it.
-            item.priceInRMB = (float)((double)row.priceInRMB * times / row.count);
+            // A row prices count units: the price of times units is scaled from it, in whole fen.
+            item.priceInRMB = (int)Math.Round((double)row.priceInFen * times / row.count) / 100f;
             item.priceInCoin = (int)Math.Round((double)row.priceInCoin * times / row.count);
             item.priceInDiamond = (int)Math.Round((double)row.priceInDiamond * times / row.count);
             foreach (UPayFragment f in row.priceInFragments)

@@ -90,12 +90,12 @@ public class RoleMenuTests : System.IDisposable
         Assert.Contains("num_qian: 120\n  num_hou: 130", rows);  // the attack row, now and next level
         Assert.Equal(coins - 200, Menu.Count(2));
 
-        UDataSupport.Instance.UseItemCount(2, Menu.Count(2) - 100);  // level 3 costs 300
+        UDataSupport.Instance.UseItemCount(2, Menu.Count(2) - 10);  // level 3 costs 300
         string screen = Menu.Type("click RoleUpgradePanel.OnClickToUpgrade", "wait 1", "screen");
-        Assert.Contains("LackItemPanel", screen);
+        Assert.Contains("desInlackCurrency: 是否花费0.29元购买290个金币", screen);
         Menu.Type("click LackItemPanel.OnClickToBuy", "wait 1");  // the coins' top-up is real money: unpaid
         Assert.Equal(2, UDataSupport.Instance.GetItemLevel(1001));
-        Assert.Equal(100, Menu.Count(2));
+        Assert.Equal(10, Menu.Count(2));
     }
 
     [Fact]
