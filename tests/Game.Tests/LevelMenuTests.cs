@@ -47,6 +47,14 @@ public class LevelMenuTests : IDisposable
     }
 
     [Fact]
+    public void WithThreeLevelsWonTheMapTurnsToTheNextLevel()
+    {
+        ToLevelMapHavingFinished(3);
+        Assert.Equal(72, UIModelSceneManager.instance.levelModelTF.eulerAngles.x, 1);  // by level 4's 108° round the map, less levelCurFinishAngleV3's 36°
+        Assert.Contains("level: 第4关", Type("click LevelItem[3].OnClickToChooseLevel", "wait 1", "screen"));
+    }
+
+    [Fact]
     public void ALevelPastTheNextOneIsLocked()
     {
         FirstStartToLevelMap();
@@ -84,6 +92,7 @@ public class LevelMenuTests : IDisposable
 
         string box = Type("click LevelStarRewardInfo.OnClickToGetReward 2", "wait 1", "screen");
         Assert.Contains("titleText: 第1-5关奖励", box);
+        Assert.Contains("rewardNum: 2000\n  rewardNum: 20\n", box);
         Assert.Contains("btnText: 领取", box);
         Type("click RewardItemPanel.OnClickToGetReward", "wait 1");
         Assert.Equal(coins + 2000, Menu.Count(2));
