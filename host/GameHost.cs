@@ -4,7 +4,8 @@
 //   wait SECONDS              runs frames for that long
 //   click TYPE.METHOD [ARGS]  calls that method on the first active object of that type (TYPE[N] picks
 //                             another), or the type's static method of that name; TYPE.FIELD.METHOD
-//                             calls it on the object that field holds (what an animation event calls)
+//                             calls it on the object that field holds (what an animation event calls).
+//                             TYPE is one of the game's three parts, not a stand-in; no property accessors
 //   screen                    prints each active panel and the texts it shows
 //   touch X Y | touch up      puts a finger on the screen at pixel (X, Y) or moves it there; lifts it
 //   quit
@@ -27,7 +28,7 @@ public static class GameHost
 
     private static readonly Assembly[] gameAssemblies =
     {
-        typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly, typeof(StandIn).Assembly
+        typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly
     };
 
     /// <summary>Defines the scenes, loads the boot scene and runs its first frame.</summary>
@@ -199,7 +200,7 @@ public static class GameHost
     private static MethodInfo FindMethod(Type type, string name, int argCount)
     {
         return type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
-            .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= argCount && m.GetParameters().Length >= argCount);
+            .FirstOrDefault(m => !m.IsSpecialName && m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= argCount && m.GetParameters().Length >= argCount);
     }
 
     private static object Convert(string text, Type type)

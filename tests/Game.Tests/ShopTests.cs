@@ -55,6 +55,8 @@ public class ShopTests : System.IDisposable
         Assert.Equal(1, UDataSupport.Instance.GetItemLevel(1001));
         Assert.False(VipManager.instance.IsVip);
         Assert.Equal(0, Menu.Count(510));
+        // A typed command reaches the game's own types, not the billing stand-in's switch.
+        Assert.Equal("no type UPay", Menu.Type("click UPay.set_CarrierBillingPaid True").Trim());
 
         USDKUtils.UPay.CarrierBillingPaid = true;
         Menu.Type("click GiftVipPanel.OnClickToBuyGoldVIP");
