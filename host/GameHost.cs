@@ -1,6 +1,6 @@
 // The start: the host's part and no more. It points the saved data at a folder of its own, tells the
-// engine stand-in which root components each scene holds, loads the boot scene, runs frames at a fixed
-// step and reads typed commands, one a line:
+// engine stand-in which root components each scene holds and the game's layers, loads the boot scene,
+// runs frames at a fixed step and reads typed commands, one a line:
 //   wait SECONDS              runs frames for that long
 //   click TYPE.METHOD [ARGS]  calls that method on the first active object of that type (TYPE[N] picks
 //                             another), or the type's static method of that name; TYPE.FIELD.METHOD
@@ -31,12 +31,14 @@ public static class GameHost
         typeof(Testing).Assembly, typeof(GameControl).Assembly, typeof(Global).Assembly
     };
 
-    /// <summary>Defines the scenes, loads the boot scene and runs its first frame.</summary>
+    /// <summary>Defines the scenes and layers, loads the boot scene and runs its first frame.</summary>
     public static void Boot(string saveFolder)
     {
         StandIn.Reset();
         Application.persistentDataPath = saveFolder;
         DefineScenes();
+        // The game's layers, from layer 8 on (CameraLayer numbers them so).
+        StandIn.DefineLayers("Ground", "Player", "PlayerDodge", "Enemy", "Bullet", "Obstacle", "Item", "Build");
         SceneManager.LoadScene(BootScene);
         StandIn.Step(FrameStep);
     }

@@ -9,13 +9,16 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        private static readonly string[] names = new string[32];
+        /// <summary>The engine's built-in layers; a project's own layers follow from layer 8 on.</summary>
+        private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-        static LayerMask()
+        private static string[] table = names;
+
+        internal static void Define(string[] userLayers)
         {
-            string[] known = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
-                "Ground", "Player", "PlayerDodge", "Enemy", "Bullet", "Obstacle", "Item", "Build" };
-            Array.Copy(known, names, known.Length);
+            table = new string[32];
+            Array.Copy(names, table, names.Length);
+            Array.Copy(userLayers, 0, table, 8, userLayers.Length);
         }
 
         private int mask;
@@ -25,9 +28,9 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        public static int NameToLayer(string layerName) => Array.IndexOf(table, layerName);
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        public static string LayerToName(int layer) => layer >= 0 && layer < table.Length ? table[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {

@@ -69,7 +69,6 @@ namespace UnityEngine.SceneManagement
         }
 
         internal const int DontDestroyOnLoadHandle = -1;
-        private const string BootSceneName = "Main";
 
         private static readonly Dictionary<string, SceneRoot[]> definitions = new Dictionary<string, SceneRoot[]>();
         private static readonly List<string> buildOrder = new List<string>();
@@ -82,14 +81,14 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        /// <summary>The scene objects are created in: the boot scene until another is loaded.</summary>
+        /// <summary>The scene objects are created in: the build's first scene (the first defined) until another is loaded.</summary>
         internal static int ActiveHandle
         {
             get
             {
                 if (activeHandle == 0)
                 {
-                    LoadedScene boot = new LoadedScene { handle = nextHandle++, name = BootSceneName };
+                    LoadedScene boot = new LoadedScene { handle = nextHandle++, name = buildOrder.FirstOrDefault() };
                     loaded.Add(boot);
                     activeHandle = boot.handle;
                 }

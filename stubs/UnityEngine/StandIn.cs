@@ -156,6 +156,12 @@ namespace UnityEngine
             SceneManagement.SceneManager.Define(sceneName, roots);
         }
 
+        /// <summary>Tells the stand-in the project's own layers, from layer 8 on, after the engine's built-in ones.</summary>
+        public static void DefineLayers(params string[] layerNames)
+        {
+            LayerMask.Define(layerNames);
+        }
+
         // ---------------------------------------------------------------- registry
 
         internal static void MakeLive(GameObject go)
