@@ -17,14 +17,12 @@ namespace DG.Tweening
         InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
     }
 
-    public enum LoopType { Restart = 0, Yoyo = 1, Incremental = 2 }
-
     public enum PathType { Linear = 0, CatmullRom = 1 }
 
-    public enum PathMode { Ignore = 0, Full3D = 1, TopDown2D = 2, Sidescroller2D = 3 }
+    public enum PathMode { Full3D = 1 }
 
     [Flags]
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+    public enum AxisConstraint { None = 0 }
 
     /// <summary>Settings to copy onto a tween with SetAs.</summary>
     public class TweenParams
@@ -32,13 +30,12 @@ namespace DG.Tweening
         internal Ease ease = Ease.Unset;
         internal float delay;
         internal int loops = 1;
-        internal LoopType loopType;
         internal bool isIndependentUpdate;
         internal TweenCallback onComplete;
 
         public TweenParams SetEase(Ease e) { ease = e; return this; }
         public TweenParams SetDelay(float d) { delay = d; return this; }
-        public TweenParams SetLoops(int l, LoopType t = LoopType.Restart) { loops = l; loopType = t; return this; }
+        public TweenParams SetLoops(int l) { loops = l; return this; }
         public TweenParams SetUpdate(bool independent) { isIndependentUpdate = independent; return this; }
         public TweenParams OnComplete(TweenCallback action) { onComplete = action; return this; }
     }
@@ -52,7 +49,6 @@ namespace DG.Tweening
         internal float delayElapsed;
         internal int loops = 1;
         internal int completedLoops;
-        internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool isIndependentUpdate;
         internal bool autoKill = true;
@@ -67,26 +63,15 @@ namespace DG.Tweening
 
         public float Duration(bool includeLoops = true) => includeLoops && loops > 0 ? duration * loops : duration;
 
-        public float Elapsed(bool includeLoops = true) => includeLoops ? completedLoops * duration + elapsed : elapsed;
-
         public bool IsPlaying() => !killed && playing && !complete;
 
         public bool IsComplete() => complete;
-
-        public void TogglePause() { playing = !playing; }
 
         public void Kill(bool complete = false)
         {
             if (killed) return;
             if (complete && !this.complete) Finish();
             killed = true;
-        }
-
-        public void Complete()
-        {
-            if (killed || complete) return;
-            Finish();
-            if (autoKill) killed = true;
         }
 
         public void Restart(bool includeDelay = true)
@@ -102,20 +87,10 @@ namespace DG.Tweening
             ApplyAt(0f);
         }
 
-        public void Rewind(bool includeDelay = true)
-        {
-            elapsed = 0f;
-            completedLoops = 0;
-            delayElapsed = includeDelay ? 0f : delay;
-            complete = false;
-            playing = false;
-            ApplyAt(0f);
-        }
-
         private void Finish()
         {
             completedLoops = loops > 0 ? loops : completedLoops;
-            ApplyAt(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
+            ApplyAt(1f);
             complete = true;
             playing = false;
             onComplete?.Invoke();
@@ -157,7 +132,6 @@ namespace DG.Tweening
                 return true;
             }
             float fraction = elapsed / duration;
-            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1) fraction = 1f - fraction;
             ApplyAt(EaseFunctions.Evaluate(ease, fraction));
             return false;
         }
@@ -228,9 +202,7 @@ namespace DG.Tweening
         public Sequence AppendInterval(float interval) { lastAppendEnd += interval; duration = Math.Max(duration, lastAppendEnd); return this; }
         public Sequence AppendCallback(TweenCallback callback) => Add(lastAppendEnd, null, callback);
         public Sequence Insert(float atPosition, Tween t) => Add(atPosition, t, null);
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) => Add(atPosition, null, callback);
         public Sequence Join(Tween t) => Add(entries.Count > 0 ? entries[entries.Count - 1].at : 0f, t, null);
-        public Sequence Prepend(Tween t) { foreach (Entry e in entries) e.at += t.Duration(); lastAppendEnd += t.Duration(); return Add(0f, t, null); }
 
         internal override void ApplyAt(float t)
         {
@@ -278,7 +250,7 @@ namespace DG.Tweening
         private static readonly List<Tween> running = new List<Tween>();
         private static DOTweenComponent updater;
 
-        public static Ease defaultEaseType { get; set; } = Ease.OutQuad;
+        internal static Ease defaultEaseType { get; } = Ease.OutQuad;
 
         internal static T Register<T>(T t) where T : Tween
         {
@@ -326,13 +298,6 @@ namespace DG.Tweening
             running.Clear();
             return n;
         }
-
-        /// <summary>A tween of any value, through a getter and a setter.</summary>
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
-        {
-            float start = 0f;
-            return Register(new Tweener(null, duration, () => start = getter(), (t, _) => { setter(start + (endValue - start) * t); return null; }));
-        }
     }
 
     public static class TweenSettingsExtensions
@@ -340,10 +305,8 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T Play<T>(this T t) where T : Tween { if (!t.killed) t.playing = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
@@ -353,7 +316,6 @@ namespace DG.Tweening
             if (p.ease != Ease.Unset) t.ease = p.ease;
             t.delay = p.delay;
             t.loops = p.loops == 0 ? 1 : p.loops;
-            t.loopType = p.loopType;
             t.isIndependentUpdate = p.isIndependentUpdate;
             if (p.onComplete != null) t.onComplete = p.onComplete;
             return t;
@@ -393,14 +355,8 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Vector(target, duration, () => target.localPosition, v => target.localPosition = v, s => endValue);
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 0, endValue);
-
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 1, endValue);
-
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Axis(target, duration, () => target.localPosition, v => target.localPosition = v, 2, endValue);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, duration, () => target.localScale, v => target.localScale = v, s => endValue);
@@ -408,18 +364,11 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             Vector(target, duration, () => target.localScale, v => target.localScale = v, s => new Vector3(endValue, endValue, endValue));
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             Quaternion start = Quaternion.identity, to = Quaternion.Euler(endValue);
             return DOTween.Register(new Tweener(target, duration, () => start = target.localRotation,
                 (t, _) => { target.localRotation = Quaternion.SlerpUnclamped(start, to, t); return null; }));
-        }
-
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            Quaternion start = Quaternion.identity, to = Quaternion.Euler(endValue);
-            return DOTween.Register(new Tweener(target, duration, () => start = target.rotation,
-                (t, _) => { target.rotation = Quaternion.SlerpUnclamped(start, to, t); return null; }));
         }
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
@@ -479,8 +428,6 @@ namespace DG.Tweening
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
-
-    public enum RotateMode { Fast = 0, FastBeyond360 = 1, WorldAxisAdd = 2, LocalAxisAdd = 3 }
 
     /// <summary>The easing curves, from their standard formulas.</summary>
     internal static class EaseFunctions

@@ -33,7 +33,6 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public Component GetComponent(string type) => owner.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public void GetComponents<T>(List<T> results) { owner.GetComponents(results); }
         public Component[] GetComponents(Type type) => owner.GetComponents(type);
@@ -49,14 +48,11 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T GetComponentInParent<T>(bool includeInactive) => owner.GetComponentInParent<T>(includeInactive);
         public Component GetComponentInParent(Type type) => owner.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component
@@ -84,10 +80,6 @@ namespace UnityEngine
         internal bool onEnableCalled;
         internal bool started;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public bool runInEditMode { get; set; }
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -110,9 +102,6 @@ namespace UnityEngine
             return StandIn.StartCoroutine(this, routine, methodName);
         }
 
-        [Obsolete("StartCoroutine_Auto has been deprecated. Use StartCoroutine instead")]
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-
         public void StopCoroutine(string methodName) { StandIn.StopCoroutines(this, c => c.methodName == methodName); }
 
         public void StopCoroutine(IEnumerator routine) { StandIn.StopCoroutines(this, c => c.Runs(routine)); }
@@ -128,10 +117,6 @@ namespace UnityEngine
         public void CancelInvoke() { StandIn.CancelInvokes(this, null); }
 
         public void CancelInvoke(string methodName) { StandIn.CancelInvokes(this, methodName); }
-
-        public bool IsInvoking() => StandIn.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => StandIn.IsInvoking(this, methodName);
     }
 
     /// <summary>An asset holding data, created in code.</summary>

@@ -8,22 +8,17 @@ namespace UnityEngine
 {
     public static class Time
     {
+        /// <summary>The longest frame time counts for, as the engine's default.</summary>
+        private const float MaximumDeltaTime = 0.3333333f;
+
         private static float scale = 1f;
 
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
-        public static int captureFramerate { get; set; }
-        private static float levelLoadTime;
 
         public static float timeScale
         {
@@ -34,19 +29,15 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            deltaTime = Math.Min(dt, maximumDeltaTime) * scale;
+            deltaTime = Math.Min(dt, MaximumDeltaTime) * scale;
             time += deltaTime;
-            fixedTime = time;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             frameCount++;
         }
 
-        internal static void MarkLevelLoad() { levelLoadTime = time; }
-
         internal static void ResetClock()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = fixedTime = levelLoadTime = 0f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             scale = 1f;
         }
@@ -54,30 +45,8 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
-    public enum SystemLanguage
-    {
-        Chinese = 6,
-        English = 10,
-        ChineseSimplified = 40,
-        Unknown = 42
+        Android = 11
     }
 
     public static class Application
@@ -85,22 +54,11 @@ namespace UnityEngine
         private static string persistentPath;
 
         public static bool isPlaying => true;
-        public static bool isEditor => StandIn.Platform == RuntimePlatform.WindowsEditor || StandIn.Platform == RuntimePlatform.OSXEditor || StandIn.Platform == RuntimePlatform.LinuxEditor;
-        public static bool isMobilePlatform => StandIn.Platform == RuntimePlatform.Android || StandIn.Platform == RuntimePlatform.IPhonePlayer;
-        public static bool isFocused => true;
-        public static RuntimePlatform platform => StandIn.Platform;
+        public static bool isEditor => false;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version => "1.0";
-        public static string productName => "Game";
-        public static string companyName => "";
-        public static string identifier => "com.game";
-        public static string unityVersion => "5.6.0f3";
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
 
         /// <summary>Where saved data lives; the start points it at a folder of its own.</summary>
         public static string persistentDataPath
@@ -109,53 +67,18 @@ namespace UnityEngine
             set { persistentPath = value; PlayerPrefs.Reload(); }
         }
 
-        public static bool QuitRequested { get; private set; }
-
-        public static void Quit() { QuitRequested = true; }
-
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
+        public static void Quit() { }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi => 320f;
-        public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class SystemInfo
     {
         public static int systemMemorySize => 4096;
-        public static int graphicsMemorySize => 1024;
-        public static int processorCount => Environment.ProcessorCount;
-        public static string deviceModel => "stand-in";
-        public static string deviceName => "stand-in";
-        public static string deviceUniqueIdentifier => "00000000";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public enum LogType
@@ -169,33 +92,24 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static void Log(object message) { WriteLog(LogType.Log, message); }
         public static void Log(object message, Object context) { WriteLog(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { WriteLog(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { WriteLog(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { WriteLog(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { WriteLog(LogType.Warning, string.Format(format, args)); }
-        public static void LogError(object message) { StandIn.ErrorCount++; WriteLog(LogType.Error, message); }
+        public static void LogError(object message) { WriteLog(LogType.Error, message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { StandIn.LogException(exception); }
         public static void LogException(Exception exception, Object context) { StandIn.LogException(exception); }
         public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void Break() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
         internal static void WriteLog(LogType type, object message)
         {
             if (Rank(type) > Rank(StandIn.PrintLevel)) return;
-            StandIn.LogOutput?.WriteLine((type == LogType.Log ? "" : "[" + type + "] ") + message);
+            Console.Error.WriteLine((type == LogType.Log ? "" : "[" + type + "] ") + message);
         }
 
         private static int Rank(LogType t) => t == LogType.Exception ? 0 : t == LogType.Error || t == LogType.Assert ? 1 : t == LogType.Warning ? 2 : 3;

@@ -73,24 +73,6 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup + 1e-5f < waitUntil;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting => predicate();
-    }
-
     /// <summary>An operation that finishes over later frames, such as loading a scene.</summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -102,16 +84,11 @@ namespace UnityEngine
 
         public int priority { get; set; }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed;
-
         internal void Finish()
         {
             if (done) return;
             progress = 1f;
             done = true;
-            completed?.Invoke(this);
         }
     }
 }

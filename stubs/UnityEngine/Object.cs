@@ -5,19 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class Object
     {
         private static int nextInstanceId = 1;
@@ -26,8 +13,6 @@ namespace UnityEngine
 
         /// <summary>Set once the object is destroyed; from then on it equals null.</summary>
         internal bool isDestroyed;
-
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name
         {

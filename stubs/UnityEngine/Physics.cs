@@ -29,42 +29,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(table, layerName);
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < table.Length ? table[layer] ?? "" : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) m |= 1 << layer;
-            }
-            return m;
-        }
-    }
-
-    public enum QueryTriggerInteraction
-    {
-        UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
-    }
-
-    public enum ForceMode
-    {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
-    }
-
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
     }
 
     public class Collider : Component
@@ -100,8 +64,6 @@ namespace UnityEngine
                 return world;
             }
         }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -147,31 +109,15 @@ namespace UnityEngine
     public sealed class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
     }
 
     public sealed class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void AddForce(Vector3 force) { }
-        public void AddForce(Vector3 force, ForceMode mode) { }
-        public void AddTorque(Vector3 torque) { }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public struct RaycastHit
@@ -181,28 +127,15 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         private static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-        private static readonly bool[,] ignoredLayers = new bool[32, 32];
 
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers { get; set; } = true;
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            ignoredLayers[layer1, layer2] = ignore;
-            ignoredLayers[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
 
         internal static void ResetContacts() { touching.Clear(); }
 
@@ -229,7 +162,7 @@ namespace UnityEngine
                 {
                     Collider a = boxes[i].c, b = boxes[j].c;
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (ReferenceEquals(a.gameObject, b.gameObject) || ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
+                    if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
                     if (!boxes[i].b.Intersects(boxes[j].b)) continue;
                     now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
@@ -267,14 +200,13 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             Ray ray = new Ray(origin, direction);
             List<RaycastHit> hits = new List<RaycastHit>();
-            bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             foreach (Collider c in ActiveColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !triggers)) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.Raycast(ray, out RaycastHit hit, maxDistance)) hits.Add(hit);
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
@@ -287,9 +219,9 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask, query);
+            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
@@ -300,13 +232,5 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
-        {
-            Bounds probe = new Bounds(position, Vector3.one * radius * 2f);
-            return ActiveColliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(probe) && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-        }
     }
 }

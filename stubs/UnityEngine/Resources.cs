@@ -11,18 +11,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
-
     public static class Resources
     {
         private static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         private static Dictionary<string, Type> scriptTypes;
 
-        /// <summary>The folders searched, in order: the Resources folder next to the program unless the start adds others.</summary>
-        public static readonly List<string> Roots = new List<string> { Path.Combine(AppContext.BaseDirectory, "Resources") };
+        /// <summary>The folders searched: the Resources folder next to the program.</summary>
+        private static readonly List<string> roots = new List<string> { Path.Combine(AppContext.BaseDirectory, "Resources") };
 
         internal static void ClearCache() { cache.Clear(); }
 
@@ -76,7 +71,7 @@ namespace UnityEngine
         {
             string dir = path.Contains('/') ? path.Substring(0, path.LastIndexOf('/')) : "";
             string name = path.Contains('/') ? path.Substring(path.LastIndexOf('/') + 1) : path;
-            foreach (string root in Roots)
+            foreach (string root in roots)
             {
                 string folder = Path.Combine(root, dir);
                 if (!Directory.Exists(folder)) continue;
@@ -143,7 +138,7 @@ namespace UnityEngine
             List<Object> found = new List<Object>();
             if (systemTypeInstance != typeof(TextAsset) && systemTypeInstance != typeof(Object)) return found.ToArray();
             HashSet<string> names = new HashSet<string>();
-            foreach (string root in Roots)
+            foreach (string root in roots)
             {
                 string folder = Path.Combine(root, path);
                 if (!Directory.Exists(folder)) continue;
@@ -158,24 +153,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest { asset = Load(path, type) };
-            request.Finish();
-            return request;
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
             op.Finish();
             return op;
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

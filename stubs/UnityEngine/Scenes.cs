@@ -17,14 +17,9 @@ namespace UnityEngine.SceneManagement
     {
         internal int handleValue;
 
-        public int handle => handleValue;
         public string name => SceneManager.NameOf(handleValue);
         public bool isLoaded => SceneManager.IsLoaded(handleValue);
-        public int buildIndex => SceneManager.BuildIndexOf(handleValue);
         public string path => "Assets/Scenes/" + name + ".unity";
-        public int rootCount => GetRootGameObjects().Length;
-
-        public bool IsValid() => handleValue != 0;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -77,10 +72,6 @@ namespace UnityEngine.SceneManagement
         private static int nextHandle = 1;
         private static int activeHandle;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
         /// <summary>The scene objects are created in: the build's first scene (the first defined) until another is loaded.</summary>
         internal static int ActiveHandle
         {
@@ -96,10 +87,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static int sceneCount => loaded.Count;
-
-        public static int sceneCountInBuildSettings => buildOrder.Count;
-
         internal static void Define(string name, SceneRoot[] roots)
         {
             definitions[name] = roots ?? new SceneRoot[0];
@@ -110,28 +97,15 @@ namespace UnityEngine.SceneManagement
 
         internal static bool IsLoaded(int handle) => loaded.Any(s => s.handle == handle);
 
-        internal static int BuildIndexOf(int handle) => buildOrder.IndexOf(NameOf(handle) ?? "");
-
         internal static Scene GetSceneByHandle(int handle) => new Scene { handleValue = handle };
 
         public static Scene GetActiveScene() => new Scene { handleValue = ActiveHandle };
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!IsLoaded(scene.handle)) return false;
-            Scene old = GetActiveScene();
-            activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         public static Scene GetSceneByName(string name)
         {
             LoadedScene s = loaded.FirstOrDefault(x => x.name == name);
             return new Scene { handleValue = s?.handle ?? 0 };
         }
-
-        public static Scene GetSceneAt(int index) => new Scene { handleValue = loaded[index].handle };
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
@@ -148,13 +122,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Queue(sceneName, LoadSceneMode.Additive, true);
 
         public static AsyncOperation UnloadSceneAsync(Scene scene) => Queue(scene.name, LoadSceneMode.Additive, true);
-
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(string sceneName)
-        {
-            Unload(sceneName);
-            return true;
-        }
 
         private static AsyncOperation Queue(string sceneName, LoadSceneMode mode, bool unload)
         {
@@ -179,7 +146,6 @@ namespace UnityEngine.SceneManagement
                     p.operation.progress = 0.9f;
                     continue;
                 }
-                if (!p.unload && !p.operation.allowSceneActivation) continue;
                 pending.Remove(p);
                 if (p.unload) Unload(p.name); else Load(p.name, p.mode);
                 p.operation.Finish();
@@ -193,7 +159,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject root in new Scene { handleValue = s.handle }.GetRootGameObjects()) StandIn.DestroyNow(root);
             loaded.Remove(s);
             if (activeHandle == s.handle) activeHandle = loaded.Count > 0 ? loaded[0].handle : 0;
-            sceneUnloaded?.Invoke(new Scene { handleValue = s.handle });
         }
 
         private static void Load(string name, LoadSceneMode mode)
@@ -202,7 +167,6 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (LoadedScene old in loaded.ToArray()) Unload(old.name);
                 loaded.Clear();
-                Time.MarkLevelLoad();
             }
             LoadedScene scene = new LoadedScene { handle = nextHandle++, name = name };
             loaded.Add(scene);
@@ -221,7 +185,6 @@ namespace UnityEngine.SceneManagement
             {
                 if (Object.IsAlive(root) && root.activeInHierarchy) StandIn.ActivateTree(root);
             }
-            sceneLoaded?.Invoke(new Scene { handleValue = scene.handle }, mode);
         }
 
         private static GameObject Build(Type type, Transform parent)

@@ -46,17 +46,8 @@ namespace UnityEngine
         /// <summary>The exceptions the game's callbacks have thrown since the last Reset.</summary>
         public static IReadOnlyList<Exception> Exceptions => exceptions;
 
-        /// <summary>How many errors the game has logged since the last Reset.</summary>
-        public static int ErrorCount { get; internal set; }
-
         /// <summary>Log messages below this level are not printed.</summary>
         public static LogType PrintLevel { get; set; } = LogType.Log;
-
-        /// <summary>Where logged messages go; standard error unless the start says otherwise.</summary>
-        public static System.IO.TextWriter LogOutput { get; set; } = Console.Error;
-
-        /// <summary>The platform the game believes it runs on.</summary>
-        public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
 
         /// <summary>Runs one frame of the given length in seconds.</summary>
         public static void Step(float deltaTime)
@@ -133,7 +124,6 @@ namespace UnityEngine
             delayedCalls.Clear();
             pendingDestroys.Clear();
             exceptions.Clear();
-            ErrorCount = 0;
             fixedAccumulator = 0f;
             Time.ResetClock();
             Input.ResetState();
@@ -521,11 +511,6 @@ namespace UnityEngine
             {
                 if (ReferenceEquals(d.owner, owner) && (methodName == null || d.methodName == methodName)) d.cancelled = true;
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return delayedCalls.Any(d => !d.cancelled && ReferenceEquals(d.owner, owner) && (methodName == null || d.methodName == methodName));
         }
 
         private static void RunDelayedCalls()

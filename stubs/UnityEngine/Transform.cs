@@ -167,10 +167,6 @@ namespace UnityEngine
             m_Parent = null;
         }
 
-        public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
-
-        public int GetSiblingIndex() => ReferenceEquals(m_Parent, null) ? 0 : m_Parent.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (ReferenceEquals(m_Parent, null)) return;
@@ -181,20 +177,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                if (ReferenceEquals(t, p)) return true;
-            }
-            return false;
-        }
 
         /// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
         public Transform Find(string n)
@@ -213,9 +195,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        [Obsolete("FindChild has been deprecated. Use Find instead")]
-        public Transform FindChild(string n) => Find(n);
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
@@ -254,13 +233,6 @@ namespace UnityEngine
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         [Obsolete("use Transform.Rotate instead.")]
         public void RotateAroundLocal(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.Self); }
 
@@ -282,8 +254,5 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
     }
 }

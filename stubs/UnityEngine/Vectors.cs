@@ -103,7 +103,6 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Magnitude(Vector3 v) => v.magnitude;
         public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
@@ -121,19 +120,6 @@ namespace UnityEngine
             if (den < 1e-15f) return 0;
             return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / den, -1, 1)) * Mathf.Rad2Deg;
         }
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float a = Angle(from, to);
-            return Dot(axis, Cross(from, to)) < 0 ? -a : a;
-        }
-        public static Vector3 Project(Vector3 v, Vector3 onNormal)
-        {
-            float sq = Dot(onNormal, onNormal);
-            return sq < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / sq);
-        }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) => v - Project(v, planeNormal);
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) => -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-        public static Vector3 ClampMagnitude(Vector3 v, float maxLength) => v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
 
         /// <summary>Spherical interpolation: the direction turns along the arc and the length is interpolated linearly.</summary>
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
@@ -152,16 +138,6 @@ namespace UnityEngine
             rel.Normalize();
             Vector3 dir = na * (float)Math.Cos(theta) + rel * (float)Math.Sin(theta);
             return dir * (ma + (mb - ma) * t);
-        }
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-        {
-            float x = current.x, y = current.y, z = current.z;
-            float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
-            x = Mathf.SmoothDamp(x, target.x, ref vx, smoothTime);
-            y = Mathf.SmoothDamp(y, target.y, ref vy, smoothTime);
-            z = Mathf.SmoothDamp(z, target.z, ref vz, smoothTime);
-            currentVelocity = new Vector3(vx, vy, vz);
-            return new Vector3(x, y, z);
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
