@@ -76,8 +76,11 @@ public class BossBloodController : MonoBehaviour
             {
                 return;
             }
-            // Empties the layer that just ran out before switching to the next lower one.
-            tiaoLst[curTiaoNum - 1].fillAmount = 0;
+            // Empties every layer that ran out before switching to the current one.
+            for (int i = curTiaoNum - 1; i >= tiaoNum; i--)
+            {
+                tiaoLst[i].fillAmount = 0;
+            }
             curTiaoNum = tiaoNum;
             if (!bloodNumImage.gameObject.activeSelf)
             {
