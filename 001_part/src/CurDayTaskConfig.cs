@@ -39,7 +39,7 @@ public class CurDayTaskConfig
     {
         taskIndex = index;
         int taskTypeI = UPlayerUtils.GetInt("CurDayTask_" + index + "_TaskType", 0);
-        // Only codes 0..4 are mapped. Any other stored code leaves taskType at its default value.
+        // Codes 0..4 are mapped explicitly. Any other stored code is read back as the enum value it was saved from.
         if (taskTypeI == 3)
         {
             taskType = TaskType.获得徽章;
@@ -59,6 +59,10 @@ public class CurDayTaskConfig
         else if (taskTypeI == 0)
         {
             taskType = TaskType.通过任意关卡;
+        }
+        else
+        {
+            taskType = (TaskType)taskTypeI;
         }
         taskStepNum = UPlayerUtils.GetInt("CurDayTask_" + index + "_TaskStep", 0);
         taskLevelNum = UPlayerUtils.GetInt("CurDayTask_" + index + "_TaskLevel", 0);
