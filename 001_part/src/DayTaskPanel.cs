@@ -83,6 +83,10 @@ public class DayTaskPanel : UPanelBase<DayTaskPanel>, UiCommonInf {
     /// </summary>
     public void OnClickToGetDayTaskReward(int index)
     {
+        if (canClick == false)
+        {
+            return;
+        }
         USoundManager.Play("UI_按钮_购买");
         var task = DayTaskManager.instance.GetCurDayTask(index);
         var rewardList = DayTaskManager.instance.GetTaskReward(task);
