@@ -38,13 +38,14 @@ public class GiftVipPanel : UPanelBase<GiftVipPanel>, UiCommonInf
 
     private void RefreshPanel()
     {
-        // Only the combined double-VIP view refreshes its item states here; the single gold and
-        // single diamond types leave them unchanged.
+        // Each type refreshes the item states it shows; the double-VIP view refreshes both.
         switch (vipType)
         {
             case VipType.黄金VIP:
+                goldVipShow.RefreshPanel();
                 break;
             case VipType.钻石VIP:
+                diamondVipShow.RefreshPanel();
                 break;
             case VipType.双VIP:
                 goldVipShow.RefreshPanel();
