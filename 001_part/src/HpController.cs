@@ -67,6 +67,7 @@ public class HpController : MonoBehaviour {
 	/// </summary>
 	public void RefreshHp(float hpPercent, bool beForce = false)
 	{
+		StopCoroutine ("ChangeImageFillAmount");
 		if (hpPercent < 0) {
 			hpPercent = 0;
 		}
