@@ -56,8 +56,8 @@ public class HpOnHeadOfEnemyController : MonoBehaviour {
 			float scale =  Mathf.Min(1.2f, Mathf.Abs(TSingleton<Global>.Instance.gameIns.GetCameraDistance()) / Mathf.Abs(enemyTransform.position.z - TSingleton<Global>.Instance.gameIns.GetSingleRoleTrans(PlayerType.队长).transform.position.z));
  
 			hpObj.transform.localScale = new Vector3(scale, scale, 1.0f);
-			// World position is used as is here, unlike the UI conversion in the other overload.
-			hpObj.transform.position = enemyTransform.position;
+			// World position is converted to UI space here, as in the other overload.
+			hpObj.transform.position = UIScene.instance.TransformWorldPosToUIPos(enemyTransform.position);
 		}
 	}
 
