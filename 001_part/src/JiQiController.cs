@@ -97,6 +97,7 @@ public class JiQiController : MonoBehaviour {
 		timer = 0;
 		isResetHuan = true;
 		// With the count at 0, this animates the ring down to empty.
+		StopCoroutine ("ChangeHuanFillAmount");
 		StartCoroutine ("ChangeHuanFillAmount");
 	}
 	public void OnEnable()
