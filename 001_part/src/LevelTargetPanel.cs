@@ -199,9 +199,9 @@ public class LevelTargetPanel : UPanelBase<LevelTargetPanel>, UiCommonInf
     public void OnClickToUpgrade()
     {
 		USoundManager.Play ("UI_按钮_购买");
-        // pushRoleAttr is not null-checked here; with no pushed role this button is the only one
-        // shown.
-        SimpleUpgradePanel.Show((int)pushRoleAttr.itemId, false);
+        // With no pushed role this button is the only one shown, and the current leader is
+        // upgraded.
+        SimpleUpgradePanel.Show(pushRoleAttr != null ? (int)pushRoleAttr.itemId : RoleDataManager.instance.LeaderId, false);
     }
 
     public void OnClickToOneKeyUpgrade()
@@ -209,6 +209,7 @@ public class LevelTargetPanel : UPanelBase<LevelTargetPanel>, UiCommonInf
 		USoundManager.Play ("UI_按钮_购买");
         // The fight value is captured before the upgrade so the tip can show the gain.
         int fightN = RoleDataManager.instance.GetRoleFightValue((int)pushRoleAttr.itemId, UDataSupport.Instance.GetItemLevel((int)pushRoleAttr.itemId), false);
+        int upgradedRoleId = (int)pushRoleAttr.itemId;
 		PayManager.instance.OneKeyUpgrade((int)pushRoleAttr.itemId, UDataSupportExternal.GetItemMaxLevel(UDataSupport.Instance, (int)pushRoleAttr.itemId), true, result =>
 		{
 			if (result)
@@ -219,7 +220,7 @@ public class LevelTargetPanel : UPanelBase<LevelTargetPanel>, UiCommonInf
                RefreshModel();
 
                 // 更新战力
-                int curFightN = RoleDataManager.instance.GetRoleFightValue((int)pushRoleAttr.itemId, UDataSupport.Instance.GetItemLevel((int)pushRoleAttr.itemId), false);
+                int curFightN = RoleDataManager.instance.GetRoleFightValue(upgradedRoleId, UDataSupport.Instance.GetItemLevel(upgradedRoleId), false);
                 GameTipsPanel.ShowUpgradeTip(GameTipType.升级成功, curFightN, curFightN - fightN);
            }
         });
