@@ -9,8 +9,8 @@ public class MainPanel : UPanelBase<MainPanel>, UiCommonInf
     #region 数据
 
     /// <summary>
-    /// Static, so only the first Show in the process runs Init and the intro; later calls just
-    /// reactivate the panel.
+    /// Static; the first Show in the process, or a Show after the panel was destroyed, runs Init
+    /// and the intro; later calls just reactivate the panel.
     /// </summary>
     private static bool beFirstShowMain = true;
     private const string panelName = "MainPanel";
@@ -55,7 +55,7 @@ public class MainPanel : UPanelBase<MainPanel>, UiCommonInf
 
     public static void Show()
     {
-        if (beFirstShowMain)
+        if (beFirstShowMain || Instance == null)
         {
             USingletonMono<UPanelManager>.Instance.OpenPanel(panelName, null, true);
             Instance.Init();
