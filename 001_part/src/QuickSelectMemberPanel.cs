@@ -119,7 +119,8 @@ public class QuickSelectMemberPanel : UPanelBase<QuickSelectMemberPanel>, UiComm
         // Fixed positions: 0 is the leader. In the tutorial, the MEMBER1 case puts unMust at 1 and
         // target at 2, and the MEMBER2 case reverses them. Insert(2) needs at least two entries
         // already, so it throws if an earlier insert was skipped for a zero id.
-        memberInfos.Insert(0, new MemberInfo(leaderId, leaderItem));
+        if (leaderId != 0)
+            memberInfos.Insert(0, new MemberInfo(leaderId, leaderItem));
         if (beTeachSelectMember)
         {
             if (beTeachSelectLeftMember)
@@ -140,7 +141,7 @@ public class QuickSelectMemberPanel : UPanelBase<QuickSelectMemberPanel>, UiComm
         else
         {
             if (target != 0)
-                memberInfos.Insert(1, new MemberInfo(target, targetItem));
+                memberInfos.Insert(leaderId != 0 ? 1 : 0, new MemberInfo(target, targetItem));
         }
 
         
