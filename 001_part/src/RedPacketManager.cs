@@ -67,7 +67,7 @@ public class RedPacketManager : MonoBehaviour
 
 		// The date comes from the server when beUseInterTime is set, otherwise from the local
 		// clock, and is parsed with DateTime.Parse in both cases.
-		string timeStr = beUseInterTime ? USDKUtils.UServerData.GetServerParamS("datetimes", "0") : DateTime.Now.ToString();
+		string timeStr = beUseInterTime ? USDKUtils.UServerData.GetServerParamS("datetimes", DateTime.Now.ToString()) : DateTime.Now.ToString();
 		string lastTimeStr = UPlayerUtils.GetString(SAVE_TYPE + "lastDateTime", "");
 		if (lastTimeStr.Equals(""))
 		{
