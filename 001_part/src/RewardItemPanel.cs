@@ -78,9 +78,8 @@ public class RewardItemPanel : UPanelBase<RewardItemPanel>
     public void OnClickToGetReward()
     {
         USoundManager.Play("UI_按钮_购买");
-        // This checks only that the reward can be claimed, not whether it was already claimed, so
-        // each click grants the items again.
-        if (!LevelDataManager.instance.CheckCollectStarsCanReward(gradeId, 2))
+        // This checks that the reward can be claimed and that it was not already claimed.
+        if (!LevelDataManager.instance.CheckCollectStarsCanReward(gradeId, 2) || LevelDataManager.instance.HasGetStarReward(gradeId, 2))
         {
             HidePanelSelf();
             return;
