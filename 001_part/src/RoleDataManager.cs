@@ -428,9 +428,9 @@ public class RoleDataManager : MonoBehaviour
             // matters.
             if (value == LeaderId)
             {
-                LeaderId = LeftMemberId;
-                LeftMemberId = RightMemberId;
-                RightMemberId = value;
+                LeaderId = RightMemberId;
+                RightMemberId = LeftMemberId;
+                LeftMemberId = value;
             }
             else
                 UPlayerUtils.Save("LeftMemberId", value);
