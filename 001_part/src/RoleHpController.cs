@@ -85,11 +85,13 @@ public class RoleHpController:MonoBehaviour {
 	public void RefreshRoleHp(PlayerType playerType,int roleId,float hpPercent) {
 		if(curHpList.Contains(hpController[(int)playerType])) {
 		}else{
-			// Inserting at the slot index reopens a position removed on death; the line after then
-			// reassigns it either way.
-			curHpList.Insert((int)playerType,hpController[(int)playerType]);
+			// Inserting after the live members of lower slots keeps the list in slot order.
+			int index = 0;
+			while(index < curHpList.Count && System.Array.IndexOf(hpController,curHpList[index]) < (int)playerType) {
+				index++;
+			}
+			curHpList.Insert(index,hpController[(int)playerType]);
 		}
-		curHpList[(int)playerType] = hpController[(int)playerType];
-		curHpList[(int)playerType].Init(roleId,hpPercent);
+		hpController[(int)playerType].Init(roleId,hpPercent);
 	}
 }
