@@ -123,7 +123,11 @@ public class SelectRolePanel : UPanelBase<SelectRolePanel>, UiCommonInf
     {
         this.RefreshCurrency();
         this.RefreshPanel();
-        uiModelHelp.RefreshLook(RoleDataManager.instance.GetRoleGrade(roleId), roleId);
+        if (uiModelHelp != null)
+        {
+            int jiJiaRoleId = RoleDataManager.instance.GetJiJiaRole(roleId);
+            uiModelHelp.RefreshLook(RoleDataManager.instance.GetRoleGrade(jiJiaRoleId), jiJiaRoleId);
+        }
     }
 
     bool preLoad;
