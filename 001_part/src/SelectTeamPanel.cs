@@ -625,7 +625,7 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 				// RefreshModel sets isCanClick back to true.
 				isCanClick = false;
 				// The next-squad path writes the chosen squad back to RoleDataManager; the
-				// previous-squad path below only moves the index and refreshes the view.
+				// previous-squad path below does the same.
 				RoleDataManager.instance.LeaderId = teamLst[teamIndex].leaderId;
 				RoleDataManager.instance.LeftMemberId = teamLst [teamIndex].leftMemberId;
 				RoleDataManager.instance.RightMemberId = teamLst [teamIndex].rightMemberId;
@@ -655,6 +655,9 @@ public class SelectTeamPanel : UPanelBase<SelectTeamPanel>, UiCommonInf
 			if(oldIndex != teamIndex)
 			{
 				isCanClick = false;
+				RoleDataManager.instance.LeaderId = teamLst[teamIndex].leaderId;
+				RoleDataManager.instance.LeftMemberId = teamLst [teamIndex].leftMemberId;
+				RoleDataManager.instance.RightMemberId = teamLst [teamIndex].rightMemberId;
 				RefreshPanel ();
 				RefreshModel(CameraAnimType.none, "stageDownUp");
 				RefreshLeaderModel();
