@@ -59,9 +59,6 @@ public class SetRootLayerController : MonoBehaviour {
     }
 
     void OnEnable() {
-        // Cached layers are cleared here after Awake filled them, so lookups afterwards fall back
-        // to 1.
-        layerList.Clear();
         // The short realtime wait lets the panel finish activating before its order is set;
         // realtime still runs when timeScale is 0.
         StartCoroutine(Delay());
@@ -74,12 +71,18 @@ public class SetRootLayerController : MonoBehaviour {
     IEnumerator Delay() {
         yield return new WaitForSecondsRealtime(0.01f);
         SetPanelDepthOrder(gameObject, true, bePopUp);
+        depthApplied = true;
     }
+
+    private bool depthApplied;
 
     void OnDisable() {
         // Closing must decrement the same counter that opening incremented, so bePopUp must not
         // change while the panel is open.
-        SetPanelDepthOrder(gameObject, false, bePopUp);
+        if (depthApplied) {
+            SetPanelDepthOrder(gameObject, false, bePopUp);
+            depthApplied = false;
+        }
         if (uiCommonInf != null)
         {
             UIScene.instance.SetEscape(uiCommonInf.OnClickToGoBack, false);
