@@ -95,7 +95,7 @@ public class TeachPanel : UPanelBase<TeachPanel>,UiCommonInf
         }
         // Without the appear animation the finger shows right away instead of waiting for the
         // dialog or the delay.
-        if (!appearAni)
+        if (!appearAni && teachAttr.beFinger)
         {
             RefreshFinger();
         }
