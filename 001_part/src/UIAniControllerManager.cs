@@ -29,10 +29,7 @@ public class UIAniControllerManager : MonoBehaviour
                 uiAniList[i].uiAniObj.GetComponent<UIAniBase>().SetAniOver();
             }
         }
-        if (beInitShow)
-        {
-            beAniOver = true;
-        }
+        beAniOver = beInitShow;
         beStartAni = false;
     }
 
