@@ -54,8 +54,8 @@ public class UIAniMoveController : UIAniBase
     }
 
     /// <summary>
-    /// Snaps to the end value without tweening; in "change to" mode it adds the offset to the
-    /// current position, so calling it after the tween has already arrived would overshoot.
+    /// Snaps to the end value without tweening; in "change to" mode that is the stored position
+    /// plus the offset, so calling it after the tween has already arrived leaves it in place.
     /// </summary>
     public override void AniOver()
     {
@@ -63,7 +63,7 @@ public class UIAniMoveController : UIAniBase
         {
             if (beChangeTo)
             {
-                thisTF.localPosition = thisTF.localPosition + addValueV3;
+                thisTF.localPosition = initValueV3 + addValueV3;
             }
             else
             {
@@ -74,7 +74,7 @@ public class UIAniMoveController : UIAniBase
         {
             if (beChangeTo)
             {
-                thisTF.position = thisTF.position + addValueV3;
+                thisTF.position = initValueV3 + addValueV3;
             }
             else
             {
