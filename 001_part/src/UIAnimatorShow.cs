@@ -27,10 +27,10 @@ public class UIAnimatorShow : MonoBehaviour
 
     void OnEnable()
     {
-        if (showType == UIAnimatorType.间隔显示)
+        if (showType == UIAnimatorType.间隔显示 && targetAni.gameObject != gameObject)
         {
-            // In interval mode the object is hidden between plays. In the other modes only the
-            // animator is paused, holding its frame.
+            // In interval mode the object is hidden between plays, unless it carries this component.
+            // Otherwise only the animator is paused, holding its frame.
             targetAni.gameObject.SetActive(false);
             targetAni.enabled = false;
         }
@@ -69,7 +69,7 @@ public class UIAnimatorShow : MonoBehaviour
         {
             beShow = false;
 
-            if (showType == UIAnimatorType.间隔显示)
+            if (showType == UIAnimatorType.间隔显示 && targetAni.gameObject != gameObject)
             {
                 targetAni.gameObject.SetActive(false);
                 targetAni.enabled = false;
