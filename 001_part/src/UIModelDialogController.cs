@@ -38,6 +38,9 @@ public class UIModelDialogController : MonoBehaviour {
 		if (!dialogObj.activeSelf) {
 			dialogObj.SetActive (true);
 		}
+		else if (beCloseing) {
+			dialogAni.Rebind ();
+		}
 		beOpening = true;
 		beCloseing = false;
 	}
@@ -52,7 +55,9 @@ public class UIModelDialogController : MonoBehaviour {
 		dialogAni.Play ("Close", -1, 0);
 		// The object is hidden only when the Close animation reports its end.
 		dialogAniEvent.SetEndAnimatorCall (delegate() {
-			dialogObj.SetActive (false);
+			if (beCloseing) {
+				dialogObj.SetActive (false);
+			}
 		});
 
 

@@ -90,6 +90,8 @@ namespace UnityEngine
 
         /// <summary>When its object is deactivated the controller's state and parameters are cleared (keepAnimatorStateOnDisable is false).</summary>
         internal void ClearControllerState() { stateName = ""; stateTime = 0f; parameters.Clear(); }
+        /// <summary>Puts the controller back to its default state, as a fresh enable does.</summary>
+        public void Rebind() { ClearControllerState(); }
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
