@@ -86,12 +86,15 @@ public class UIModelHelp : MonoBehaviour
                 model = null;
             }
 
-            // Spawn can return a loaded model; the lines after it dereference model without a null
-            // check.
+            // Spawn can return a loaded model, or none; without a model the refresh stops here.
             model = UIModelCreator.Instance.Spawn(_itemId);
             if (model)
             {
                 uiRoleAudio = model.GetComponent<UIRoleAudio>();
+            }
+            else
+            {
+                return;
             }
 
             itemId = _itemId;
