@@ -212,17 +212,17 @@ public class UIModelStageController : MonoBehaviour
 
     public void ChangeGaiziState(GaiziState state)
     {
-        // Only gaizi1Animator is null-checked, yet both animators get triggered.
+        // gaizi1Animator is required; gaizi2Animator is triggered only when assigned.
         if (gaizi1Animator == null) return;
         switch (state)
         {
             case GaiziState.gaiziOpen:
                 gaizi1Animator.SetTrigger(GaiziAnimParas.GaiziOpen);
-                gaizi2Animator.SetTrigger(GaiziAnimParas.GaiziOpen);
+                if (gaizi2Animator != null) gaizi2Animator.SetTrigger(GaiziAnimParas.GaiziOpen);
                 break;
             case GaiziState.gaiziClose:
                 gaizi1Animator.SetTrigger(GaiziAnimParas.GaiziClose);
-                gaizi2Animator.SetTrigger(GaiziAnimParas.GaiziClose);
+                if (gaizi2Animator != null) gaizi2Animator.SetTrigger(GaiziAnimParas.GaiziClose);
                 break;
         }
     }
