@@ -227,7 +227,9 @@ public class Bullet:MonoBehaviour
 				attackDamageConfig.hurtType=HurtType.晕眩;
 				attackDamageConfig.stunTime = 0f;
 			}
-			attackDamageConfig.hurtType=HurtType.普通;
+			else{
+				attackDamageConfig.hurtType=HurtType.普通;
+			}
 		}
 
 
@@ -285,7 +287,9 @@ public class Bullet:MonoBehaviour
 				attackDamageConfig.hurtType=HurtType.晕眩;
 				attackDamageConfig.stunTime = 0f;
 			}
-			attackDamageConfig.hurtType=HurtType.普通;
+			else{
+				attackDamageConfig.hurtType=HurtType.普通;
+			}
 			
 			bulletType = uDataBullet.bulletType;
 		}
