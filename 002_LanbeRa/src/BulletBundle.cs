@@ -101,6 +101,7 @@ public class BulletBundle : MonoBehaviour {
         if (bullet != null) {
             parentObj = bullet.parentObj;
             bulletLV = bullet.bulletLV;
+            poolName = beBelongToPlayer ? "Bullet" : "EnemyBullet";
         } else if (beBelongToPlayer) {
             // Player setup runs once per object; later enables reuse the cached parent, level and
             // equipment, and beBelongToPlayerInited stays true across reuse.
