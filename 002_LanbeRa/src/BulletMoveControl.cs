@@ -246,6 +246,7 @@ public class BulletMoveControl : MonoBehaviour {
         if (curMoveStageTime >= curBulletMoveStage.stayStageTime)
         {
             curMoveStageIndex++;
+            curMoveStageTime = 0;
             if (!BeCheckLastMoveStage())
             {
                 InitMoveData();
