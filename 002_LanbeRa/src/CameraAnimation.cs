@@ -87,13 +87,13 @@ public class CameraAnimation : MonoBehaviour
         // startTimePoint 0.1 and endTimePoint 0.5, it runs from 0.2 s to 1.0 s.
         if (curAnimData.Count >= 1 && mTime > curAnimData[0].startTimePoint * totolTime && mTime < curAnimData[0].endTimePoint * totolTime)
         {
-            parent.position = startPos + moveVec * curAnimData[0].speedCurve.Evaluate((mTime - curAnimData[0].startTimePoint * totolTime) / (curAnimData[0].endTimePoint - curAnimData[0].startTimePoint));
+            parent.position = startPos + moveVec * curAnimData[0].speedCurve.Evaluate((mTime - curAnimData[0].startTimePoint * totolTime) / ((curAnimData[0].endTimePoint - curAnimData[0].startTimePoint) * totolTime));
         }
         else if (curAnimData.Count >= 2 && mTime > curAnimData[1].startTimePoint * totolTime && mTime < curAnimData[1].endTimePoint * totolTime)
         {
             // The second segment moves back from endPos, so a curve ending at 1 returns the parent
             // to startPos.
-            parent.position = endPos - moveVec * curAnimData[1].speedCurve.Evaluate((mTime - curAnimData[1].startTimePoint * totolTime) / (curAnimData[1].endTimePoint - curAnimData[1].startTimePoint));
+            parent.position = endPos - moveVec * curAnimData[1].speedCurve.Evaluate((mTime - curAnimData[1].startTimePoint * totolTime) / ((curAnimData[1].endTimePoint - curAnimData[1].startTimePoint) * totolTime));
         }
 
         if (selfAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f)
