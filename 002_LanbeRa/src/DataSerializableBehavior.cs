@@ -424,9 +424,8 @@ public class DataSerializableBehavior : MonoBehaviour {
 
 	public T FindParentDataWithDataOfType<T>() where T : IDataSerializable
 	{
-		// Passes the parent while the static overload also starts at its argument's parent, so the
-		// search begins at the grandparent.
-		return FindParentDataWithDataOfType<T>(transform.parent);
+		// Passes this transform; the static overload starts at its argument's parent.
+		return FindParentDataWithDataOfType<T>(transform);
 	}
 
 	public static T FindParentDataWithDataOfType<T>(Transform fromT) where T : IDataSerializable
