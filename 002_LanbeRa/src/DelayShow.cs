@@ -5,6 +5,7 @@ public class DelayShow : MonoBehaviour {
     public GameObject[] showList;
     public float delay = 0;
     public Transform parent;
+    private int showToken;
 
     void Awake()
     {
@@ -19,8 +20,16 @@ public class DelayShow : MonoBehaviour {
         {
             showList[i].SetActive(false);
         }
-        // The delay runs on BackgroundWorker, so disabling this object does not cancel Show.
-        BackgroundWorker.Instance.Play(delay, Show);
+        // The delay runs on BackgroundWorker, which a disable does not stop, so OnDisable moves the
+        // token on and a callback from before it is ignored.
+        int token = ++showToken;
+        BackgroundWorker.Instance.Play(delay, () =>
+        {
+            if (token == showToken)
+            {
+                Show();
+            }
+        });
     }
 
     void Show()
@@ -33,6 +42,7 @@ public class DelayShow : MonoBehaviour {
 
     public void OnDisable()
     {
+        showToken++;
         for (int i = 0; i < showList.Length; i++)
         {
             showList[i].SetActive(false);
