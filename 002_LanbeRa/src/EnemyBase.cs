@@ -224,6 +224,11 @@ public class EnemyBase : MonoBehaviour
                 EnemyManager.Instance.lockEnemyNum -= 1;
                 this.lockStatus = LockStatus.已解锁;
             }
+            else if (this.isLock && this.lockStatus == LockStatus.未锁屏)
+            {
+                EnemyManager.Instance.lockEnemyNumInScreen -= 1;
+                this.lockStatus = LockStatus.已解锁;
+            }
             EnemyManager.Instance.RemoveEnemy(this);
             // Level type 5 counts each disabled enemy as progress, except cages.
             if (GameControl.Instance.curLevelData.levelType == 5 && this.enemyEnum != EnemyEnum.笼子)
