@@ -176,16 +176,16 @@ public class EnemyCreat : MonoBehaviour
         {
             Debug.LogError("container id" + container.containerID + "enemyName = " + enemyName);
             CreateEnemyFunc(container);
-            // After the synchronous respawn, the block below still runs on the original enemy once
-            // the frame ends.
+            // After the synchronous respawn, the block below is skipped for the original enemy.
             yield return new WaitForEndOfFrame();
         }
+        else
         {
             Transform t = Trans.GetChild(0);
             enemy.transform.rotation = t.rotation;
             enemy.transform.localScale = t.localScale;
-            // Unlike CreateEnemyFunc, no height offset is added here.
-            enemy.transform.position = PlayerControl.Instance.transform.position + Trans.localPosition + new Vector3(0f, 0f, container.fixedDistance);
+            // As in CreateEnemyFunc, the height offset is added here.
+            enemy.transform.position = PlayerControl.Instance.transform.position + Trans.localPosition + new Vector3(0f, 0f, container.fixedDistance) + new Vector3(0, height, 0);
             eb.enemyContainer = container;
             eb.SetData(curData);
             IsCreated = true;
