@@ -33,7 +33,7 @@ public class EnemyHp : MonoBehaviour {
 	}
 
 	void Update(){
-		if(percent <= 0f || !enemyTransform.gameObject.activeSelf){
+		if(percent <= 0f || enemyTransform == null || !enemyTransform.gameObject.activeSelf){
 			// Removed from the manager list before despawning so the entry is not reused for a
 			// different enemy.
 			Effect2DManager.Instance.enemyHpList.Remove(this);
