@@ -60,14 +60,14 @@ public class EnemyManager : MonoBehaviour
     int mLockEnemyNum = 0;
 
     /// <summary>
-    /// Crossing zero switches the screen lock: 0 to positive locks, positive to 0 unlocks. Negative
-    /// values are clamped to 0 after that check.
+    /// Crossing zero switches the screen lock: 0 to positive locks, positive to 0 or below unlocks.
+    /// Negative values are clamped to 0 after that check.
     /// </summary>
     public int lockEnemyNum
     {
         set
         {
-            if (value == 0 && mLockEnemyNum > 0)
+            if (value <= 0 && mLockEnemyNum > 0)
             {
                 lockScreen = false;
             }
@@ -246,12 +246,15 @@ public class EnemyManager : MonoBehaviour
         landEnemyList.Clear();
         while (totalList.Count > 0)
         {
-            if (totalList[totalList.Count - 1] != null)
+            int last = totalList.Count - 1;
+            EnemyBase lastEnemy = totalList[last];
+            if (lastEnemy != null)
             {
                 GameObject particle = PoolManager.Instance.Spawn("Particle", "Death_yanwu");
-                particle.transform.position = totalList[totalList.Count - 1].myTF.position;
-                PoolManager.Instance.Despawn(totalList[totalList.Count - 1].gameObject);
+                particle.transform.position = lastEnemy.myTF.position;
+                PoolManager.Instance.Despawn(lastEnemy.gameObject);
             }
+            if (last < totalList.Count && ReferenceEquals(totalList[last], lastEnemy)) totalList.RemoveAt(last);
         }
     }
 
