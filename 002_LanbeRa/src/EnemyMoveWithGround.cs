@@ -40,6 +40,7 @@ public class EnemyMoveWithGround : MonoBehaviour
         {
             lastGround = GroundManager.instance.curGround;
             curDistance = 0;
+            preSplinePosition = lastGround.GetComponent<Spline>().GetPointAtDistance(curDistance).position;
         }
 
         //运行曲线
@@ -50,8 +51,8 @@ public class EnemyMoveWithGround : MonoBehaviour
         splinePosition = tempTrackInfo.position;
         shiftPoint = splinePosition;
 
-        // Moves by the spline delta since the last frame. The distance resets on a map change, but
-        // preSplinePosition does not.
+        // Moves by the spline delta since the last frame. The distance and preSplinePosition both
+        // reset to the start of the new spline on a map change.
         transform.Translate(shiftPoint-preSplinePosition);
 
         preSplinePosition = splinePosition;
