@@ -131,7 +131,7 @@ public class FingerControl : TSingleton< FingerControl>
     {
         if (isInterruptLogic)
         {
-            if (isTouch)
+            if (isTouch && UnityEngine.Input.touchCount > 0)
             {
                 PlayerControl.Instance.OnMove(UnityEngine.Vector2.zero, UnityEngine.Vector2.zero, UnityEngine.Vector2.zero, true);
                 PlayerControl.Instance.ResetPos();
