@@ -21,12 +21,12 @@ public class HideEffect : MonoBehaviour {
         myStateInfo = myAnim.GetCurrentAnimatorStateInfo(0);
         if (effect == null)
 			return;
-        // The effect is meant to be hidden while layer 0 is in "Fit" or "SkillAttack".
+        // The effect stays hidden while layer 0 is in "Fit" or "SkillAttack".
         if (effect.activeSelf && (myStateInfo.IsName("Fit")||myStateInfo.IsName("SkillAttack")))
         {
             effect.SetActive(false);
         }
-        else if(!effect.activeSelf)
+        else if(!effect.activeSelf && !myStateInfo.IsName("Fit") && !myStateInfo.IsName("SkillAttack"))
         {
             effect.SetActive(true);
         }
