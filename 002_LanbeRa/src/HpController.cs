@@ -24,6 +24,7 @@ public class HpController : MonoBehaviour {
 	}
 
 	public void RefreshHp(float hpPercent){
+		StopAllCoroutines();
 		if(hpPercent < changeHpColorPercent){
 			if(hpRed.activeSelf){
 				StartCoroutine(ChangeImageFillAmount(hpRedReal, hpRedReduce, hpPercent));
@@ -37,6 +38,12 @@ public class HpController : MonoBehaviour {
 				StartCoroutine(ChangeImageFillAmount(hpRedReal, hpRedReduce, hpPercent));
 			}
 		}else{
+			if(hpRed.activeSelf){
+				hpRed.SetActive(false);
+				hpGreen.SetActive(true);
+				hpGreenReal.fillAmount = hpRedReal.fillAmount;
+				hpGreenReduce.fillAmount = hpRedReduce.fillAmount;
+			}
 			StartCoroutine(ChangeImageFillAmount(hpGreenReal, hpGreenReduce, hpPercent));
 		}
 	}
