@@ -125,7 +125,7 @@ namespace LanbeRa
                 foreach (SecurityElement elemField in elem.Children)
                 {
                     // fi is null for a tag with no matching public field. SetField reports that as
-                    // a failure, but SetFieldArray would throw on fi.FieldType.
+                    // a failure, and the array case skips SetFieldArray and reports it the same way.
                     FieldInfo fi = t.GetField(elemField.Tag);
                     data.Clear();
                     bool findFailed = false;
@@ -143,7 +143,7 @@ namespace LanbeRa
                             data.Add(hasColor ? RecoverString(elemData.Text) : elemData.Text);
                         }
 
-                        findFailed = SetFieldArray(dataTemp, fi, data);
+                        findFailed = null != fi && SetFieldArray(dataTemp, fi, data);
                     }
 
                     // Despite its name, findFailed is true on success. A tag is recorded only when
