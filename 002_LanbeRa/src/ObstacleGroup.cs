@@ -216,6 +216,7 @@ public class ObstacleGroup : MonoBehaviour
             }
         }
         dropObsList.Clear();
+        isClear = false;
     }
 
     /// <summary>
@@ -281,7 +282,7 @@ public class ObstacleGroup : MonoBehaviour
 
     private void PutbackObstaclesCoroutine()
     {
-        if (obstacleObjs != null && obstacleObjs.Length > 1)
+        if (obstacleObjs != null && obstacleObjs.Length > 0)
         {
             for (int i = obstacleObjs.Length - 1; i >= 0; i--)
             {
@@ -329,7 +330,7 @@ public class ObstacleGroup : MonoBehaviour
                 }
             }
         }
-        if (addPickupSpawnList.Count > 1)
+        if (addPickupSpawnList.Count > 0)
         {
             int count = addPickupSpawnList.Count;
             for (int i = 0; i < count; i++)
@@ -377,6 +378,7 @@ public class ObstacleGroup : MonoBehaviour
         {
             for (int i = 0; i < others.Length; i++)
             {
+                if (list.Contains(others[i])) continue;
                 if (others[i].obstacleID == 0)
                 {
                     HowinLog.Error(others[i].name + " 的 ObstacleID == 0");
