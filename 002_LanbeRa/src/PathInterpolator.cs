@@ -178,9 +178,9 @@ public class PathInterpolator : MonoBehaviour
     {
         if (pathTrackInfo.movePercent >= 1)
         {
-            // Returns true only when the path has finished; the unit then does not move this
-            // frame.
-            if (CheckCurrentEnd(pathTrackInfo)) return;
+            // Returns true only when the path has finished. The unit does not move this frame
+            // when the path has finished or is held at a stop point.
+            if (CheckCurrentEnd(pathTrackInfo) || pathTrackInfo.movePercent >= 1) return;
         }
         // Advances a fixed 0.001 of the segment per call, independent of speed and deltaTime, so a
         // segment takes 1000 calls.
