@@ -216,7 +216,7 @@ public class PathManager : MonoBehaviour
                 string file = files[i];
                 // E.g. "C:\P\Assets/Resources/Path/A\B.prefab" gives pathName "Path/A/B" and name
                 // "B". Backslashes are turned into slashes so the dataPath prefix matches.
-                string fullName = file.Split('.')[0].Replace("\\", "/");
+                string fullName = Path.ChangeExtension(file, null).Replace("\\", "/");
                 string pathName = fullName.Replace(Application.dataPath + "/Resources/", "");
 
                 string[] names = fullName.Split('/');
@@ -235,6 +235,7 @@ public class PathManager : MonoBehaviour
         catch (DirectoryNotFoundException)
         {
             Debug.Log("The path encapsulated in the " + findPath + "Directory object does not exist.");
+            Directory.CreateDirectory(findPath);
         }
         // Also saves when the folder is absent, so a fresh index file is still written.
         SaveXML(xmlDoc);
