@@ -36,6 +36,7 @@ public class PickupSpawn : SpawnBase
 	void OnEnable ()
 	{
 		Self.localRotation = Quaternion.identity;
+		HasHit = false;
 	}
 
 	void OnDisable()
