@@ -186,11 +186,21 @@ public class PlayerAttack : MonoBehaviour
     public void UpgradeAttack()
     {
         if (normalAttackUpgrade != null)
-            curNormarAttack = normalAttackUpgrade;
+            SwapNormalAttack(normalAttackUpgrade);
     } 
 
     public void ResetAttack()
     {
-        curNormarAttack = normalAttack;
+        SwapNormalAttack(normalAttack);
+    }
+
+    private void SwapNormalAttack(BulletBundle next)
+    {
+        bool firing = curNormarAttack != null && curNormarAttack.enabled;
+        if (curNormarAttack != null && curNormarAttack != next)
+            curNormarAttack.enabled = false;
+        curNormarAttack = next;
+        if (firing && next != null)
+            next.enabled = true;
     }
 }
