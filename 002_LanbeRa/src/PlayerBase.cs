@@ -326,17 +326,19 @@ public abstract class PlayerBase : MonoBehaviour
             index = 2;
         else
             index = 3;
-        // This recomputes defence and dodgeCd from the table, dropping additive squad-leader
-        // bonuses. mHp is not recomputed, so the equipment hp below is added on top of the current
-        // value.
+        // This recomputes maxHp, defence and dodgeCd from the table, dropping additive squad-leader
+        // bonuses. The equipment values below are added on top of the table values; the current hp
+        // is kept, capped at the new maxHp.
+        maxHp = curData.hp + curData.hpInc * level + curData.hpAdvance + curData.hpAdvanceInc * index;
         defence = curData.defence + curData.defenceInc * level + curData.defenceAdvance + index * curData.defenceAdvanceInc;
         dodgeCd = curData.dodge + curData.dodgeInc * level + curData.dodgeAdvance + index * curData.dodgeAdvanceInc;
         if (DataUtil.GetRoleWear(roleId) && equiData != null)
         {
-            mHp += equiData.hp + equiData.hpInc * index;
+            maxHp += equiData.hp + equiData.hpInc * index;
             defence += equiData.defence + equiData.defenceInc * index;
             dodgeCd += equiData.dodge + equiData.dodgeInc * index;
         }
+        if (mHp > maxHp) mHp = maxHp;
         if (skillData != null)
         {
             mSkillCd = skillData.cd + skillData.cdInc * index;
