@@ -44,15 +44,18 @@ public class PlayerCombine : MonoBehaviour
     }
 
     /// <summary>
-    /// Only some stage flags are reset here; the rest keep their value from a previous run of this
-    /// object.
+    /// Every stage flag is reset here so a reused object runs all stages again.
     /// </summary>
     public void Init()
     {
         dTime = 0;
         twoStageFlag = false;
+        threeStageFlag = false;
+        fourStageFlag = false;
         fiveStageFlag = false;
         sixStageFlag = false;
+        sevenStageFlag = false;
+        eightStageFlag = false;
         firstObj.SetActive(true);
         scendObj.SetActive(false);
     }
