@@ -460,8 +460,8 @@ public class PlayerControl : MonoBehaviour {
 
         if (sprintCollider != null) sprintCollider.enabled = false;
         // In car mode playerNode rides on the car at carModeHeight; otherwise it sits under this
-        // transform and car mode is turned off. The else branch uses carModeObj without a null
-        // check.
+        // transform and car mode is turned off. The else branch hides carModeObj when one is
+        // assigned.
         if(isCarMode&&carModeObj!=null)
         {
             playerNode.SetParent(carModeObj.transform);
@@ -471,7 +471,7 @@ public class PlayerControl : MonoBehaviour {
         else
         {
             playerNode.SetParent(transform);
-            carModeObj.SetActive(false);
+            if (carModeObj != null) carModeObj.SetActive(false);
             isCarMode = false;
         }
 
@@ -740,7 +740,7 @@ public class PlayerControl : MonoBehaviour {
     /// </summary>
     public void DoNormalRun()
     {
-        transform.Translate(transform.forward * speed * Time.deltaTime);
+        transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
     }
     
 
@@ -758,7 +758,7 @@ public class PlayerControl : MonoBehaviour {
         moveDirect = splinePosition - preSplinePosition;
         Vector3 curForward = targetRot * Vector3.forward;
         shiftPoint = splinePosition;
-        transform.Translate(shiftPoint - transform.position);
+        transform.Translate(shiftPoint - transform.position, Space.World);
         targetRot = spline.GetQuaternionAtDistance(curDistance);
         transform.rotation = Quaternion.Lerp(transform.rotation, targetRot, 10 * Time.deltaTime);
         if (curDistance >= spline.lengthTotal)
@@ -1051,7 +1051,7 @@ public class PlayerControl : MonoBehaviour {
         EndAutoAttack();
         EndAttack();
         CameraFollow.Instance.cam.enabled = false;
-        for (int i = 0; i < playerList.Count; i++)
+        for (int i = playerList.Count - 1; i >= 0; i--)
         {
             // Members that are dead but still active are removed first, so the combine indexes
             // below line up with the living members.
@@ -1348,7 +1348,8 @@ public class PlayerControl : MonoBehaviour {
                 }
                 else if(GameControl.Instance.CreatList[i]==1009 && deadList[j] == 1010)
                 {
-                    lastDeadPlayerObj.SetActive(false);
+                    if (lastDeadPlayerObj != null)
+                        lastDeadPlayerObj.SetActive(false);
 
 
                     if (j == deadList.Count - 3)
