@@ -28,17 +28,18 @@ public class PlayerCreator : TSingleton<PlayerCreator>
         bool havePlayer = HavePlayer( playerName );
         GameObject player = AddPlayer( playerName );
         // 中 gets PlayerMain; any type other than 左 or 右 also falls through to PlayerMain.
+        PlayerBase addedBase;
         if ( type == PlayerType.左 )
         {
-            player.AddComponent<PlayerLeft>();
+            addedBase = player.AddComponent<PlayerLeft>();
         }
         else if ( type == PlayerType.右 )
         {
-            player.AddComponent<PlayerRight>();
+            addedBase = player.AddComponent<PlayerRight>();
         }
         else
         {
-            player.AddComponent<PlayerMain>();
+            addedBase = player.AddComponent<PlayerMain>();
         }
 
         // Side heroes follow the car object in car mode. The centre hero always hangs under
@@ -49,7 +50,7 @@ public class PlayerCreator : TSingleton<PlayerCreator>
             player.transform.SetParent( PlayerControl.Instance.isCarMode ? PlayerControl.Instance.carModeObj.transform : PlayerControl.Instance.transform );
         player.SetActive( true );
         player.transform.position = bornPos;
-        PlayerBase pb = player.GetComponent<PlayerBase>();
+        PlayerBase pb = addedBase;
         // Runs after SetActive, so Awake on the newly added component has already run before Init.
         pb.Init( roleId, type , isRelive );
         player.name = player.name.Replace( "(Clone)", "" );
