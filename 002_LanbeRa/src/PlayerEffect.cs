@@ -32,6 +32,7 @@ public class PlayerEffect : MonoBehaviour
                 else
                 {
                     // Each show spawns a new pooled copy and overwrites creatObj.
+                    if (effectList[i].creatObj != null && effectList[i].creatObj.activeSelf) PoolManager.Instance.Despawn(effectList[i].creatObj);
                     effectList[i].creatObj = PoolManager.Instance.Spawn("PlayerBuff", effectList[i].effectName);
                     if(effectList[i].creatObj!=null)
                     {
