@@ -30,6 +30,7 @@ public class PoolComponent : MonoBehaviour
 		// Pooled objects are re-enabled on reuse, so the previous despawn state is cleared each
 		// time.
 		StopAllCoroutines ();
+		CancelInvoke ("SelfDespawn");
 		if (isAutoDespawn&&GameControl.Instance.isInGame)
 			Invoke ("SelfDespawn", despawnDelay);
 		beDeSpawned=false;
