@@ -114,7 +114,7 @@ public class PropBase : MonoBehaviour
 
 public enum PropSpawnType
 {
-	Random,
+	Random = -1,
 	Buff_Attack = 0,
 	Buff_Defend,
 	Buff_Goldcoin,
