@@ -62,8 +62,8 @@ public class RunModeContainer : MonoBehaviour
 
     }
 	/// <summary>
-	/// Editor helper: adds a spawn point child and registers it in mCreatList, which is not
-	/// serialized, so points added this way are only remembered for the current session.
+	/// Editor helper: adds a spawn point child and registers it in mCreatList, which is
+	/// serialized, so points added this way are kept with the scene.
 	/// </summary>
 	public	void CreatEnemyInEditor()
 	{
@@ -76,6 +76,7 @@ public class RunModeContainer : MonoBehaviour
 	{
 		
 	}
+    [SerializeField]
     List<RunModeEnemyCreat> mCreatList = new List<RunModeEnemyCreat>();
     public bool enterTrigger = false;
     List<GameObject> createdList = new List<GameObject>();
