@@ -71,13 +71,14 @@ public class SceneDoor : MonoBehaviour
         {
             case EnemyGroupType.传送门:
                 int i;
-                // Unlike EnemyGroup, the door does not die itself and does not clear its list.
+                // Unlike EnemyGroup, the door does not die itself; it clears its list once the members are killed.
                 if (enemyGroupMembers.Count > 0 && enemyGroupMembers[0].beDead)
                 {
                     for (i = 1; i < enemyGroupMembers.Count; i++)
                     {
                         enemyGroupMembers[i].SetDead();
                     }
+                    enemyGroupMembers.Clear();
                 }
                 break;
             default:
