@@ -217,7 +217,8 @@ public class SegmentSequence : Segment
                 if (initWaypoints && !chunk.CanBeInitialized())
                     return null;
 
-                chunk.Init(material.WAYPOINT_INTERPOLATION_RESOLUTION);
+                if (initWaypoints)
+                    chunk.Init(material.WAYPOINT_INTERPOLATION_RESOLUTION);
                 return chunk;
             }
             else
