@@ -57,12 +57,14 @@ public class SingleWeather : MonoBehaviour
 
     private void creatWeather()
     {
-        // Each entry gets its own roll, and the first match sets the weather and stops. If no
+        // One roll is checked against the running total of rates, and the first match sets the weather and stops. If no
         // entry matches, no weather is set.
+        float val = Random.Range(0f, 1f);
+        float sum = 0f;
         for (int i = 0; i < data.Length; i++)
         {
-            float val = Random.Range(0f, 1f);
-            if (val < data[i].rate && i == 0 || (i > 0 && val < data[i].rate + data[i - 1].rate && val > data[i - 1].rate))
+            sum += data[i].rate;
+            if (val < sum)
             {
                 WeatherMgr.Instance.SetWeather(data[i].type, num, creatPos, isBig);
                 return;
