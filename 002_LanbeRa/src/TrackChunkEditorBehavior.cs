@@ -52,7 +52,10 @@ public class TrackChunkEditorBehavior : MonoBehaviour
     {
         // Walks backwards because removing children while counting up would skip indices.
         for (int i = this.transform.childCount - 1; i >= 0; i--)
-            Destroy(this.transform.GetChild(i).gameObject);
+            if (Application.isPlaying)
+                Destroy(this.transform.GetChild(i).gameObject);
+            else
+                DestroyImmediate(this.transform.GetChild(i).gameObject);
     }
     public void OnDrawGizmos()
     {
