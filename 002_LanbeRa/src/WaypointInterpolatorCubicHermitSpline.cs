@@ -64,7 +64,7 @@ public class WaypointInterpolatorCubicHermitSpline : WaypointInterpolator
 			Vector2 lsD = (ww.leftSegment-w.leftSegment)*denom;
 			Vector2 rsD = (ww.rightSegment-w.rightSegment)*denom;
 
-			w.trackDistanceAbsolute = trackDistAbs;
+			waypoints[wI].trackDistanceAbsolute = trackDistAbs;
 
 			// The extra step on the last segment only writes the end slot, which is overwritten
 			// with the last waypoint below.
