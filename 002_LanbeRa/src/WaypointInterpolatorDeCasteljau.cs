@@ -55,7 +55,7 @@ public class WaypointInterpolatorDeCasteljau : WaypointInterpolator
 			Vector2 lsD = (ww.leftSegment-w.leftSegment)*denom;
 			Vector2 rsD = (ww.rightSegment-w.rightSegment)*denom;
 
-			w.trackDistanceAbsolute = trackDistAbs;
+			waypoints[wI].trackDistanceAbsolute = trackDistAbs;
 
 			if( wI == waypoints.Length-2 ) c++;
 			waypoints[wI].interpolatedStartAt = j;
