@@ -79,10 +79,9 @@ public class WeatherMgr : TSingleton<WeatherMgr> {
     [HideInInspector]
     public FogTrigger curFogTrigger;
     /// <summary>
-    /// Reuses pooled objects whose name contains the loaded prefab's name, placing them 100 units
+    /// Reuses pooled objects whose name is the loaded prefab's clone name, placing them 100 units
     /// apart along Z from pos. For example, _num 3 gives offsets 0, 100 and 200. Pool entries that
-    /// don't match are deactivated, but the loop stops at the _num-th match, so entries after it
-    /// keep their state.
+    /// don't match, and matches beyond the _num-th, are deactivated.
     /// </summary>
     public void SetWeather(weatherType type ,int _num,Vector3 pos,bool isBig = false) {
         int num = 0;
@@ -90,12 +89,10 @@ public class WeatherMgr : TSingleton<WeatherMgr> {
         GameObject cur = Resources.Load("Weather/"+name) as GameObject;
 
         for (int i = 0; i < weatherPool.Count; i++) {
-            if(weatherPool[i].name.Contains(cur.name)) {
+            if(num < _num && weatherPool[i].name == cur.name + "(Clone)") {
                 weatherPool[i].SetActive(true);
                 weatherPool[i].transform.position = weatherFixPos + new Vector3(0, 0, 100*num) + pos;
                 num++;
-                if (num >= _num)
-                    break;
             }
             else
                 weatherPool[i].SetActive(false);
