@@ -29,9 +29,7 @@ public class UIAniScaleController : UIAniBase
     {
         if (beChangeTo)
         {
-            // This adds to the current scale, not to the base, so calling it again keeps
-            // increasing the scale.
-            thisTF.localScale = thisTF.localScale + addValueV3;
+            thisTF.localScale = initValueV3 + addValueV3;
         }
         else
         {
