@@ -180,9 +180,13 @@ public class SkillController : MonoBehaviour {
 	public void RefreshRoleSkill(PlayerType playerType,int roleId) {
 		SkillCDController skillCD = curSkillList[(int)playerType].GetComponentInChildren<SkillCDController>(true);
 		if(!curPlaySkill.Contains(skillCD)) {
-			curPlaySkill.Insert((int)playerType,skillCD);
+			int index = 0;
+			while(index < curPlaySkill.Count && System.Array.IndexOf(skillCDControllers,curPlaySkill[index]) < (int)playerType) {
+				index++;
+			}
+			curPlaySkill.Insert(index,skillCD);
 		}
-		curPlaySkill[(int)playerType].Init(roleId,false);
+		skillCD.Init(roleId,false);
 		UpdateSkillPlayerType();
 	}
 	/// <summary>
