@@ -85,6 +85,10 @@ public class InLevelMenuTests : IDisposable
         HpController leftHp = hud.roleHPController.hpController[1];
         Assert.Equal(PlayerLeft.Instance.hp / PlayerLeft.Instance.maxHp, leftHp.hpGreenReal.fillAmount, 3);
         Assert.True(leftHp.hpGreenReduce.fillAmount > leftHp.hpGreenReal.fillAmount);
+        // A heal while the trail still moves: the trail settles on the healed hp.
+        PlayerLeft.Instance.AddHp(0.1f, false);
+        Type("wait 5");
+        Assert.Equal(PlayerLeft.Instance.hp / PlayerLeft.Instance.maxHp, leftHp.hpGreenReduce.fillAmount, 3);
 
         // A landed hit counts up the combo.
         PlayerControl.Instance.hitNum += 1;
