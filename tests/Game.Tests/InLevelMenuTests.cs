@@ -98,6 +98,10 @@ public class InLevelMenuTests : IDisposable
         UGameEventDispatcher.dispatcherEvent(null, new BossHp("爆爆博士", 0.5f, 2));
         Assert.True(hud.bossBloodController.gameObject.activeSelf);
         Assert.Equal(0.5f, hud.bossBloodController.greenBlood.fillAmount);
+        // A hit worth two of a boss's four bars empties both, the top middle bar too.
+        UGameEventDispatcher.dispatcherEvent(null, new BossHp("舞台狼", 1f, 4));
+        UGameEventDispatcher.dispatcherEvent(null, new BossHp("舞台狼", 0.5f, 2));
+        Assert.Equal(0f, hud.bossBloodController.midTiaoParent.GetChild(1).GetComponent<UnityEngine.UI.Image>().fillAmount);
         Assert.False(hud.topTaskController.gameObject.activeSelf);
         UGameEventDispatcher.dispatcherEvent(null, new EnemyDaed(true));
         Assert.True(hud.topTaskController.gameObject.activeSelf);
