@@ -98,6 +98,11 @@ public class LevelMenuTests : IDisposable
         Assert.Equal(coins + 2000, Menu.Count(2));
         Assert.Equal(20, Menu.Count(1));
         Assert.True(LevelDataManager.instance.HasGetStarReward(0, 2));
+
+        // The box stays open behind the rewards' pop-up; its button pays no second time.
+        Type("click RewardItemPanel.OnClickToGetReward", "wait 1");
+        Assert.Equal(coins + 2000, Menu.Count(2));
+        Assert.Equal(20, Menu.Count(1));
     }
 
     [Fact]
