@@ -81,6 +81,20 @@ public class RoleMenuTests : System.IDisposable
     }
 
     [Fact]
+    public void TheGameStartsWithTheSquadThatThePreviousButtonShows()
+    {
+        Menu.Saved(saveFolder, ("CurFinishedMaxLevelId", 1), ("Save_Has_Teach" + (int)TeachType.战队开启, 1), ("1002", 1), ("1005", 1));
+        Menu.BootToLeaderSelect(saveFolder);
+        const string stage = "click UIModelSceneManager.smallStageController.";
+        Menu.Type("click SelectRolePanel.OnClickToStartGame", "wait 2", stage + "ExecuteModelAnimCallBack2",
+            "click SelectTeamPanel.OnClickToNextTeam", stage + "ExecuteModelCallBack", stage + "ExecuteModelAnimCallBack");
+        Assert.Equal(1003, RoleDataManager.instance.RightMemberId);  // the strongest squad: 1001, 1002, 1003
+
+        Menu.Type("click SelectTeamPanel.OnClickToPreviousTeam", "click SelectTeamPanel.OnClickToStartGame");
+        Assert.Equal(new[] { 1001, 1005, 1002 }, GameControl.Instance.CreatList);
+    }
+
+    [Fact]
     public void UpgradeTakesCoinsAndRaisesTheLevelWithTooFewCoinsItOnlyPrompts()
     {
         Menu.BootToLeaderSelect(saveFolder);
