@@ -117,7 +117,8 @@ public class RetentionTests
         Assert.Equal("1000/1000", rows[0].taskProgressText.text);
         Assert.True(rows[0].btnGet.activeSelf);
 
-        Type("click DayTaskPanel.OnClickToGetDayTaskReward 0", "wait 4");
+        // A second tap while the row slides away to the next goal pays nothing.
+        Type("click DayTaskPanel.OnClickToGetDayTaskReward 0", "wait 2.2", "click DayTaskPanel.OnClickToGetDayTaskReward 0", "wait 2");
         Assert.Equal(1300, Count(2));
         Assert.Equal("累计获得金币3000个", rows[0].taskInfoText.text);
         Assert.False(rows[0].btnGet.activeSelf);
