@@ -53,7 +53,7 @@ public class EnemyMoveWithGround : MonoBehaviour
 
         // Moves by the spline delta since the last frame. The distance and preSplinePosition both
         // reset to the start of the new spline on a map change.
-        transform.Translate(shiftPoint-preSplinePosition);
+        transform.Translate(shiftPoint-preSplinePosition, Space.World);
 
         preSplinePosition = splinePosition;
     }
