@@ -200,12 +200,12 @@ public class FingerControl : TSingleton< FingerControl>
             PlayerControl.Instance.EndAttack();
         }
         // Regaining control with a press held restarts the attack and re-anchors so the first move
-        // has no jump; off the Windows editor this reads touch 0, which needs a touch to exist.
+        // has no jump; off the Windows editor this reads touch 0 when a touch exists.
         if (flag && isTouch && !isCameraAni())
         {
             PlayerControl.Instance.StartAttack();
             if (Application.platform == RuntimePlatform.WindowsEditor) lastMousePos = UnityEngine.Input.mousePosition;
-            else curTouchPos = UnityEngine.Input.GetTouch(0).position;
+            else if (UnityEngine.Input.touchCount > 0) curTouchPos = UnityEngine.Input.GetTouch(0).position;
         }
     }
 
