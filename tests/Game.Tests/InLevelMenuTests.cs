@@ -132,6 +132,15 @@ public class InLevelMenuTests : IDisposable
         Assert.False(Shows<GameRunPanel>());
     }
 
+    [Fact]
+    public void AFingerHeldThroughThePauseMayBeLiftedAsTheGameGoesOn()
+    {
+        RunLevelOne();
+        // The finger's last frame (its end) falls in the pause; the game goes on the frame after.
+        Type("click GameRunPanel.OnClickToPauseGame", "wait 0.5", "touch up", "wait 0.03", "click PauseGamePanel.OnClickToGoBack", "wait 0.5");
+        Assert.False(FingerControl.Instance.isTouch);
+    }
+
     // U18
     [Fact]
     public void LevelOnesStoryHoldsTheGameALineAtATimeAndTheSquadGreetsOnEntering()
