@@ -195,6 +195,22 @@ public class CombatTests : IDisposable
         Assert.Contains("+" + left.maxHp * 0.02f, Spawned("BuffShow").Select(b => b.GetComponent<BuffShow>().list[BuffType.加血].text));
     }
 
+    [Fact]
+    public void AMemberInArmourKeepsItsHpWhenTheLeaderFalls()
+    {
+        // 沸羊羊, on the left, wears its armour (200 more hp).
+        EnterLevelFive(("1009", 1), ("PlayerWear_1005", 1));
+        Type("click PlayerLeft.OnHurt 100 false");
+        float hp = PlayerLeft.Instance.hp, maxHp = PlayerLeft.Instance.maxHp;
+
+        // Once the leader's dead clip is over, the squad gives up its captain skill and 沸羊羊 leads on with the hp it had.
+        Type("click PlayerMain.OnHurt 99999 false", "click PlayerMain.myAnimator.Play Dead0", "wait 1.5");
+        PlayerBase member = PlayerControl.Instance.playerList.Single(p => p.roleId == 1005);
+        Assert.Equal(PlayerType.队长, member.selfType);
+        Assert.Equal(maxHp, member.maxHp);
+        Assert.Equal(hp, member.hp);
+    }
+
     // G5
     [Fact]
     public void TheFullGaugeCombinesTheTrialMechAndItsTimerSplitsItBackIntoTheThree()
