@@ -12,11 +12,20 @@ public class PlayCameraAnim : MonoBehaviour
 
     public Transform target;
 
+    private int playToken;
+
     public void OnEnable()
     {
         // Runs each time the object is enabled, so re-enabling starts the camera animation again
-        // after delay.
-        TSingleton<BackgroundWorker>.Instance.Play(delay, Play);
+        // after delay. BackgroundWorker goes on through a disable, so OnDisable moves the token on
+        // and a callback from before it is ignored.
+        int token = ++playToken;
+        TSingleton<BackgroundWorker>.Instance.Play(delay, () => { if (token == playToken) Play(); });
+    }
+
+    public void OnDisable()
+    {
+        playToken++;
     }
 
     /// <summary>
