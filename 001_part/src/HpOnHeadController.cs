@@ -52,7 +52,12 @@ public class HpOnHeadController : MonoBehaviour {
 			}
 		}
 		else {
-
+			if (hpRed.activeSelf) {
+				hpRed.SetActive (false);
+				hpGreen.SetActive (true);
+				hpGreenReal.fillAmount = hpRedReal.fillAmount;
+				hpGreenReduce.fillAmount = hpRedReduce.fillAmount;
+			}
 			StopCoroutine ("ChangeImageFillAmount");
 			StartCoroutine ("ChangeImageFillAmount", new FillAmountParams (hpGreenReal, hpGreenReduce, hpPercent));
 		}
