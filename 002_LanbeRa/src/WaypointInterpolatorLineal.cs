@@ -43,7 +43,7 @@ public class WaypointInterpolatorLineal : WaypointInterpolator
 			// copied on assignment.
 			TrackWaypoint interpolated = new TrackWaypoint();
 
-			w.trackDistanceAbsolute = trackDistAbs;
+			waypoints[i].trackDistanceAbsolute = trackDistAbs;
 
 			if( i == waypoints.Length-2 ) c++;
 			waypoints[i].interpolatedStartAt = j;
