@@ -143,6 +143,7 @@ public class RoadTests : IDisposable
 
         RunTo(145);
         Assert.Equal(weatherType.Leaf, WeatherMgr.Instance.curType);
+        Assert.Null(GameObject.Find("Rain(Clone)"));
         Assert.InRange(RenderSettings.fogColor.g, clear.g - 0.01f, clear.g + 0.01f);
         Assert.False(WeatherMgr.Instance.isFog);
     }
