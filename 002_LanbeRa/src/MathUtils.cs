@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class MathUtils
+public static partial class MathUtils
 {
     public static float Lerp(float a, float b, float t)
     {

@@ -333,7 +333,7 @@ public class PathInterpolator : MonoBehaviour
         // Fraction within segment d. For example, node times 2.5 and 5 with time 3.5 give 0.4.
         float param = (timeParam - mNodes[d].Time) / (mNodes[d + 1].Time - mNodes[d].Time);
 
-        param = MathUtils1.Ease(param, mNodes[d].EaseIO.x, mNodes[d].EaseIO.y);
+        param = MathUtils.Ease(param, mNodes[d].EaseIO.x, mNodes[d].EaseIO.y);
 
         if(pathEnum == PathEnum.曲线路径)
         {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class MathUtils1
+public static partial class MathUtils
 {
     /// <summary>
     /// Eases t in 0..1: it speeds up on a sine curve until k1, runs evenly to k2 and slows down on a
