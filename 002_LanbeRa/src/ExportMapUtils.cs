@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
-using XMLParser;
+using System.Xml;
 
 /// <summary>
 /// Exports preloading data for every MapRandom under the GroundManager, skipping the work when no

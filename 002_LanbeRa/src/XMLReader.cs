@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Text;
 using UnityEngine;
-using XMLParser;
-using XMLParser.Serialization;
+using System.Xml;
+using System.Xml.Serialization;
 
 public class XMLReader<T>
 {
