@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Car mode (job G2 with G16): level 7, the cart level, played from the start. Its foxes run at the squad's cart.
+// Car mode: level 7, the cart level, played from the start. Its foxes run at the squad's cart.
 public class CarTests : IDisposable
 {
     private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs G4 (skills, captain skill, buffs), G5 (mech combine and split), G6 (shooting and bullets) and U19 (role trial),
+// Skills, captain skill and buffs, mech combine and split, shooting and bullets, and the role trial,
 // in the level as the start plays it.
 public class CombatTests : IDisposable
 {
@@ -40,7 +40,6 @@ public class CombatTests : IDisposable
 
     private static IEnumerable<GameObject> Spawned(string name) => UResourceManager.GetSpawnedObjects().Where(go => go.name == name);
 
-    // G6
     [Fact]
     public void AHeldFingerFiresTheSquadsBulletsFromThePoolAndTheyWearAnEnemyDown()
     {
@@ -139,7 +138,6 @@ public class CombatTests : IDisposable
         Assert.InRange(Vector3.Distance(ground + new Vector3(0, 0.1f, 0), glow.position), 0, 0.01f);
     }
 
-    // G4
     [Fact]
     public void TheSkillButtonPlaysTheLeadersSkillWithTheSquadHeldTillItEnds()
     {
@@ -211,7 +209,6 @@ public class CombatTests : IDisposable
         Assert.Equal(hp, member.hp);
     }
 
-    // G5
     [Fact]
     public void TheFullGaugeCombinesTheTrialMechAndItsTimerSplitsItBackIntoTheThree()
     {
@@ -269,7 +266,6 @@ public class CombatTests : IDisposable
         Type("touch up");
     }
 
-    // U19
     [Fact]
     public void LevelFiveOffersTheMechOnTrialAndItsButtonPutsItAtTheHead()
     {

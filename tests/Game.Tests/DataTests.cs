@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job D1: the UData tables as the shipped files hold them, and the rules their callers rest on.
+// The UData tables as the shipped files hold them, and the rules their callers rest on.
 public class DataTests
 {
     public DataTests()

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs G7, G8, G9 and G11: the enemies and waves of level 4, the portal of level 6, the bosses of levels 1, 5 and 10,
+// The enemies and waves of level 4, the portal of level 6, the bosses of levels 1, 5 and 10,
 // enemy paths and the cages of level 3,
 // played from the start; enemies are hurt through the game's own damage call, as the squad's bullets hurt them.
 public class EnemyTests : IDisposable
@@ -41,7 +41,6 @@ public class EnemyTests : IDisposable
         WaitFor(() => Enemies.Any(e => e is Boss), 60);
     }
 
-    // G7
     [Fact]
     public void TheDefenceLevelsWavesComeOneAfterAnotherAndTheThirdWinsIt()
     {
@@ -109,7 +108,7 @@ public class EnemyTests : IDisposable
         Assert.All(group, member => Assert.True(member.beDead));
     }
 
-    // G7: level 6's second wave is a portal whose foxes come out together once its machine opens it.
+    // Level 6's second wave is a portal whose foxes come out together once its machine opens it.
     [Fact]
     public void ThePortalsFoxesComeOutTogetherOnlyTheFirstCanBeHurtAndItsDeathEndsTheWave()
     {
@@ -134,7 +133,6 @@ public class EnemyTests : IDisposable
         NoExceptions();
     }
 
-    // G8
     [Fact]
     public void LevelOnesBossStopsTheSquadAndKillingBothItsFormsWinsTheLevel()
     {
@@ -309,7 +307,6 @@ public class EnemyTests : IDisposable
             bars.Select(b => (b.bossName, b.hpBarNum, b.hpPercent)));
     }
 
-    // G9
     [Fact]
     public void AnEnemyOnAPathMovesAlongItsPointsAndStopsAtTheLast()
     {
@@ -329,7 +326,7 @@ public class EnemyTests : IDisposable
         NoExceptions();
     }
 
-    // G11. After level 3's attack lesson the squad takes aim at what comes in reach. Its gun fires the first time it aims,
+    // After level 3's attack lesson the squad takes aim at what comes in reach. Its gun fires the first time it aims,
     // so its first volley opens the first cage on the way; later its gun waits for the attack clip's event, which no
     // animation plays here, so the other two cages hold the squad till they are opened.
     [Fact]
@@ -347,7 +344,7 @@ public class EnemyTests : IDisposable
         Assert.Equal(CameraAniType.普通胜利_无boss, CameraAnimation.Instance.curType);
     }
 
-    // U19. Level 3 offers no trial to the squad of the three wolves that owns and wears their armours.
+    // Level 3 offers no trial to the squad of the three wolves that owns and wears their armours.
     [Fact]
     public void LevelThreeOffersNoTrialToTheWolvesInTheirArmours()
     {

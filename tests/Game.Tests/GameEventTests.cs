@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Job D3: listeners added and removed by event name, and events dispatched to them, as GameEvent.cs's events are.
+// Listeners added and removed by event name, and events dispatched to them, as GameEvent.cs's events are.
 public class GameEventTests
 {
     private readonly List<string> calls = new List<string>();

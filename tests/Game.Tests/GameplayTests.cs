@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs G17-G20: the gameplay part's track, map data, XML config and preload data.
+// The gameplay part's track, map data, XML config and preload data.
 public class GameplayTests
 {
     public GameplayTests()
@@ -25,7 +25,7 @@ public class GameplayTests
         return chunk;
     }
 
-    // G17: a road segment's chunks laid out end to end, each chunk's road mesh built from its waypoints.
+    // A road segment's chunks laid out end to end, each chunk's road mesh built from its waypoints.
     [Fact]
     public void SegmentChunksGetRoadMeshesFromTheirWaypoints()
     {
@@ -51,7 +51,7 @@ public class GameplayTests
         Assert.Same(mesh, parent.GetChild(0).Find("Track").GetComponent<MeshCollider>().sharedMesh);
     }
 
-    // G18: a road's map data encoded as the level editor keeps it, and read back.
+    // A road's map data encoded as the level editor keeps it, and read back.
     [Fact]
     public void MapRecordsComeBackFromTheirEncodedData()
     {
@@ -87,7 +87,7 @@ public class GameplayTests
         Assert.Equal("idle", backHouse.buildCompInfo.animClip.name);
     }
 
-    // G19: the XML config the pools are filled from, read from the shipped files.
+    // The XML config the pools are filled from, read from the shipped files.
     [Fact]
     public void XmlManagerReadsTheShippedEnemyAndBulletTables()
     {
@@ -104,7 +104,7 @@ public class GameplayTests
         Assert.Null(XMLManager.Instance.GetPlayerBulletData(999));
     }
 
-    // G20: each level's preload counts, read as PoolManager.AddEnemy reads them.
+    // Each level's preload counts, read as PoolManager.AddEnemy reads them.
     [Fact]
     public void PreloadDataGivesEachLevelsEnemies()
     {

@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The panels inside level 1 from a first start: the loading panel (U15), the HUD (U16), pause and quit (U17),
-/// the level's lessons and story (U18), the revive (U20), the result (U21) and the game's calls to the HUD (G15).
+/// The panels inside level 1 from a first start: the loading panel, the HUD, pause and quit,
+/// the level's lessons and story, the revive, the result and the game's calls to the HUD.
 /// </summary>
 public class InLevelMenuTests : IDisposable
 {
@@ -56,7 +56,6 @@ public class InLevelMenuTests : IDisposable
         WaitFor(() => Shows<GameResultPanel>());
     }
 
-    // U15
     [Fact]
     public void TheBriefingsStartShowsTheLoadingPanelsWordAndProgressThenTheHud()
     {
@@ -74,7 +73,6 @@ public class InLevelMenuTests : IDisposable
         Assert.False(Shows<LoadingGamePanel>());
     }
 
-    // U16
     [Fact]
     public void TheHudFollowsTheSquadsHpCombosTheBossAndItsSkills()
     {
@@ -111,7 +109,6 @@ public class InLevelMenuTests : IDisposable
         Assert.True(hud.skillController.skillCDControllers[0].CDMask.gameObject.activeSelf);
     }
 
-    // U17
     [Fact]
     public void PauseStopsTheLevelUntilItGoesOnAndQuitUnloadsIt()
     {
@@ -141,7 +138,6 @@ public class InLevelMenuTests : IDisposable
         Assert.False(FingerControl.Instance.isTouch);
     }
 
-    // U18
     [Fact]
     public void LevelOnesStoryHoldsTheGameALineAtATimeAndTheSquadGreetsOnEntering()
     {
@@ -181,7 +177,6 @@ public class InLevelMenuTests : IDisposable
         Assert.Equal(TeachPanel.Instance.targetParent, GameRunPanel.Instance.heTiController.hetiBtn.parent);
     }
 
-    // U20 (and G16's relive)
     [Fact]
     public void TheFirstReviveIsFreeAndPutsTheSquadBackOnTheRoad()
     {
@@ -214,7 +209,6 @@ public class InLevelMenuTests : IDisposable
         Assert.False(PlayerControl.Instance.IsAllDead());
     }
 
-    // U21 (and G16's win)
     [Fact]
     public void AWinShowsItsStarsAndTheBoxsRewardsThenGoesBackToTheMenu()
     {
@@ -271,7 +265,6 @@ public class InLevelMenuTests : IDisposable
         Assert.Equal(5, Menu.Count(200));
     }
 
-    // G15
     [Fact]
     public void TheGamesCallsReachTheHudAndAHitShowsOverTheHead()
     {

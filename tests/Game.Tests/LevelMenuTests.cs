@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level map and its rewards (U14), the level briefing (U15), the menus' tutorials and the story dialogs (U18).</summary>
+/// <summary>The level map and its rewards, the level briefing, the menus' tutorials and the story dialogs.</summary>
 public class LevelMenuTests : IDisposable
 {
     private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

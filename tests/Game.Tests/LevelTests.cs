@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs G1, G2, G3, G13, G14 and G16: level 1 entered from the menus, run, steered, won and left, as the start plays it
+// Level 1 entered from the menus, run, steered, won and left, as the start plays it
 // (its result and its relive are InLevelMenuTests').
 public class LevelTests : IDisposable
 {
@@ -20,7 +20,6 @@ public class LevelTests : IDisposable
     /// <summary>Types the commands as the start reads them; the panels the last of them shows.</summary>
     private static string[] Type(params string[] commands) => Menu.Panels(Menu.TypeCleanly(commands));
 
-    // G1
     [Fact]
     public void TheMenusEnterLevelOneForOneStaminaWithTheSquadOnItsRoad()
     {
@@ -39,7 +38,6 @@ public class LevelTests : IDisposable
         Assert.Equal("Road_1_1", GroundManager.instance.curGround.name);
     }
 
-    // G2
     [Fact]
     public void TheSquadRunsDownTheRoadAndAFingerSteersItWithinTheRoad()
     {
@@ -60,7 +58,6 @@ public class LevelTests : IDisposable
         Assert.Equal(-PlayerControl.Instance.horizontalLimitValue, PlayerControl.Instance.playerNode.localPosition.x, 1);
     }
 
-    // G3
     [Fact]
     public void TheSpringboardThrowsTheSquadDownTheRoadAndTheSprintPadSpeedsItUp()
     {
@@ -81,7 +78,6 @@ public class LevelTests : IDisposable
         Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
     }
 
-    // G13
     [Fact]
     public void TheEntranceShotHoldsTheSquadTillItEndsAndTheWinShotHoldsTheCamera()
     {
@@ -113,7 +109,6 @@ public class LevelTests : IDisposable
         Assert.Equal(0, PlayerControl.Instance.speed);
     }
 
-    // G14
     [Fact]
     public void ALevelsWeatherAndAFogBankOnTheRoadComeBackAfterACameraShot()
     {

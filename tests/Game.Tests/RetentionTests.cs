@@ -6,7 +6,7 @@ using UnityEngine;
 using USDKUtils;
 using Xunit;
 
-/// <summary>The menus' retention jobs (U3-U8), tips (U25), the licence screen (U26) and missed orders (U27).</summary>
+/// <summary>The menus' retention jobs, tips, the licence screen and missed orders.</summary>
 public class RetentionTests
 {
     private readonly string saveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

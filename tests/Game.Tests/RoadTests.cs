@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs G10, G12 and G14 on level 2's roads: coins and props to pick up, a rolling log, a fork to
+// Level 2's roads: coins and props to pick up, a rolling log, a fork to
 // the other road, a fog bank in the level's weather, and the finish door that wins the level.
 public class RoadTests : IDisposable
 {
@@ -38,7 +38,6 @@ public class RoadTests : IDisposable
 
     private static int Active<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
-    // G10
     [Fact]
     public void TheSquadPicksUpTheCoinsAndTheCoinBuffOnItsRoad()
     {
@@ -80,7 +79,6 @@ public class RoadTests : IDisposable
         Assert.True(pickup == null);
     }
 
-    // G12
     [Fact]
     public void TheFinishDoorAtTheEndOfTheRoadWinsLevelTwo()
     {
@@ -128,7 +126,6 @@ public class RoadTests : IDisposable
         Assert.Equal(-4, log.position.x, 1);
     }
 
-    // G14
     [Fact]
     public void LevelTwoRunsInFallingLeavesAndItsFogBankBringsFogAndRainThenTakesThemAway()
     {

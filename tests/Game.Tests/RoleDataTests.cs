@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job D2: saved role level, grade and wear, the temporary overrides, and Global.GetPlayerHp.
+// Saved role level, grade and wear, the temporary overrides, and Global.GetPlayerHp.
 public class RoleDataTests
 {
     private readonly List<RoleDataChangedEvent> events = new List<RoleDataChangedEvent>();
