@@ -380,7 +380,7 @@ public class RoleDataManager : MonoBehaviour
         get
         {
             // Until S_LeaderId has been saved, it defaults to the current LeaderId.
-            return UPlayerUtils.GetInt("S_LeaderId", (int)RoleDataManager.instance.LeaderId);
+            return UPlayerUtils.GetInt("S_LeaderId", RoleDataManager.instance.LeaderId);
         }
         set
         {
@@ -569,7 +569,7 @@ public class RoleDataManager : MonoBehaviour
     {
         for (int i = CaptainSkillManager.Instance.captainSkillData.Length, j = 0; j < i; ++j)
         {
-            if (roleId == (int)CaptainSkillManager.Instance.captainSkillData[j].id)
+            if (roleId == CaptainSkillManager.Instance.captainSkillData[j].id)
             {
                 return CaptainSkillManager.Instance.captainSkillData[j];
             }
