@@ -802,7 +802,7 @@ public class RandomGenerator
     /// <summary>
     /// Consumes one step of the sequence, shifting every later value.
     /// </summary>
-    public int randomSeed { get { return (int)valueInt; } }
+    public int randomSeed { get { return valueInt; } }
 
     public int valueInt { get { return (int)NextRandom(); } }
 
