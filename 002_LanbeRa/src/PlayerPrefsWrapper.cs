@@ -28,12 +28,12 @@ public class PlayerPrefsWrapper
 
 	public static string GetString(string key, string defValue)
 	{
-		return (string)PlayerPrefs.GetString(key,defValue);
+		return PlayerPrefs.GetString(key,defValue);
 	}
 
 	public static int GetInt(string key, int defValue)
 	{
-		return (int)PlayerPrefs.GetInt(key,defValue);
+		return PlayerPrefs.GetInt(key,defValue);
 	}
 
 	public static byte[] GetByteArray(string key, byte[] defValue)
