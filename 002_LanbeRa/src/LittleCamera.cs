@@ -22,7 +22,7 @@ public class LittleCamera : MonoBehaviour
     
     public void Awake()
     {
-        Instance =(LittleCamera)this;
+        Instance = this;
     }
     private void Start()
     {
