@@ -366,8 +366,7 @@ public class LevelDataManager : MonoBehaviour
 
     public bool HasGetStarReward(int grade, int i)
     {
-        bool be = UPlayerUtils.GetInt("LevelStarReward_" + grade + "_" + i, 0) != 0;
-        return be;
+        return UPlayerUtils.GetInt("LevelStarReward_" + grade + "_" + i, 0) != 0;
 
     }
 
