@@ -58,8 +58,7 @@ public class LoginRewardManager : MonoBehaviour
 
     public string[] GetLoginInfo()
     {
-        string[] loginInfos = LoginInfo.Split('_');
-        return loginInfos;
+        return LoginInfo.Split('_');
     }
 
     /// <summary>
