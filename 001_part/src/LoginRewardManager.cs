@@ -70,8 +70,7 @@ public class LoginRewardManager : MonoBehaviour
         string[] info = GetLoginInfo();
         // The date matches when the year and the day of the year are both equal to today. The time
         // of day is ignored.
-        bool be = (DateTime.Now.Year == DateTime.Parse(info[0]).Year && DateTime.Now.DayOfYear == DateTime.Parse(info[0]).DayOfYear);
-        return be;
+        return DateTime.Now.Year == DateTime.Parse(info[0]).Year && DateTime.Now.DayOfYear == DateTime.Parse(info[0]).DayOfYear;
     }
     
     public LoginRewardDayAttr GetRewardDaysAttr(int day)
