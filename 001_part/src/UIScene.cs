@@ -98,15 +98,13 @@ public class UIScene : MonoBehaviour
 		Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
 		Vector3 uiPos=canvas.worldCamera.ScreenToWorldPoint(screenPos);
 		// 转换UI位置并返回
-		Vector3 ui = new Vector3(uiPos.x, uiPos.y, canvas.GetComponent<RectTransform>().anchoredPosition3D.z);
-		return ui;
+		return new Vector3(uiPos.x, uiPos.y, canvas.GetComponent<RectTransform>().anchoredPosition3D.z);
 	}
 	public Vector3 TransformScreenPosToUIPos(Vector3 screenPos)
 	{
 		Vector3 uiPos = canvas.worldCamera.ScreenToWorldPoint(screenPos);
 		// 转换UI位置并返回
-		Vector3 ui = new Vector3(uiPos.x, uiPos.y, canvas.GetComponent<RectTransform>().anchoredPosition3D.z);
-		return ui;
+		return new Vector3(uiPos.x, uiPos.y, canvas.GetComponent<RectTransform>().anchoredPosition3D.z);
 	}
 
 	public float GetCameraDepth()
