@@ -67,8 +67,7 @@ public class CustomDataSerializableTrackChunkBehavior : CustomDataSerializableBe
         if (trackNumber < 0) 
             return null;
 
-        TrackChunk result = sequence.GetTrackChunkByNumber(trackNumber, false);
-        return result;
+        return sequence.GetTrackChunkByNumber(trackNumber, false);
     }
 
     public override bool UseTransformPosition()
