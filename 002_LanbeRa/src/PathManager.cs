@@ -184,8 +184,7 @@ public class PathManager : MonoBehaviour
         if (pathsNameDic.ContainsKey(name))
         {
             string pathFullName = pathsNameDic[name];
-            GameObject resultGo = Resources.Load(pathFullName) as GameObject;
-            return resultGo;
+            return Resources.Load(pathFullName) as GameObject;
         }
         return null;
     }
