@@ -83,8 +83,7 @@ public class PoolManager : MonoBehaviour {
 
 		public GameObject Spawn (string poolName, string prefabName)
 		{
-				GameObject go = UResourceManager.DynamicSpawn (new UResourceItem (poolName, prefabName, null, "", 1, false));
-				return go;
+				return UResourceManager.DynamicSpawn (new UResourceItem (poolName, prefabName, null, "", 1, false));
 		}
 
 		public void Despawn (GameObject go)
