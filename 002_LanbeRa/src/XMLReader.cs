@@ -32,9 +32,6 @@ public class XMLReader<T>
             var bytes = encoder.GetBytes(fileData);
 
             MemoryStream ms = new MemoryStream(bytes);
-            XmlTextWriter myXmlTextWriter2 = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
-            // The writer built on the line above is not used; deserialization reads straight from
-            // the stream.
             return (T)serializer.Deserialize(ms);
         }
         else return default(T);
@@ -84,7 +81,6 @@ public class XMLReader<T>
         UTF8Encoding encoder = new UTF8Encoding();
         var bytes = encoder.GetBytes(fileData);
         MemoryStream ms = new MemoryStream(bytes);
-        XmlTextWriter myXmlTextWriter2 = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
         return (T)serializer.Deserialize(ms);
     }
 }
