@@ -71,6 +71,7 @@ public class ExchangePanel : UPanelBase<ExchangePanel>, UiCommonInf {
                                     str += UDataSupport.Instance.GetItemName(itemId) + ",";
                                     break;
                                 default:
+                                    UDataSupport.Instance.AddItemCount(itemId, itemNum);
                                     str += itemNum + "个" + UDataSupport.Instance.GetItemName(itemId) + ",";
                                     break;
                             }
