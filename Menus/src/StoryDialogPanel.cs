@@ -119,9 +119,10 @@ public class StoryDialogPanel : UPanelBase<StoryDialogPanel>,UiCommonInf
                 SetEndDialog();
                 return;
             }
+            // A tip is shown as a dialog of one line.
+            dialogAttr = new DialogAttr();
+            dialogAttr.roleDialogStrs = new List<RoleDialogStr> { new RoleDialogStr { dialogType = roleTipWord.dialogType, dialogStr = roleTipWord.dialogStr } };
         }
-        // The tip path checks its entry but then shows lines from dialogAttr, so dialogAttr must
-        // already hold a value at this point.
         dialogIndex = 0;
         SetShowDialog();
     }
