@@ -19,10 +19,10 @@ public class TrackChunkBehavior : MonoBehaviour
     static MeshBuilder meshBuilder = new MeshBuilder();
     static MeshBuilder sidewallMeshBuilder = new MeshBuilder();
     /// <summary>
-    /// This array is made in InitRoadShoulderComponts, when an instance first creates its shoulder
-    /// objects. Index i matches roadShoulderMesh[i] and the child named RoadShoulder(i+1).
+    /// Each chunk has its own array, made in InitRoadShoulderComponts when it first creates its
+    /// shoulder objects. Index i matches roadShoulderMesh[i] and the child named RoadShoulder(i+1).
     /// </summary>
-    static MeshBuilder[] roadShoulderMeshBuilder;
+    MeshBuilder[] roadShoulderMeshBuilder;
     static MeshBuilder extraSidewallMeshBuilder = new MeshBuilder();
     static MeshBuilder colliderMeshBuilder = new MeshBuilder();
 
