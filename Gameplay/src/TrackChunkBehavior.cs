@@ -168,11 +168,15 @@ public class TrackChunkBehavior : MonoBehaviour
                 meshBuilder.SetTrackNormalEndpoints(trackPoints[0].normal, trackPoints[trackPoints.Length - 1].normal);
             trackMesh = meshBuilder.GetMesh(false);
 
-            // Other materials pass colliderMesh as it stands. When it is null, AddMesh uses the
-            // visual mesh for collision.
+            // Other materials pass no collider mesh, so AddMesh uses the visual mesh for
+            // collision.
             if (trackMaterial.type == TrackMaterialType.River)
             {
                 colliderMesh = colliderMeshBuilder.GetMesh(false);
+            }
+            else
+            {
+                colliderMesh = null;
             }
 
             // Open-road materials draw the surface with otherMaterial.
