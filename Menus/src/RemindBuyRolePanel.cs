@@ -68,12 +68,8 @@ public class RemindBuyRolePanel : UPanelBase<RemindBuyRolePanel>, UiCommonInf
         }
         UPanelManager.Instance.OpenPanel(panelName);
         Instance.curItemId = itemId;
-        // A null callBack leaves the previous _callBack in place, so a callback from an earlier
-        // Show can still fire.
-        if (callBack != null)
-        {
-            Instance._callBack = callBack;
-        }
+        // A null callBack clears the previous one, so a callback from an earlier Show never fires.
+        Instance._callBack = callBack;
         UPanelBase<RemindBuyRolePanel>.Instance.isTeam = false;
         UPanelBase<RemindBuyRolePanel>.Instance.InitPanel();
     }
@@ -83,10 +79,7 @@ public class RemindBuyRolePanel : UPanelBase<RemindBuyRolePanel>, UiCommonInf
     {
         UPanelManager.Instance.OpenPanel(panelName);
         Instance.curTeam = team;
-        if (callBack != null)
-        {
-            Instance._callBack = callBack;
-        }
+        Instance._callBack = callBack;
         UPanelBase<RemindBuyRolePanel>.Instance.isTeam = true;
         UPanelBase<RemindBuyRolePanel>.Instance.InitPanel();
     }
