@@ -185,6 +185,7 @@ public class CombineBuildMaterial : MonoBehaviour
             mrc.lightmapIndex = mrFirst.lightmapIndex;
             mrc.lightmapScaleOffset = mrFirst.lightmapScaleOffset;
         }
+        PoolManager.Instance.Despawn(first);
 
     }
 }
