@@ -93,7 +93,8 @@ public class Effect2DManager : MonoBehaviour {
 		if(evt.eventType == PlayerStateType.Dead && playerHpList.Count > (int)evt.playerType){
 			playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
 		}else if(evt.eventType == PlayerStateType.Hurt && evt.hpPercent == 0f){
-			playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
+			if(playerHpList.Count > (int)evt.playerType)
+				playerHpList[(int)evt.playerType].gameObject.SetActiveSafe(false);
 		}else if(evt.eventType == PlayerStateType.Hurt){
 			//扣血 
 			if(playerHpList.Count < PlayerControl.Instance.playerList.Count){
