@@ -49,6 +49,31 @@ public class GameplayTests
         Assert.Equal(new Vector3(-4, 0, 0), mesh.vertices[0]);
         Assert.Equal(new Vector3(4, 0, 20), mesh.vertices[15]);
         Assert.Same(mesh, parent.GetChild(0).Find("Track").GetComponent<MeshCollider>().sharedMesh);
+
+        // Chunks built again with other roads, as pooled chunks are: a road with two shoulders a side
+        // is rebuilt after a river chunk with one a side, and that river chunk rebuilt as a plain road
+        // collides with its new surface.
+        TrackMaterial river = new GameObject("River").AddComponent<TrackMaterial>();
+        river.transform.SetParent(materials.transform);
+        river.type = TrackMaterialType.River;
+        RoadShoulderTextureAttribute shoulder = new RoadShoulderTextureAttribute { shoulderWidth = 1 };
+        river.leftRoadShoulder = river.rightRoadShoulder = new[] { shoulder };
+        TrackMaterial plain = defaultMaterial.GetComponent<TrackMaterial>();
+        plain.leftRoadShoulder = plain.rightRoadShoulder = new[] { shoulder, shoulder };
+        SegmentSequence roads = new SegmentSequence();
+        roads.chunks = new[] { StraightChunk(20), StraightChunk(20) };
+        roads.chunks[0].roadShoulderMeshGenerator = roads.chunks[1].roadShoulderMeshGenerator = new RoadShoulderMeshGeneratorDefult();
+        roads.chunks[1].trackType = TrackMaterialType.River;
+        foreach (int i in new[] { 0, 1 }) roads.chunks[1].waypoints[i].leftSegment = roads.chunks[1].waypoints[i].rightSegment = new Vector2(1, 0);
+        Transform built = new GameObject("Roads").transform;
+        RoadBakingTools.CreateSegment(roads, built);
+        TrackPointGenerator points = TrackPointGeneratorFactory.GetGenerator(TrackPointGeneratorType.Default);
+        TrackChunkBehavior shouldered = built.GetChild(0).GetComponent<TrackChunkBehavior>();
+        shouldered.Init(shouldered.chunk, points, null);
+        Assert.NotNull(built.GetChild(0).Find("RoadShoulder/RoadShoulder4").GetComponent<MeshFilter>().sharedMesh);
+        built.GetChild(1).GetComponent<TrackChunkBehavior>().Init(parent.GetChild(0).GetComponent<TrackChunkBehavior>().chunk, points, null);
+        Transform track = built.GetChild(1).Find("Track");
+        Assert.Same(track.GetComponent<MeshFilter>().sharedMesh, track.GetComponent<MeshCollider>().sharedMesh);
     }
 
     // A road's map data encoded as the level editor keeps it, and read back.
