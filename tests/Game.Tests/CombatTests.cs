@@ -297,5 +297,11 @@ public class CombatTests : IDisposable
         float hp = PlayerMain.Instance.hp;
         Type("click PlayerMain.OnHurt 100 false");
         Assert.Equal(hp, PlayerMain.Instance.hp);
+
+        // A member felled by its first hit, before any bar shows over the squad, drops out and the rest run on.
+        PlayerBase right = PlayerRight.Instance;
+        Type("click PlayerRight.OnHurt 99999 false", "wait 0.5");
+        Assert.True(right.isDead);
+        Assert.Equal(PlayerControl.Instance.forwarSpeed, PlayerControl.Instance.speed);
     }
 }
