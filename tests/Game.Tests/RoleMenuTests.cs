@@ -70,6 +70,9 @@ public class RoleMenuTests : System.IDisposable
         Object.FindObjectsOfType<TeamPanelChangeMember>().Single(button => button.type == PlayerType.左).ChangeMember();
         Menu.Type("wait 1");
         FieldInfo roleOfItem = typeof(QuickSelectMemberItem).GetField("curItemId", BindingFlags.NonPublic | BindingFlags.Instance);
+        // Going back from an unowned role's buy prompt takes no member, neither now nor at a later buy.
+        Object.FindObjectsOfType<QuickSelectMemberItem>().Single(item => (int)roleOfItem.GetValue(item) == 1004).OnClickToSelectMember();
+        Menu.Type("click RemindBuyRolePanel.OnClickToGoBack");
         Object.FindObjectsOfType<QuickSelectMemberItem>().Single(item => (int)roleOfItem.GetValue(item) == 1003).OnClickToSelectMember();
         Assert.Equal(1003, RoleDataManager.instance.LeftMemberId);
         Assert.Contains("teamName: 懒羊羊", Menu.Type("wait 1", "screen"));
@@ -78,6 +81,13 @@ public class RoleMenuTests : System.IDisposable
         Assert.Contains("roleName: 喜羊羊", detail);
         Assert.Contains("num_qian: 1050", detail);  // the hp row
         Assert.Contains("roleName: 灰太狼", Menu.Type("click MemberDetailInfoPanel.OnClickToShowWolf", "wait 1", "screen"));
+
+        // The start's prompt buys the unowned right member; the left member stays the one taken.
+        UDataSupport.Instance.AddItemCount(201, 30);
+        Menu.Type("click MemberDetailInfoPanel.OnClickToGoBack", "wait 2", "click SelectTeamPanel.OnClickToStartGame", "wait 1",
+            "click RemindBuyRolePanel.OnClickToBuyRole", "wait 1");
+        Assert.Equal(1, Menu.Count(1002));
+        Assert.Equal(1003, RoleDataManager.instance.LeftMemberId);
     }
 
     [Fact]
